@@ -1,0 +1,197 @@
+using System;
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
+using TalsaTo.SII.Model;
+using TalsaTo.SII.Model.RespuestaDTE;
+using TalsaTo.SII.Model.EnvioRecibos;
+
+namespace TalsaTo.WR.Mail.Emision
+{
+    /// <summary>
+    /// Static helpers that pick a processing job from an XML document's root element and
+    /// deserialize SII XML into model objects.
+    /// </summary>
+    public class Utils
+    {
+        /// <summary>
+        /// Returns Unknown for any unlisted root, for malformed XML and for any other failure, so
+        /// callers must handle Unknown rather than catch exceptions.
+        /// </summary>
+        public static StaticConfig.JobType verificaNodoRaizXML(String xml)
+        {
+            StaticConfig.JobType tipoDteServicio = StaticConfig.JobType.Unknown;
+            XmlDocument xmlDoc;
+            try
+            {
+                xmlDoc = new XmlDocument();
+                StringReader sr_xml = new StringReader(xml);
+                XmlTextReader xtr_xml = new XmlTextReader(sr_xml);
+                // With namespaces off, LocalName is the whole tag name including any prefix, so a
+                // prefixed root such as "x:EnvioDTE" matches no case below.
+                xtr_xml.Namespaces = false;
+                // A null resolver stops the reader from fetching external entities or DTDs while
+                // loading.
+                xtr_xml.XmlResolver = null;
+                xmlDoc.Load(xtr_xml);
+
+                XmlElement xmlRoot = xmlDoc.DocumentElement;
+
+                // Root names are compared case-sensitively, so "Dte" does not match "DTE".
+                if (xmlRoot.LocalName == "EnvioLibro")
+                {
+                    tipoDteServicio = StaticConfig.JobType.CrSimple;
+                }
+                else if (xmlRoot.LocalName == "ConsumoFolios")
+                {
+                    tipoDteServicio = StaticConfig.JobType.ConsultaSaldoFolios;
+                }
+                else if (xmlRoot.LocalName == "BOLETADefType")
+                {
+                    tipoDteServicio = StaticConfig.JobType.ConsultaBoleta;
+                }
+                else if (xmlRoot.LocalName == "Documento")
+                {
+                    tipoDteServicio = StaticConfig.JobType.Acuse;
+                }
+                else if (xmlRoot.LocalName == "AUTORIZACION")
+                {
+                    tipoDteServicio = StaticConfig.JobType.Folios;
+                }
+                else if (xmlRoot.LocalName == "EnvioDTE")
+                {
+                    tipoDteServicio = StaticConfig.JobType.Emision;
+                }
+                else if (xmlRoot.LocalName == "RespuestaDTE")
+                {
+                    tipoDteServicio = StaticConfig.JobType.EmisionResultado;
+                }
+                else if (xmlRoot.LocalName == "EnvioRecibos")
+                {
+                    tipoDteServicio = StaticConfig.JobType.Recepcion;
+                }
+                else if (xmlRoot.LocalName == "DTE")
+                {
+                    tipoDteServicio = StaticConfig.JobType.Contingencia;
+                }
+                else if (xmlRoot.LocalName == "LibroCompraVenta")
+                {
+                    tipoDteServicio = StaticConfig.JobType.ResumenDiario;
+                }
+                else if (xmlRoot.LocalName == "lanmeVex_Documento")
+                {
+                    tipoDteServicio = StaticConfig.JobType.QueueManager;
+                }
+
+                return tipoDteServicio;
+            }
+            catch (XmlException)
+            {
+                tipoDteServicio = StaticConfig.JobType.Unknown;
+                return tipoDteServicio;
+            }
+            catch (Exception)
+            {
+                return tipoDteServicio;
+            }
+        }
+
+        /// <summary>
+        /// Throws XmlException carrying the inner message when the text cannot be parsed or its
+        /// root is not EnvioDTE in the SiiDte namespace.
+        /// </summary>
+        public static EnvioDTE ConvertToEnvioDTE(String xml)
+        {
+            try
+            {
+                XmlRootAttribute xmlRoot = new XmlRootAttribute();
+                xmlRoot.ElementName = "EnvioDTE";
+                // The root must carry this namespace, or deserialization fails and the call
+                // throws.
+                xmlRoot.Namespace = "http://www.sii.cl/SiiDte";
+                xmlRoot.IsNullable = true;
+                XmlSerializer serializer = new XmlSerializer(typeof(EnvioDTE), xmlRoot);
+                EnvioDTE _envioDTE;
+                var settings = new XmlReaderSettings();
+                // Fragment conformance lets the reader accept text without a single document
+                // wrapper, such as content without an XML declaration.
+                settings.ConformanceLevel = ConformanceLevel.Fragment;
+                var reader = XmlReader.Create(new StringReader(xml), settings);
+                _envioDTE = (EnvioDTE)serializer.Deserialize(reader);
+                if (_envioDTE != null)
+                {
+                    return _envioDTE;
+                }
+            }
+            catch (Exception ex)
+            {
+                // Only the message is kept; the original exception and its stack trace are lost.
+                throw new System.Xml.XmlException(ex.Message);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Same contract as ConvertToEnvioDTE, but it expects a RespuestaDTE root.
+        /// </summary>
+        public static RespuestaDTE ConvertToRespuestaDTE(String xml)
+        {
+            try
+            {
+                XmlRootAttribute xmlRoot = new XmlRootAttribute();
+                xmlRoot.ElementName = "RespuestaDTE";
+                xmlRoot.Namespace = "http://www.sii.cl/SiiDte";
+                xmlRoot.IsNullable = true;
+                XmlSerializer serializer = new XmlSerializer(typeof(RespuestaDTE), xmlRoot);
+                RespuestaDTE _respuestaDTE;
+                var settings = new XmlReaderSettings();
+                settings.ConformanceLevel = ConformanceLevel.Fragment;
+                var reader = XmlReader.Create(new StringReader(xml), settings);
+                _respuestaDTE = (RespuestaDTE)serializer.Deserialize(reader);
+                if (_respuestaDTE != null)
+                {
+                    return _respuestaDTE;
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new System.Xml.XmlException(ex.Message);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Convierte el Xml en formato string a la instancia 
+        /// de EnvioRecibos
+        /// </summary>
+        /// <param name="xml"></param>
+        /// <returns></returns>
+        public static EnvioRecibos ConvertToEnvioRecibos(String xml)
+        {
+            try
+            {
+                XmlRootAttribute xmlRoot = new XmlRootAttribute();
+                xmlRoot.ElementName = "EnvioRecibos";
+                xmlRoot.Namespace = "http://www.sii.cl/SiiDte";
+                xmlRoot.IsNullable = true;
+                XmlSerializer serializer = new XmlSerializer(typeof(EnvioRecibos), xmlRoot);
+                EnvioRecibos _envioDTE;
+                var settings = new XmlReaderSettings();
+                settings.ConformanceLevel = ConformanceLevel.Fragment;
+                var reader = XmlReader.Create(new StringReader(xml), settings);
+                _envioDTE = (EnvioRecibos)serializer.Deserialize(reader);
+                if (_envioDTE != null)
+                {
+                    return _envioDTE;
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new System.Xml.XmlException(ex.Message);
+            }
+            // Reached only when deserialization returns null, so callers must check for null as
+            // well as catch XmlException.
+            return null;
+        }
+    }
+}

@@ -1,0 +1,530 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.WindowsAzure.Storage;
+using Microsoft.WindowsAzure.Storage.Auth;
+using Microsoft.WindowsAzure.Storage.Blob;
+using Microsoft.WindowsAzure.Storage.Table;
+using Microsoft.WindowsAzure.Storage.Queue;
+using System.Globalization;
+using TalsaTo.Model;
+
+namespace StorageAccountWrapper
+{
+    public partial class StorageAccountWrapper
+    {
+        #region GetEntitieOf
+
+        public Table_Login GetEntitieOfLogin_by_UsuarioContrasena(string usuario, string password, string containerName = null)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                string consultaUsuario = TableQuery.GenerateFilterCondition("Usuario", "eq", usuario);
+                string consultaPassword = TableQuery.GenerateFilterCondition("Password", "eq", password);
+
+                string consultaFinal = TableQuery.CombineFilters(consultaUsuario, "and", consultaPassword);
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_Login> TQ = new TableQuery<Table_Login>().Where(consultaFinal);
+                List<Table_Login> loginEntities = (from p in table.ExecuteQuery(TQ) select p).ToList();
+                if (loginEntities.Count > 0)
+                {
+                    return loginEntities[0];
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (StorageException)
+            {
+                return null;
+            }
+        }
+
+        public Table_ActoresModel GetEntitieOfActores_by_IDEmpresa(string idEmpresa, string containerName = null, int intentos = 0)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                string consultaActoresIDEmpresa = TableQuery.GenerateFilterCondition("IDEmpresa", "eq", idEmpresa);
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_ActoresModel> TQ = new TableQuery<Table_ActoresModel>().Where(consultaActoresIDEmpresa);
+                List<Table_ActoresModel> actoresEntities = (from p in table.ExecuteQuery(TQ) select p).ToList();
+                if (actoresEntities.Count > 0)
+                {
+                    return actoresEntities[0];
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (StorageException e)
+            {
+                if (intentos < _maxIntentos)
+                {
+                    Console.WriteLine(e.Message);
+                    ChangeStorageAccount();
+                    GetStorageAccount();
+                    return GetEntitieOfActores_by_IDEmpresa(idEmpresa, containerName, intentos + 1);
+                }
+                else
+                {
+                    return null;
+                }
+            }
+        }
+
+        public Table_ActoresModel GetEntitieOfActores_by_IDEmpresa_Key(string idEmpresa, string Key, string containerName = null, int intentos = 0)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                string consultaActoresIDEmpresa = TableQuery.GenerateFilterCondition("IDEmpresa", "eq", idEmpresa);
+                string consultaActoresPartitionKey = TableQuery.GenerateFilterCondition("PartitionKey", "eq", Key);
+
+                string consultaFinal = TableQuery.CombineFilters(consultaActoresIDEmpresa, "and", consultaActoresPartitionKey);
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_ActoresModel> TQ = new TableQuery<Table_ActoresModel>().Where(consultaFinal);
+
+                List<Table_ActoresModel> actoresEntities = (from p in table.ExecuteQuery(TQ) select p).ToList();
+                if (actoresEntities.Count > 0)
+                {
+                    return actoresEntities[0];
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (StorageException e)
+            {
+                if (intentos < _maxIntentos)
+                {
+                    Console.WriteLine(e.Message);
+                    ChangeStorageAccount();
+                    GetStorageAccount();
+                    return GetEntitieOfActores_by_IDEmpresa_Key(idEmpresa, Key, containerName, intentos + 1);
+                }
+                else
+                {
+                    return null;
+                }
+            }
+        }
+
+        public List<Table_ActoresModel> GetEntitiesOfActores_by_EstadoCertificacion(int EstadoCertificacion, string containerName = null, int intentos = 0)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                string consultaActoresEstadoCertificacion = TableQuery.GenerateFilterConditionForInt("EstadoCertificacion", "eq", EstadoCertificacion);
+                
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_ActoresModel> TQ = new TableQuery<Table_ActoresModel>().Where(consultaActoresEstadoCertificacion);
+                List<Table_ActoresModel> actoresEntities = (from p in table.ExecuteQuery(TQ) select p).ToList();
+
+                return actoresEntities;
+            }
+            catch (StorageException e)
+            {
+                if (intentos < _maxIntentos)
+                {
+                    Console.WriteLine(e.Message);
+                    ChangeStorageAccount();
+                    GetStorageAccount();
+                    return GetEntitiesOfActores_by_EstadoCertificacion(EstadoCertificacion, containerName, intentos + 1);
+                }
+                else
+                {
+                    return null;
+                }
+            }
+        }
+
+        public Table_WCFCertModel GetEntitieOfWCFCert_by_RowKey(string rowKey, string containerName = null)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                string consultaCertKeySucio = TableQuery.GenerateFilterCondition("PartitionKey", "eq", rowKey);
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_WCFCertModel> TQ = new TableQuery<Table_WCFCertModel>().Where(consultaCertKeySucio);
+                List<Table_WCFCertModel> cafEntities = (from p in table.ExecuteQuery(TQ) select p).ToList();
+                if (cafEntities.Count > 0)
+                {
+                    return cafEntities[0];
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (StorageException e)
+            {
+                Console.WriteLine(e.Message);
+                ChangeStorageAccount();
+                GetStorageAccount();
+                return GetEntitieOfWCFCert_by_RowKey(rowKey, containerName);
+            }
+        }
+
+        public Table_WCFCafModel GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Folio(string IDEmpresa, int TipoDTE, int Folio, string containerName = null)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                string consultaCafIDEmpresa = TableQuery.GenerateFilterCondition("IDEmpresa", "eq", IDEmpresa);
+                string consultaCafTipoDTE = TableQuery.GenerateFilterConditionForInt("TipoDTE", "eq", TipoDTE);
+
+                string consultaCafIDEmpresaCafTipoDTE = TableQuery.CombineFilters(consultaCafIDEmpresa, "and", consultaCafTipoDTE);
+
+                string consultaFolioInicial = TableQuery.GenerateFilterConditionForInt("FolioInicial", "le", Folio);
+                string consultaFolioFinal = TableQuery.GenerateFilterConditionForInt("FolioFinal", "ge", Folio);
+
+                string consultaFoliosCafTipoDoc = TableQuery.CombineFilters(consultaFolioInicial, "and", consultaFolioFinal);
+
+                string consultaFinal = TableQuery.CombineFilters(consultaCafIDEmpresaCafTipoDTE, "and", consultaFoliosCafTipoDoc);
+
+                string s = TableQuery.GenerateFilterConditionForBool("Estado", "eq", Convert.ToBoolean(1));
+
+                string consutlaEstado = TableQuery.CombineFilters(consultaFinal, "and", s);
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_WCFCafModel> TQ = new TableQuery<Table_WCFCafModel>().Where(consutlaEstado);
+                List<Table_WCFCafModel> cafEntities = (from p in table.ExecuteQuery(TQ) select p).ToList();
+                if (cafEntities.Count > 0)
+                {
+                    return cafEntities[0];
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (StorageException e)
+            {
+                Console.WriteLine(e.Message);
+                ChangeStorageAccount();
+                GetStorageAccount();
+                return GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Folio(IDEmpresa, TipoDTE, Folio, containerName);
+            }
+        }
+
+        public List<Table_WCFCafModel> GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(string IDEmpresa, int TipoDTE, Boolean Estado, string containerName = null)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                string consultaCafIDEmpresa = TableQuery.GenerateFilterCondition("IDEmpresa", "eq", IDEmpresa);
+                string consultaCafTipoDTE = TableQuery.GenerateFilterConditionForInt("TipoDTE", "eq", TipoDTE);
+
+                string consultaCafIDEmpresaCafTipoDTE = TableQuery.CombineFilters(consultaCafIDEmpresa, "and", consultaCafTipoDTE);
+
+                string consutlaEstado = TableQuery.GenerateFilterConditionForBool("Estado", "eq", Estado);
+
+                string consultaFinal = TableQuery.CombineFilters(consultaCafIDEmpresaCafTipoDTE, "and", consutlaEstado);
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_WCFCafModel> TQ = new TableQuery<Table_WCFCafModel>().Where(consultaFinal);
+                List<Table_WCFCafModel> cafEntities = (from p in table.ExecuteQuery(TQ) select p).ToList();
+                if (cafEntities.Count > 0)
+                {
+                    return cafEntities;
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (StorageException e)
+            {
+                Console.WriteLine(e.Message);
+                ChangeStorageAccount();
+                GetStorageAccount();
+                return GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(IDEmpresa, TipoDTE, Estado, containerName);
+            }
+        }
+
+        public int GetEntitieOfWCFUpload_by_IDEmpresa_Cant(string IDEmpresa, string TipoTx, string containerName = null)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+            try
+            {               
+                string filterIDEmpresa = TableQuery.GenerateFilterCondition("IDEmpresa", "eq", IDEmpresa);
+                string filterTipoTX = TableQuery.GenerateFilterCondition("TipoTx", "eq", TipoTx);
+
+                string filterFinal = TableQuery.CombineFilters(filterIDEmpresa, "and", filterTipoTX);
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_WCFUploadModel> TQ = new TableQuery<Table_WCFUploadModel>().Where(filterFinal);
+                List<Table_WCFUploadModel> resultado = (from p in table.ExecuteQuery(TQ) select p).OrderBy(p => p.NroLinea).OrderBy(p => p.Timestamp).ToList();
+                return resultado.Count();
+            }
+            catch (StorageException e)
+            {
+                Console.WriteLine(e.Message);
+                ChangeStorageAccount();
+                GetStorageAccount();
+                return GetEntitieOfWCFUpload_by_IDEmpresa_Cant(IDEmpresa, TipoTx, containerName);
+            }
+        }
+
+        public List<Table_WCFUploadModel> GetEntitieOfWCFUpload_by_IDEmpresa_All(string IDEmpresa, string TipoTx, string containerName = null)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                string filterIDEmpresa = TableQuery.GenerateFilterCondition("IDEmpresa", "eq", IDEmpresa);
+                string filterTipoTX = TableQuery.GenerateFilterCondition("TipoTx", "eq", TipoTx);
+
+                string filterFinal = TableQuery.CombineFilters(filterIDEmpresa, "and", filterTipoTX);
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_WCFUploadModel> TQ = new TableQuery<Table_WCFUploadModel>().Where(filterFinal);
+                List<Table_WCFUploadModel> resultado = (from p in table.ExecuteQuery(TQ) select p).OrderByDescending(p => p.Timestamp).ToList();
+
+                if (resultado.Count > 0)
+                {
+                    return resultado;
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (StorageException e)
+            {
+                Console.WriteLine(e.Message);
+                ChangeStorageAccount();
+                GetStorageAccount();
+                return GetEntitieOfWCFUpload_by_IDEmpresa_All(IDEmpresa, TipoTx, containerName);
+            }
+        }
+
+        public List<Table_WCFUploadModel> GetEntitieOfWCFUpload_by_IDEmpresa(string IDEmpresa, string TipoTx, string containerName = null)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                DateTime d = DateTime.Now;
+                d = d.AddDays(-30);
+                string dd = d.ToString();
+                DateTime fechaDesde = Convert.ToDateTime(dd);
+
+                string filterIDEmpresa = TableQuery.GenerateFilterCondition("IDEmpresa", "eq", IDEmpresa);
+                string filterTipoTX = TableQuery.GenerateFilterCondition("TipoTx", "eq", TipoTx);
+                string FechaMinima = TableQuery.GenerateFilterConditionForDate("Timestamp", "ge", fechaDesde);
+
+                string filterFinal = TableQuery.CombineFilters(filterIDEmpresa, "and", filterTipoTX);
+                filterFinal = TableQuery.CombineFilters(filterFinal, "and", FechaMinima.Replace("T03", "T00"));
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_WCFUploadModel> TQ = new TableQuery<Table_WCFUploadModel>().Where(filterFinal);
+                List<Table_WCFUploadModel> resultado = (from p in table.ExecuteQuery(TQ) select p).OrderByDescending(p => p.Timestamp).ToList();
+
+                if (resultado.Count > 0)
+                {
+                    return resultado;
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (StorageException e)
+            {
+                Console.WriteLine(e.Message);
+                ChangeStorageAccount();
+                GetStorageAccount();
+                return GetEntitieOfWCFUpload_by_IDEmpresa(IDEmpresa, TipoTx, containerName);
+            }
+        }
+
+        public List<Table_WCFUploadModel> GetEntitieOfWCFUpload_by_Filtro(string IDEmpresa, string TipoF, string Filtro, string EndFiltro, string containerName = null)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                string filterIDEmpresa = TableQuery.GenerateFilterCondition("IDEmpresa", "eq", IDEmpresa);
+                string filterTipoTX = TableQuery.GenerateFilterCondition("TipoTx", "eq", "Documento");
+
+                string filterFinal = TableQuery.CombineFilters(filterIDEmpresa, "and", filterTipoTX);
+
+                if (TipoF.Equals("Folio"))
+                {
+                    string filterFolio = TableQuery.GenerateFilterCondition("DocumentoID", "eq", Filtro);
+
+                    filterFinal = TableQuery.CombineFilters(filterFinal, "and", filterFolio);
+                }
+                else
+                {
+                    string strFechaRto = Convert.ToDateTime(Filtro, CultureInfo.GetCultureInfo("en-US").DateTimeFormat).ToString("yyyy-MM-dd");
+                    string strFechaRtoFin = Convert.ToDateTime(EndFiltro, CultureInfo.GetCultureInfo("en-US").DateTimeFormat).ToString("yyyy-MM-dd");
+                    string filterFechaMayor = TableQuery.GenerateFilterConditionForDate("Timestamp", "ge", Convert.ToDateTime(strFechaRto));
+                    string filterFechaMenor = TableQuery.GenerateFilterConditionForDate("Timestamp", "le", Convert.ToDateTime(strFechaRtoFin));
+                    string filtro2 = TableQuery.CombineFilters(filterFechaMayor.Replace("T03", "T00"), "and", filterFechaMenor.Replace("T03:00:00", "T23:59:59"));
+
+                    filterFinal = TableQuery.CombineFilters(filterFinal, "and", filtro2);
+                }
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_WCFUploadModel> TQ = new TableQuery<Table_WCFUploadModel>().Where(filterFinal);
+                List<Table_WCFUploadModel> resultado = (from p in table.ExecuteQuery(TQ) select p).OrderByDescending(p => p.Timestamp).ToList();
+
+                if (resultado.Count > 0)
+                {
+                    return resultado;
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (StorageException e)
+            {
+                Console.WriteLine(e.Message);
+                ChangeStorageAccount();
+                GetStorageAccount();
+                return GetEntitieOfWCFUpload_by_Filtro(IDEmpresa, TipoF, Filtro, EndFiltro, containerName);
+            }
+        }
+
+        public List<Table_WCFUploadModel> GetEntitieOfWCFUpload(string IDEmpresa, string TpoDoc, string Folio, string containerName = null)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                string filterIDEmpresa = TableQuery.GenerateFilterCondition("PartitionKey", "eq", IDEmpresa);
+                string filterFolio = TableQuery.GenerateFilterCondition("DocumentoID", "eq", string.Format("E{0}T{1}F{2}", IDEmpresa.Replace("-", ""), TpoDoc, Folio));
+
+                string filterFinal = TableQuery.CombineFilters(filterIDEmpresa, "and", filterFolio);
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_WCFUploadModel> TQ = new TableQuery<Table_WCFUploadModel>().Where(filterFinal);
+                List<Table_WCFUploadModel> resultado = (from p in table.ExecuteQuery(TQ) select p).OrderByDescending(p => p.Timestamp).ToList();
+                
+                if (resultado.Count > 0)
+                {
+                    return resultado;
+                }
+                else
+                {
+                    return null;
+                }
+            }
+            catch (StorageException e)
+            {
+                Console.WriteLine(e.Message);
+                ChangeStorageAccount();
+                GetStorageAccount();
+                return GetEntitieOfWCFUpload(IDEmpresa, TpoDoc, Folio, containerName);
+            }
+        }
+        #endregion
+
+        #region GetEntitiesOf
+
+        public List<Table_WCFUploadModel> GetEntitiesOfWCFUpload_by_IDEmpresa_DocumentoID(string IDEmpresa, string DocumentoIDInicial, string DocumentoIDFinal, string containerName = null)
+        {
+            if (containerName == null && TableContainer != null)
+                containerName = TableContainer.Name;
+            else
+                GetTableContainer(containerName);
+
+            try
+            {
+                string consultaWCFUploadIDEmpresa = TableQuery.GenerateFilterCondition("IDEmpresa", "eq", IDEmpresa);
+
+                string consultaWCFUploadDocumentoIDInicial = TableQuery.GenerateFilterCondition("DocumentoID", "ge", DocumentoIDInicial);
+                string consultaWCFUploadDocumentoIDFinal = TableQuery.GenerateFilterCondition("DocumentoID", "le", DocumentoIDFinal);
+
+                string consultaWCFUploadDocumentoIDInicialFinal = TableQuery.CombineFilters(consultaWCFUploadDocumentoIDInicial, "and", consultaWCFUploadDocumentoIDFinal);
+
+                string consultaFinal = TableQuery.CombineFilters(consultaWCFUploadIDEmpresa, "and", consultaWCFUploadDocumentoIDInicialFinal);
+
+                char[] separador = "F".ToCharArray();
+
+                CloudTable table = TableClient.GetTableReference(containerName);
+
+                TableQuery<Table_WCFUploadModel> TQ = new TableQuery<Table_WCFUploadModel>().Where(consultaFinal);
+                List<Table_WCFUploadModel> resultado = (from p in table.ExecuteQuery(TQ) select p).OrderBy(p => Convert.ToInt32(p.DocumentoID.Split(separador)[1])).ToList();
+
+                return resultado;
+            }
+            catch (StorageException e)
+            {
+                Console.WriteLine(e.Message);
+                ChangeStorageAccount();
+                GetStorageAccount();
+                return GetEntitiesOfWCFUpload_by_IDEmpresa_DocumentoID(IDEmpresa, DocumentoIDInicial, DocumentoIDFinal, containerName);
+            }
+        }
+
+        #endregion
+    }
+}
