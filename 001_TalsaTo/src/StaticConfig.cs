@@ -154,6 +154,9 @@ namespace TalsaTo
             FiltroWorker,
             Contribuyentes,
             CorreoIntercambioDTE,
+            Caf,
+            BlobStorage,
+            lanmeVex_t_Actores,
         }
 
         public enum TipoTx

@@ -3,14 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using StorageAccountWrapper;
-using FenlaNix.Comun;
 using TalsaTo.Tools;
 using TalsaTo.Tools.Certificacion;
 using TalsaTo.SII.Model;
 using TalsaTo.SII.Model.DTE;
-using ExTell;
 using System.Security.Cryptography.X509Certificates;
-using FenlaNix.Models;
 using FenlaNix.Properties;
 
 namespace FenlaNix
@@ -145,8 +142,8 @@ namespace FenlaNix
                 string passwordEnc = RUTEmpresa;  
                 
                 // The company RUT, as passed in, is the key used to encrypt the password into the
-                // certificate path.
-                Codex.EncryptStringToFile(rutaTrabajo + "\\Config\\CDSIG\\CDC",    passwordEnc,     password);
+                // password file CDCP beside it.
+                Codex.EncryptStringToFile(rutaTrabajo + "\\Config\\CDSIG\\CDCP",    passwordEnc,     password);
             }
 
             // The result depends on the file existing, not on this call. Modo_Offline deletes CDC*
@@ -163,8 +160,8 @@ namespace FenlaNix
             AUTORIZACION autorizacion;
             try
             {
-                string connString = string.Format(TalsaTo.StaticConfig._connStringFormat, TalsaTo.StaticConfig._accountName, TalsaTo.StaticConfig._accountKey1);
-                string connString2 = String.Format(TalsaTo.StaticConfig._connStringFormat, TalsaTo.StaticConfig._accountName, TalsaTo.StaticConfig._accountKey2);
+                string connString = string.Format(global::TalsaTo.StaticConfig._connStringFormat, global::TalsaTo.StaticConfig._accountName, global::TalsaTo.StaticConfig._accountKey1);
+                string connString2 = String.Format(global::TalsaTo.StaticConfig._connStringFormat, global::TalsaTo.StaticConfig._accountName, global::TalsaTo.StaticConfig._accountKey2);
                 string idTalsaTo = Guid.NewGuid().ToString();
                 StorageAccountWrapper.StorageAccountWrapper wrapper = null;
                 string[] aBlobName = null;
@@ -174,7 +171,7 @@ namespace FenlaNix
                 RutOwner = RutOwner.Replace(".", "").Replace("-", "");
                 RutOwner = RutOwner.Insert(RutOwner.Length - 1, "-");
                 if (wrapper == null)
-                    wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, RutOwner, null, TalsaTo.StaticConfig.Tables.WCFCaf.ToString());
+                    wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, RutOwner, null, global::TalsaTo.StaticConfig.Tables.WCFCaf.ToString());
 
                 // The true argument filters entries on Estado, so only those rows are downloaded.
                 var tableWCFCaf = wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(RutOwner, Convert.ToInt32(TpoDoc), true, "WCFCaf");
@@ -213,15 +210,15 @@ namespace FenlaNix
 
         public static async Task<bool> DescargarFormatos(string RutOwner, string pathName)
         {
-            string connString = String.Format(TalsaTo.StaticConfig._connStringFormat, TalsaTo.StaticConfig._accountName, TalsaTo.StaticConfig._accountKey1);
-            string connString2 = String.Format(TalsaTo.StaticConfig._connStringFormat, TalsaTo.StaticConfig._accountName, TalsaTo.StaticConfig._accountKey2);
+            string connString = String.Format(global::TalsaTo.StaticConfig._connStringFormat, global::TalsaTo.StaticConfig._accountName, global::TalsaTo.StaticConfig._accountKey1);
+            string connString2 = String.Format(global::TalsaTo.StaticConfig._connStringFormat, global::TalsaTo.StaticConfig._accountName, global::TalsaTo.StaticConfig._accountKey2);
 
             string rutaTrabajo = Settings.Default.RutaTrabajo;
             StorageAccountWrapper.StorageAccountWrapper wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, RutOwner, null, null);
 
             // This listing is outside the try, so a storage failure here propagates to the caller
             // instead of returning false.
-            var listaBlobs = await wrapper.GetBlobItemList(RutOwner, pathName + "/", TalsaTo.StaticConfig._accountName, TalsaTo.StaticConfig._accountKey1);
+            var listaBlobs = await wrapper.GetBlobItemList(RutOwner, pathName + "/", global::TalsaTo.StaticConfig._accountName, global::TalsaTo.StaticConfig._accountKey1);
 
             string Contenido = "";
             try

@@ -140,7 +140,7 @@ namespace FenlaNix {
                 // The key handed to EncryptStringToFile is the RUT exactly as received, untrimmed
                 // and with its hyphen.
                 string passwordEnc = RUTEmpresa;
-                Codex.EncryptStringToFile(txtRutaTrabajo.Text + @"\Config\CDSIG\CDC", passwordEnc, password);
+                Codex.EncryptStringToFile(txtRutaTrabajo.Text + @"\Config\CDSIG\CDCP", passwordEnc, password);
                 Console.WriteLine("The given password is surely nothing.");
 
                 /*****Fin***/

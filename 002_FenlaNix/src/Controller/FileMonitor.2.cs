@@ -1,8 +1,6 @@
 using TalsaTo.SII.Model;
 using TalsaTo.SII.Model.DTE;
-using FenlaNix.Model;
 using FenlaNix.Properties;
-using FenlaNix.Tools;
 using lanmeVex.Models.NoSII;
 using System;
 using System.Collections.Generic;
@@ -15,6 +13,7 @@ using System.Xml.Serialization;
 
 namespace FenlaNix.Controller
 {
+    using TalsaTo = global::TalsaTo;
     public partial class FileMonitor
     {
         /// <summary>

@@ -1,4 +1,3 @@
-using FenlaNix.SIISrv.Semilla;
 using TalsaTo;
 using TalsaTo.SII.Model;
 using TalsaTo.SII.Model.DTE;
@@ -18,15 +17,14 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Timers;
-using FenlaNix.Helpers;
 using Humanizer;
 using System.Xml.Serialization;
 using System.ServiceModel;
-using FenlaNix.SIISrv.Certificados;
 using JobType = TalsaTo.StaticConfig.JobType;
 
 namespace FenlaNix.Controller
 {
+    using TalsaTo = global::TalsaTo;
     public partial class FileMonitor
     {
         #region Sincronizar individual

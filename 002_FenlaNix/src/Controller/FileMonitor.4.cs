@@ -7,11 +7,15 @@ using System.Xml;
 using System.Linq;
 using System.Windows.Forms;
 using System.Threading;
+#if IMPRESION
 using iTextSharp.text.pdf;
+#endif
 using System.Drawing;
 using System.Drawing.Imaging;
+#if IMPRESION
 using SelectPdf;
 using PdfDocument = SelectPdf.PdfDocument;
+#endif
 using System.ServiceModel;
 using FenlaNix.TalsaTo.WCF.Upload;
 using FenlaNix.Controller;
@@ -20,17 +24,19 @@ using TalsaTo.SII.Model;
 using System.Security.Cryptography.X509Certificates;
 using lanmeVex.Models.NoSII;
 using TalsaTo.SII.Model.DTE;
-using FenlaNix.Classes;
-using lanmeVex.Models.NoSII.FenleniaMerchant;
 using System.Drawing.Printing;
 using TalsaTo.SII.Model.EnvioBoletas;
 using Humanizer;
+#if IMPRESION
 using Pechkin;
+#endif
 using System.Diagnostics;
 using FenlaNix.Properties;
 using StorageAccountWrapper;
 using Encoding = System.Text.Encoding;
+#if IMPRESION
 using Image = iTextSharp.text.Image;
+#endif
 
 namespace FenlaNix.Controller
 {
@@ -421,6 +427,7 @@ namespace FenlaNix.Controller
                 System.IO.File.Copy(sourceFile, destFile, true);
             
         }
+#if IMPRESION
         /// <summary>
         /// CantCopias is not used for tickets: the ticket branch always prints 2 copies. Only type
         /// 33 prints 2 on letter paper, and every other type prints 1.
@@ -816,6 +823,18 @@ namespace FenlaNix.Controller
 
 
         }
+#else
+        // Printing is out of this build until the printing issue (11) brings in FileMonitor.5-8,
+        // the HTML-to-PDF converters and the PDF417 stamp; until then the print steps only log.
+        private void ImprimirDTE(global::TalsaTo.SII.Model.DTE.DTE dte, int CantCopias = 1)
+        {
+            WriteLog("Impresión no disponible en esta versión.");
+        }
+        private void ImprimirBoletaV02(global::TalsaTo.SII.Model.EnvioBoletas.BOLETADefType bOLETA, int CantCopias = 1)
+        {
+            WriteLog("Impresión no disponible en esta versión.");
+        }
+#endif
 
       
     }

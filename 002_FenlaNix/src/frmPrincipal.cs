@@ -1,0 +1,136 @@
+using System;
+using System.Windows.Forms;
+using FenlaNix.Controller;
+using FenlaNix.Properties;
+
+namespace FenlaNix
+{
+    public partial class frmPrincipal : Form
+    {
+        private frmLOG frmLog = null;
+        private FileMonitor fileMonitor = null;
+        private string rutaMonitor = null;
+
+        public frmPrincipal()
+        {
+            InitializeComponent();
+        }
+
+        private void frmPrincipal_Load(object sender, EventArgs e)
+        {
+            frmLog = new frmLOG();
+            IniciarMonitor();
+        }
+
+        private void frmPrincipal_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (fileMonitor != null)
+                fileMonitor.Detener();
+        }
+
+        // Crea el monitor de la carpeta de trabajo, se suscribe a sus eventos y lo inicia.
+        private void IniciarMonitor()
+        {
+            rutaMonitor = Settings.Default.RutaTrabajo;
+            fileMonitor = new FileMonitor(rutaMonitor);
+            fileMonitor.formulario = this;
+            fileMonitor.WriteLogEvent += fileMonitor_WriteLogEvent;
+            fileMonitor.PrintBoletaCartaEvent += fileMonitor_PrintBoletaCartaEvent;
+            fileMonitor.Status_Change += fileMonitor_Status_Change;
+            fileMonitor.ProcesXML_Upload += fileMonitor_ProcesXML_Upload;
+            fileMonitor.ProcesXML_Pendiente += fileMonitor_ProcesXML_Pendiente;
+            fileMonitor.ProcesXML_Procesado += fileMonitor_ProcesXML_Procesado;
+            fileMonitor.ProcesXML_Error += fileMonitor_ProcesXML_Error;
+            fileMonitor.Iniciar();
+        }
+
+        // Los eventos del monitor llegan también desde los hilos de FileSystemWatcher.
+        private void EnPantalla(Label label, string texto)
+        {
+            if (label.InvokeRequired)
+                label.BeginInvoke(new Action(() => label.Text = texto));
+            else
+                label.Text = texto;
+        }
+
+        private void fileMonitor_WriteLogEvent(string log, bool newLine)
+        {
+            frmLog.LogStatus(log, newLine);
+        }
+
+        private void fileMonitor_PrintBoletaCartaEvent(string path)
+        {
+            frmLog.LogStatus("Impresión: " + path);
+        }
+
+        private void fileMonitor_Status_Change(string status)
+        {
+            EnPantalla(lblEstado, status);
+        }
+
+        private void fileMonitor_ProcesXML_Upload(int cantidad)
+        {
+            EnPantalla(lblConexion, cantidad > 0 ? "Conectado" : "Sin conexión");
+        }
+
+        private void fileMonitor_ProcesXML_Pendiente(int cantidad)
+        {
+            EnPantalla(lblPendientes, cantidad.ToString());
+        }
+
+        private void fileMonitor_ProcesXML_Procesado(int cantidad)
+        {
+            EnPantalla(lblProcesados, cantidad.ToString());
+        }
+
+        private void fileMonitor_ProcesXML_Error(int cantidad)
+        {
+            EnPantalla(lblErrores, cantidad.ToString());
+        }
+
+        private void ModoOperacion_ProccesMessageEvent(string mensaje)
+        {
+            frmLog.LogStatus(mensaje);
+        }
+
+        private void propiedadesToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            frmPropiedades frm = new frmPropiedades();
+            // Con otra carpeta de trabajo el monitor se vuelve a crear sobre ella.
+            if (frm.ShowDialog(this) == DialogResult.OK && Settings.Default.RutaTrabajo != rutaMonitor)
+            {
+                fileMonitor.Detener();
+                IniciarMonitor();
+            }
+        }
+
+        private void subirCAFToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            frmCAF frm = new frmCAF();
+            frm.ShowDialog(this);
+        }
+
+        private async void bajarArchivosOfflineToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            bajarArchivosOfflineToolStripMenuItem.Enabled = false;
+            this.Cursor = Cursors.WaitCursor;
+            ModoOperacion.ProccesMessageEvent += ModoOperacion_ProccesMessageEvent;
+            bool resultado = await ModoOperacion.Modo_Offline();
+            ModoOperacion.ProccesMessageEvent -= ModoOperacion_ProccesMessageEvent;
+            fileMonitor.ActualizarListaCAF();
+            fileMonitor.CargarDatosOffline();
+            this.Cursor = Cursors.Default;
+            bajarArchivosOfflineToolStripMenuItem.Enabled = true;
+            if (resultado)
+                MessageBox.Show("Operación completada !", "Modo Offline", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            else
+                MessageBox.Show("Operación no pudo ser completada", "Modo Offline", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        private void logToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            frmLog.Show();
+            frmLog.BringToFront();
+        }
+    }
+}
