@@ -74,7 +74,7 @@ namespace FenlaNix
                 {
                     // Shows the folder of the first selected file. Every selected file is still
                     // processed below.
-                    txtPathCAF.Text = ofgCafSetPruebasBasico.FileName.Substring(0, ofgCafSetPruebasBasico.FileName.LastIndexOf("\\"));
+                    txtPathCAF.Text = Path.GetDirectoryName(ofgCafSetPruebasBasico.FileName);
                     string Extension = ofgCafSetPruebasBasico.FileName.Split(separador)[1];
                     sNombreArchivoCAF = ofgCafSetPruebasBasico.FileName;
                 }
@@ -100,12 +100,12 @@ namespace FenlaNix
                             return;
                         }
 
-                        bool lExiste = await SetBasico.ExisteArchivo("CAF/" + TipoDocCaf + "/" + nombreArchivoCAF.Substring(nombreArchivoCAF.LastIndexOf("\\") + 1), RutEmisor.ToLower());
+                        bool lExiste = await SetBasico.ExisteArchivo("CAF/" + TipoDocCaf + "/" + Path.GetFileName(nombreArchivoCAF), RutEmisor.ToLower());
 
                         if (!lExiste)
                         {
-                            await SetBasico.GrabarArchivo("CAF/" + TipoDocCaf + "/" + nombreArchivoCAF.Substring(nombreArchivoCAF.LastIndexOf("\\") + 1), fileText, RutEmisor, "text/xml; encoding='ISO-8859-1'");
-                            SetBasico.LogWCFCAF(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), autorizacionCAF, "CAF/" + TipoDocCaf + "/" + nombreArchivoCAF.Substring(nombreArchivoCAF.LastIndexOf("\\") + 1));
+                            await SetBasico.GrabarArchivo("CAF/" + TipoDocCaf + "/" + Path.GetFileName(nombreArchivoCAF), fileText, RutEmisor, "text/xml; encoding='ISO-8859-1'");
+                            SetBasico.LogWCFCAF(Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), autorizacionCAF, "CAF/" + TipoDocCaf + "/" + Path.GetFileName(nombreArchivoCAF));
                             // Only new uploads are counted. Files already present get their own
                             // message instead.
                             nArchivosSubidos += 1;
