@@ -7,7 +7,7 @@ using System.ComponentModel;
 using TalsaTo.SII.Model;
 using System.Runtime.Serialization;
 
-namespace TalsaTo.SII.Model
+namespace Core.CustomAttributes
 {
     /// <summary>
     /// JSON converter between Unix-epoch seconds and DateTime, used wherever it is named in a
@@ -73,7 +73,10 @@ namespace TalsaTo.SII.Model
             writer.WriteValue(ticks);
         }       
     }
+}
 
+namespace TalsaTo.SII.Model
+{
     public static class Extensions
     {
         /// <summary>

@@ -1,4 +1,4 @@
-namespace lanmeVex.Models.SII.DTE {
+namespace TalsaTo.SII.Model.DTE {
     /// <summary>
     /// Each member's XmlEnum text is what XmlSerializer writes and expects to read. The C# numeric
     /// value never reaches the XML, so reading text not listed here fails deserialization.

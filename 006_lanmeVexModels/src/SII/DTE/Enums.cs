@@ -1,4 +1,4 @@
-namespace lanmeVex.Models.SII.DTE
+namespace TalsaTo.SII.Model.DTE
 {
 using System.Xml.Serialization;
 
@@ -235,16 +235,16 @@ public enum DTEType {
     Factura = 30,
     
     [System.Xml.Serialization.XmlEnumAttribute("33")]
-    FacturaElectronica = 33,
+    Item33 = 33,
 
     [System.Xml.Serialization.XmlEnumAttribute("34")]
     FacturaNoAfectaOExentaElectronica = 34,
 
     [System.Xml.Serialization.XmlEnumAttribute("39")]
-    BoletasElectronica = 39,
+    Item39 = 39,
 
     [System.Xml.Serialization.XmlEnumAttribute("41")]
-    BoletasNoAfectasOExentasElectronica = 41,
+    BoletaExenta = 41,
     
     [System.Xml.Serialization.XmlEnumAttribute("43")]
     Liquidacion_FacturaElectronica = 43,
@@ -253,28 +253,28 @@ public enum DTEType {
     FacturaDeCompra = 45,
     
     [System.Xml.Serialization.XmlEnumAttribute("46")]
-    FacturaDeCompraElectronica = 46,
+    Item46 = 46,
     
     [System.Xml.Serialization.XmlEnumAttribute("52")]
-    GuiaDeDespachoElectronica = 52,
+    Item52 = 52,
     
     [System.Xml.Serialization.XmlEnumAttribute("56")]
-    NotaDeDebitoElectronica = 56,
+    Item56 = 56,
     
     [System.Xml.Serialization.XmlEnumAttribute("60")]
     NotaDeCredito = 60,
     
     [System.Xml.Serialization.XmlEnumAttribute("61")]
-    NotaDeCreditoElectronica = 61,
+    Item61 = 61,
     
     [System.Xml.Serialization.XmlEnumAttribute("110")]
-    FacturaDeExportacion = 110,
+    FacturaExportacion = 110,
     
     [System.Xml.Serialization.XmlEnumAttribute("111")]
-    NotaDeDebitoDeExportacion = 111,
+    NotaDebitoExportacion = 111,
     
     [System.Xml.Serialization.XmlEnumAttribute("112")]
-    NotaDeCreditoDeExportacion = 112,
+    NotaCreditoExportacion = 112,
     
     [System.Xml.Serialization.XmlEnumAttribute("801")]
     OrdenDeCompra = 801,
@@ -380,7 +380,7 @@ public enum DTEType {
 public enum DineroPorcentajeType {
     
     [System.Xml.Serialization.XmlEnumAttribute("%")]
-    Porcentaje,
+    Item,
     
     [System.Xml.Serialization.XmlEnumAttribute("$")]
     Monto,

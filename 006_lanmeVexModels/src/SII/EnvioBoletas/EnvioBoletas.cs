@@ -1,4 +1,4 @@
-namespace lanmeVex.Models.SII.EnvioBoletas {
+namespace TalsaTo.SII.Model.EnvioBoletas {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
     [global::System.SerializableAttribute()]
     public enum BOLETADefTypeDocumentoDetalleIndExe {
@@ -10,7 +10,7 @@ namespace lanmeVex.Models.SII.EnvioBoletas {
         Afecto,
 
         [global::System.Xml.Serialization.XmlEnumAttribute("1")]
-        ExentoNoAfecto,
+        Item1,
 
         [global::System.Xml.Serialization.XmlEnumAttribute("2")]
         NoFacturable,

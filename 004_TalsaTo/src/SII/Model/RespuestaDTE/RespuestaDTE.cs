@@ -1,5 +1,7 @@
 using System.Xml.Serialization;
 
+using TalsaTo.SII.Model.DTE;
+
 namespace TalsaTo.SII.Model.RespuestaDTE
 {
 [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]

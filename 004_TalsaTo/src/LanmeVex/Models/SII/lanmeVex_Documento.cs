@@ -1,0 +1,62 @@
+using lanmeVex.Models.NoSII;
+using System;
+using System.Xml.Serialization;
+
+namespace lanmeVex.Models.SII
+{
+    /// <summary>
+    /// Intake document of the lanmeVex client: its own data (lanmeVex) plus one SII document, a
+    /// Boleta, a Documento, an Exportaciones or a whole DTE.
+    /// </summary>
+    [Serializable]
+    [XmlType(AnonymousType = true)]
+    [XmlRoot(IsNullable = false)]
+    public class lanmeVex_Documento
+    {
+        public lanmeVex_NoSII lanmeVex { get; set; }
+
+        public EnvioBoletas.BOLETADefTypeDocumento Boleta { get; set; }
+
+        public DTE.Documento Documento { get; set; }
+
+        public TalsaTo.SII.Model.DTE.Exportaciones Exportaciones { get; set; }
+
+        public DTE.DTE DTE { get; set; }
+    }
+}
+
+namespace lanmeVex.Models.SII.DTE
+{
+    /// <summary>
+    /// The SII DTE as the lanmeVex client sends it; same content as TalsaTo.SII.Model.DTE.DTE.
+    /// </summary>
+    [Serializable]
+    [XmlType("lanmeVexDTE", Namespace = "http://www.sii.cl/SiiDte")]
+    public class DTE : TalsaTo.SII.Model.DTE.DTE
+    {
+    }
+
+    [Serializable]
+    [XmlType("lanmeVexDocumento", Namespace = "http://www.sii.cl/SiiDte")]
+    public class Documento : TalsaTo.SII.Model.DTE.Documento
+    {
+    }
+}
+
+namespace lanmeVex.Models.SII.EnvioBoletas
+{
+    /// <summary>
+    /// The SII boleta as the lanmeVex client sends it; same content as TalsaTo.SII.Model.EnvioBoletas.BOLETADefType.
+    /// </summary>
+    [Serializable]
+    [XmlType("lanmeVexBOLETADefType", Namespace = "http://www.sii.cl/SiiDte")]
+    public class BOLETADefType : TalsaTo.SII.Model.EnvioBoletas.BOLETADefType
+    {
+    }
+
+    [Serializable]
+    [XmlType("lanmeVexBOLETADefTypeDocumento", Namespace = "http://www.sii.cl/SiiDte")]
+    public class BOLETADefTypeDocumento : TalsaTo.SII.Model.EnvioBoletas.BOLETADefTypeDocumento
+    {
+    }
+}

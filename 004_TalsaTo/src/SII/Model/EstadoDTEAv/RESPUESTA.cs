@@ -1,0 +1,36 @@
+using System;
+using System.Xml.Serialization;
+
+namespace TalsaTo.SII.Model.EstadoDTEAv
+{
+    /// <summary>
+    /// SII web-service reply: RESPUESTA, RESP_HDR and RESP_BODY in the SII namespace, their fields unqualified.
+    /// </summary>
+    [Serializable]
+    [XmlType(AnonymousType = true, Namespace = "http://www.sii.cl/XMLSchema")]
+    [XmlRoot(Namespace = "http://www.sii.cl/XMLSchema", IsNullable = false)]
+    public class RESPUESTA
+    {
+        public RESPUESTARESP_HDR RESP_HDR { get; set; }
+    }
+
+    [Serializable]
+    [XmlType(AnonymousType = true, Namespace = "http://www.sii.cl/XMLSchema")]
+    public class RESPUESTARESP_HDR
+    {
+        [XmlElement(Namespace = "")]
+        public string ESTADO { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string GLOSA_ESTADO { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string ERR_CODE { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string GLOSA_ERR { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string NUM_ATENCION { get; set; }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Xml.Serialization;
+
+namespace TalsaTo.SII.Model.EstadoUp
+{
+    /// <summary>
+    /// SII web-service reply: RESPUESTA, RESP_HDR and RESP_BODY in the SII namespace, their fields unqualified.
+    /// </summary>
+    [Serializable]
+    [XmlType(AnonymousType = true, Namespace = "http://www.sii.cl/XMLSchema")]
+    [XmlRoot(Namespace = "http://www.sii.cl/XMLSchema", IsNullable = false)]
+    public class RESPUESTA
+    {
+        public RESPUESTARESP_HDR RESP_HDR { get; set; }
+
+        public RESPUESTARESP_BODY RESP_BODY { get; set; }
+    }
+
+    [Serializable]
+    [XmlType(AnonymousType = true, Namespace = "http://www.sii.cl/XMLSchema")]
+    public class RESPUESTARESP_HDR
+    {
+        [XmlElement(Namespace = "")]
+        public string TRACKID { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string ESTADO { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string GLOSA { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string NUM_ATENCION { get; set; }
+    }
+
+    [Serializable]
+    [XmlType(AnonymousType = true, Namespace = "http://www.sii.cl/XMLSchema")]
+    public class RESPUESTARESP_BODY
+    {
+        [XmlElement(Namespace = "")]
+        public string TIPO_DOCTO { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string INFORMADOS { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string ACEPTADOS { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string RECHAZADOS { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string REPAROS { get; set; }
+    }
+}

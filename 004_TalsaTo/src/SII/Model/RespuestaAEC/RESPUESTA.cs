@@ -1,0 +1,29 @@
+using System;
+using System.Xml.Serialization;
+
+namespace TalsaTo.SII.Model.RespuestaAEC
+{
+    /// <summary>
+    /// SII web-service reply: RESPUESTA, RESP_HDR and RESP_BODY in the SII namespace, their fields unqualified.
+    /// </summary>
+    [Serializable]
+    [XmlType(AnonymousType = true, Namespace = "http://www.sii.cl/XMLSchema")]
+    [XmlRoot(Namespace = "http://www.sii.cl/XMLSchema", IsNullable = false)]
+    public class RESPUESTA
+    {
+        public RESPUESTARESP_HDR RESP_HDR { get; set; }
+
+        public RESPUESTARESP_BODY RESP_BODY { get; set; }
+    }
+
+    [Serializable]
+    [XmlType(AnonymousType = true, Namespace = "http://www.sii.cl/XMLSchema")]
+    public class RESPUESTARESP_HDR
+    {
+        [XmlElement(Namespace = "")]
+        public string ESTADO { get; set; }
+
+        [XmlElement(Namespace = "")]
+        public string GLOSA { get; set; }
+    }
+}
