@@ -53,18 +53,18 @@ namespace FenlaNix
                 ProccesMessageEvent("Certificado");
 
                 // Obtener CAF 
-                archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.Boleta);
+                archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.Item39);
                 // Each document type is fetched on its own call. Its errors are caught inside
                 // DescargarCafBlob, so one failing type does not stop the next.
-                ProccesMessageEvent(DTEType.Boleta.ToString());
-                archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.Factura);
-                ProccesMessageEvent(DTEType.Factura.ToString());
-                archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.NotaCredito);
-                ProccesMessageEvent(DTEType.NotaCredito.ToString());
-                archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.NotaDebito);
-                ProccesMessageEvent(DTEType.NotaDebito.ToString());
-                archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.GuiaDespacho);
-                ProccesMessageEvent(DTEType.GuiaDespacho.ToString());
+                ProccesMessageEvent(DTEType.Item39.ToString());
+                archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.Item33);
+                ProccesMessageEvent(DTEType.Item33.ToString());
+                archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.Item61);
+                ProccesMessageEvent(DTEType.Item61.ToString());
+                archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.Item56);
+                ProccesMessageEvent(DTEType.Item56.ToString());
+                archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.Item52);
+                ProccesMessageEvent(DTEType.Item52.ToString());
                 archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.FacturaExportacion);
                 ProccesMessageEvent(DTEType.FacturaExportacion.ToString());
                 archivoGrabado = await DescargarCafBlob(rutEmisor, DTEType.NotaCreditoExportacion);

@@ -314,7 +314,7 @@ namespace TalsaTo.Tools
                 {
                     ItemRespuestaEnvioDTE = new RespuestaDTEResultadoRecepcionEnvioRecepcionDTE();
 
-                    ItemRespuestaEnvioDTE.TipoDTE = (TalsaTo.SII.Model.RespuestaDTE.DTEType)Convert.ToInt32(ItemDTE.Documento.Encabezado.IdDoc.TipoDTE);
+                    ItemRespuestaEnvioDTE.TipoDTE = (TalsaTo.SII.Model.DTE.DTEType)Convert.ToInt32(ItemDTE.Documento.Encabezado.IdDoc.TipoDTE);
                     ItemRespuestaEnvioDTE.Folio = ItemDTE.Documento.Encabezado.IdDoc.Folio;
                     // The date string is parsed with the current culture's rules.
                     ItemRespuestaEnvioDTE.FchEmis = ItemRespuestaEnvioDTE.FchEmis = Convert.ToDateTime(ItemDTE.Documento.Encabezado.IdDoc.FchEmis);
@@ -401,15 +401,15 @@ namespace TalsaTo.Tools
                     // TipoDTE of the reply enum.
                     if (ItemDTE.Documento.Encabezado.IdDoc.TipoDTE == TalsaTo.SII.Model.DTE.DTEType.Item33)
                     {
-                        ItemRespuestaDocumentoDTE.TipoDTE = TalsaTo.SII.Model.RespuestaDTE.DTEType.Item33;
+                        ItemRespuestaDocumentoDTE.TipoDTE = TalsaTo.SII.Model.DTE.DTEType.Item33;
                     }
                     else if (ItemDTE.Documento.Encabezado.IdDoc.TipoDTE == TalsaTo.SII.Model.DTE.DTEType.Item61)
                     {
-                        ItemRespuestaDocumentoDTE.TipoDTE = TalsaTo.SII.Model.RespuestaDTE.DTEType.Item61;
+                        ItemRespuestaDocumentoDTE.TipoDTE = TalsaTo.SII.Model.DTE.DTEType.Item61;
                     }
                     else if (ItemDTE.Documento.Encabezado.IdDoc.TipoDTE == TalsaTo.SII.Model.DTE.DTEType.Item56)
                     {
-                        ItemRespuestaDocumentoDTE.TipoDTE = TalsaTo.SII.Model.RespuestaDTE.DTEType.Item56;
+                        ItemRespuestaDocumentoDTE.TipoDTE = TalsaTo.SII.Model.DTE.DTEType.Item56;
                     }
 
                     ItemRespuestaDocumentoDTE.Folio = ItemDTE.Documento.Encabezado.IdDoc.Folio;

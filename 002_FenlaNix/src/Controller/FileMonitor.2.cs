@@ -313,11 +313,11 @@ namespace FenlaNix.Controller
                                 // and folio.
                                 if (ListaAutorizacionCAF == null)
                                 {
-                                    autorizacionCaf = ObtenerAutorizacionCAFLocal(TalsaTo.SII.Model.DTE.DTEType.FACTURAELECTRONICA_BOLETA, Convert.ToInt32(boleta.Documento.Encabezado.IdDoc.Folio));
+                                    autorizacionCaf = ObtenerAutorizacionCAFLocal(TalsaTo.SII.Model.DTE.DTEType.Item39, Convert.ToInt32(boleta.Documento.Encabezado.IdDoc.Folio));
                                 }
                                 else
                                 {
-                                    autorizacionCaf = BuscarAutorizacionCAFLocal(ListaAutorizacionCAF, TalsaTo.SII.Model.DTE.DTEType.FACTURAELECTRONICA_BOLETA, Convert.ToInt32(boleta.Documento.Encabezado.IdDoc.Folio));
+                                    autorizacionCaf = BuscarAutorizacionCAFLocal(ListaAutorizacionCAF, TalsaTo.SII.Model.DTE.DTEType.Item39, Convert.ToInt32(boleta.Documento.Encabezado.IdDoc.Folio));
                                 }
                                 string RutEmisorSinDV = boleta.Documento.Encabezado.Emisor.RUTEmisor;
                                 // The certificate is loaded once, for the issuer of the first item
@@ -366,7 +366,7 @@ namespace FenlaNix.Controller
                                         // value it had before.
                                         foreach (lanmeVex_Documento eDoc in fenleniaDocumento)
                                         {
-                                            if (eDoc.Boleta != null && eDoc.Boleta.Encabezado.IdDoc.TipoDTE == lanmeVex.Models.SII.DTE.DTEType.FACTURAELECTRONICA_BOLETA &&
+                                            if (eDoc.Boleta != null && eDoc.Boleta.Encabezado.IdDoc.TipoDTE == global::TalsaTo.SII.Model.DTE.DTEType.Item39 &&
                                                 eDoc.Boleta.Encabezado.IdDoc.Folio == boletaFirmada.Documento.Encabezado.IdDoc.Folio)
                                             {
                                                 _fenleniaDoc = eDoc;

@@ -435,7 +435,7 @@ namespace FenlaNix.Controller
                                         // _fenleniaDoc keeps its previous value.
                                         foreach (var fenleniaDoc in fenleniaDocs)
                                         {
-                                            if (fenleniaDoc.Boleta != null && fenleniaDoc.Boleta.Encabezado.IdDoc.TipoDTE == lanmeVex.Models.SII.DTE.DTEType.Item39 && fenleniaDoc.Boleta.Encabezado.IdDoc.Folio == BoletaSigned.Documento.Encabezado.IdDoc.Folio)
+                                            if (fenleniaDoc.Boleta != null && fenleniaDoc.Boleta.Encabezado.IdDoc.TipoDTE == global::TalsaTo.SII.Model.DTE.DTEType.Item39 && fenleniaDoc.Boleta.Encabezado.IdDoc.Folio == BoletaSigned.Documento.Encabezado.IdDoc.Folio)
                                             {
                                                 _fenleniaDoc = fenleniaDoc;
                                                 break;

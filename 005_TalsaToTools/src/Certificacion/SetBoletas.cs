@@ -29,7 +29,7 @@ namespace TalsaTo.Tools.Certificacion
             List<BOLETADefType> ListaBoletasDefType = new List<BOLETADefType>();
             List<EmisionVentasModel> ListaNotasCredito = new List<EmisionVentasModel>();
             // CAF ranges are fetched for the issuer and passed through to GenerarConsumoFolios.
-            List<RangoDocumentosCAF> ListaCAF = await SetBasico.DescargarCafBlob(RutEmisor, DTEType.Boleta);
+            List<RangoDocumentosCAF> ListaCAF = await SetBasico.DescargarCafBlob(RutEmisor, DTEType.Item39);
 
             BOLETADefType Boleta;
             if (OrigenAzure) 
@@ -233,7 +233,7 @@ namespace TalsaTo.Tools.Certificacion
 
             int RangoActual = 0;
             ConsumoFoliosDocumentoConsumoFoliosResumen docConsumoFoliosResumen = new ConsumoFoliosDocumentoConsumoFoliosResumen();
-            docConsumoFoliosResumen.TipoDocumento = Convert.ToInt32(DTEType.Boleta).ToString();
+            docConsumoFoliosResumen.TipoDocumento = Convert.ToInt32(DTEType.Item39).ToString();
             docConsumoFoliosResumen.MntNeto = MontoNetoResumen.ToString();
             docConsumoFoliosResumen.MntIva = MontoIvaResumen.ToString();
             // The string "19,00" parses to 19 only under a culture whose decimal separator is a
@@ -304,7 +304,7 @@ namespace TalsaTo.Tools.Certificacion
             if (ListaNotasCredito != null && ListaNotasCredito.Count() > 0)
             {
                 docConsumoFoliosResumen = new ConsumoFoliosDocumentoConsumoFoliosResumen();
-                docConsumoFoliosResumen.TipoDocumento = Convert.ToInt32(DTEType.NCE).ToString();
+                docConsumoFoliosResumen.TipoDocumento = Convert.ToInt32(DTEType.Item61).ToString();
                 // This summary reuses the receipt totals computed above, not amounts taken from
                 // the credit notes. The credit note list carries only folios into this method.
                 docConsumoFoliosResumen.MntNeto = MontoNetoResumen.ToString();
@@ -348,9 +348,9 @@ namespace TalsaTo.Tools.Certificacion
 
             //  Si se indica, crea resúmenes vacíos de los tipos de documento que no vienen en el Envío.
             List<int> ListaTiposDTE = new List<int>();
-            ListaTiposDTE.Add(Convert.ToInt32(DTEType.Boleta));
+            ListaTiposDTE.Add(Convert.ToInt32(DTEType.Item39));
             ListaTiposDTE.Add(Convert.ToInt32(DTEType.BoletaExenta));
-            ListaTiposDTE.Add(Convert.ToInt32(DTEType.NCE));
+            ListaTiposDTE.Add(Convert.ToInt32(DTEType.Item61));
             
             if (CrearResumenesVacios)
             {
