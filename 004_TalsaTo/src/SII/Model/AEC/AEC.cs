@@ -92,7 +92,7 @@ namespace TalsaTo.SII.Model.AEC
         [XmlElement(DataType="base64Binary")]
         public byte[] ImagenDTE { get; set; }
         [XmlElement("Recibo")]
-        public TalsaTo.SII.Model.EnvioRecibos.ReciboDefType[] Recibo { get; set; }
+        public ReciboDefType[] Recibo { get; set; }
         [XmlElement(DataType="base64Binary")]
         public byte[] ImagenAR { get; set; }
         public DateTime TmstFirma { get; set; }
@@ -175,6 +175,11 @@ namespace TalsaTo.SII.Model.AEC
 
     [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
     public partial class DTEDefTypeExportaciones : TalsaTo.SII.Model.DTE.Exportaciones
+    {
+    }
+
+    [XmlType("AECReciboDefType", Namespace="http://www.sii.cl/SiiDte")]
+    public partial class ReciboDefType : TalsaTo.SII.Model.EnvioRecibos.ReciboDefType
     {
     }
 }

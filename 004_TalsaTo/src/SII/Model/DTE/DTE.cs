@@ -32,7 +32,8 @@ namespace TalsaTo.SII.Model.DTE
         [XmlElement("Comisiones")]
         public DocumentoComisiones[] Comisiones { get; set; }
         public DocumentoTED TED { get; set; }
-        public DateTime TmstFirma { get; set; }
+        public string TmstFirma { get; set; }
+        public lanmeVex.Models.NoSII.DOCUMENTONoSII NoSII { get; set; }
         [XmlAttribute(DataType="ID")]
         public string ID { get; set; }
     }
@@ -441,8 +442,7 @@ namespace TalsaTo.SII.Model.DTE
         public DTEType TipoDTE { get; set; }
         [XmlElement(DataType="positiveInteger")]
         public string Folio { get; set; }
-        [XmlElement(DataType="date")]
-        public DateTime FchEmis { get; set; }
+        public string FchEmis { get; set; }
         public DocumentoEncabezadoIdDocIndNoRebaja IndNoRebaja { get; set; }
         [XmlIgnore]
         public bool IndNoRebajaSpecified { get; set; }
@@ -631,6 +631,7 @@ namespace TalsaTo.SII.Model.DTE
     {
         [XmlAttribute]
         public DocumentoTEDFRMTAlgoritmo algoritmo { get; set; }
+        [XmlText]
         public string Value { get; set; }
     }
 
@@ -830,6 +831,7 @@ namespace TalsaTo.SII.Model.DTE
     {
         [XmlAttribute]
         public ExportacionesTEDFRMTAlgoritmo algoritmo { get; set; }
+        [XmlText]
         public string Value { get; set; }
     }
 
@@ -1112,9 +1114,8 @@ namespace TalsaTo.SII.Model.DTE
         public DocumentoTEDDDCAFDARNG RNG { get; set; }
         [XmlElement(DataType="date")]
         public DateTime FA { get; set; }
-        [XmlElement("DSAPK", typeof(DocumentoTEDDDCAFDADSAPK))]
-        [XmlElement("RSAPK", typeof(DocumentoTEDDDCAFDARSAPK))]
-        public object Item { get; set; }
+        public DocumentoTEDDDCAFDADSAPK DSAPK { get; set; }
+        public DocumentoTEDDDCAFDARSAPK RSAPK { get; set; }
         public long IDK { get; set; }
     }
 
@@ -1123,6 +1124,7 @@ namespace TalsaTo.SII.Model.DTE
     {
         [XmlAttribute]
         public string algoritmo { get; set; } = "SHA1withRSA";
+        [XmlText]
         public string Value { get; set; }
     }
 
@@ -1148,9 +1150,8 @@ namespace TalsaTo.SII.Model.DTE
         public ExportacionesTEDDDCAFDARNG RNG { get; set; }
         [XmlElement(DataType="date")]
         public DateTime FA { get; set; }
-        [XmlElement("DSAPK", typeof(ExportacionesTEDDDCAFDADSAPK))]
-        [XmlElement("RSAPK", typeof(ExportacionesTEDDDCAFDARSAPK))]
-        public object Item { get; set; }
+        public ExportacionesTEDDDCAFDADSAPK DSAPK { get; set; }
+        public ExportacionesTEDDDCAFDARSAPK RSAPK { get; set; }
         public long IDK { get; set; }
     }
 
@@ -1159,6 +1160,7 @@ namespace TalsaTo.SII.Model.DTE
     {
         [XmlAttribute]
         public string algoritmo { get; set; } = "SHA1withRSA";
+        [XmlText]
         public string Value { get; set; }
     }
 

@@ -316,6 +316,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
     {
         [XmlAttribute]
         public BOLETADefTypeDocumentoTEDFRMTAlgoritmo algoritmo { get; set; }
+        [XmlText]
         public string Value { get; set; }
     }
 
@@ -337,9 +338,8 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public BOLETADefTypeDocumentoTEDDDCAFDARNG RNG { get; set; }
         [XmlElement(DataType="date")]
         public DateTime FA { get; set; }
-        [XmlElement("DSAPK", typeof(BOLETADefTypeDocumentoTEDDDCAFDADSAPK))]
-        [XmlElement("RSAPK", typeof(BOLETADefTypeDocumentoTEDDDCAFDARSAPK))]
-        public object Item { get; set; }
+        public BOLETADefTypeDocumentoTEDDDCAFDADSAPK DSAPK { get; set; }
+        public BOLETADefTypeDocumentoTEDDDCAFDARSAPK RSAPK { get; set; }
         public long IDK { get; set; }
     }
 
@@ -348,6 +348,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
     {
         [XmlAttribute]
         public string algoritmo { get; set; } = "SHA1withRSA";
+        [XmlText]
         public string Value { get; set; }
     }
 

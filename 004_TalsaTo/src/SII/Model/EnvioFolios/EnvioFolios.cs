@@ -7,7 +7,8 @@ namespace TalsaTo.SII.Model.EnvioFolios
     [XmlRoot(Namespace="http://www.sii.cl/SiiDte", IsNullable=false)]
     public partial class ConsumoFolios
     {
-        public ConsumoFoliosDocumentoConsumoFolios DocumentoConsumoFolios { get; set; }
+        [XmlElement("DocumentoConsumoFolios")]
+        public ConsumoFoliosDocumentoConsumoFolios[] DocumentoConsumoFolios { get; set; }
         [XmlElement(Namespace="http://www.w3.org/2000/09/xmldsig#")]
         public SignatureType Signature { get; set; }
         [XmlAttribute]
@@ -17,7 +18,8 @@ namespace TalsaTo.SII.Model.EnvioFolios
     [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
     public partial class ConsumoFoliosDocumentoConsumoFolios
     {
-        public ConsumoFoliosDocumentoConsumoFoliosCaratula Caratula { get; set; }
+        [XmlElement("Caratula")]
+        public ConsumoFoliosDocumentoConsumoFoliosCaratula[] Caratula { get; set; }
         [XmlElement("Resumen")]
         public ConsumoFoliosDocumentoConsumoFoliosResumen[] Resumen { get; set; }
         [XmlAttribute(DataType="ID")]

@@ -69,6 +69,6 @@ namespace TalsaTo.SII.Model.RespuestaDTE
         [XmlEnum("4")]
         Item4,
         [XmlEnum("99")]
-        Item99,
+        Item5,
     }
 }
