@@ -2,6 +2,7 @@ using TalsaTo.SII.Model;
 using TalsaTo.SII.Model.DTE;
 using FenlaNix.Properties;
 using lanmeVex.Models.NoSII;
+using lanmeVex.Models.SII;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,11 +77,11 @@ namespace FenlaNix.Controller
                 TalsaTo.StaticConfig.JobType tipo = TalsaTo.Tools.DTETools.verificaXML(xml_raw);
                 WriteLog(String.Format("Tipo: {0}", tipo.ToString()), true);
 
-                if (tipo == TalsaTo.StaticConfig.JobType.lanmeVexDTE)
+                if (tipo == TalsaTo.StaticConfig.JobType.LanmeVexDoc)
                 {
                     lanmeVex_Documento eDoc = null;
                     string strTalsaTo = "";
-                    eDoc = TalsaTo.Tools.DTETools.ConvertToLanmeVexDocumento(xml_raw, ref strTalsaTo);
+                    eDoc = TalsaTo.Tools.DTETools.ConvertToLanmeVexDocumento(xml_raw, out strTalsaTo);
                     // These wrappers are matched later by document type and folio to choose
                     // _fenleniaDoc for each signed item. The list keeps every wrapper from the batch,
                     // in file order.
@@ -94,7 +95,7 @@ namespace FenlaNix.Controller
                 if (tipo == TalsaTo.StaticConfig.JobType.DTE)
                 {
                     WriteLog("Validando Factura Electronica", true);
-                    Verificado = TalsaTo.Tools.DTETools.IsValidDocumento(xml_raw, false, ref Error);
+                    Verificado = TalsaTo.Tools.DTETools.IsValidDocumento(xml_raw, false, out Error);
                     if (Verificado)
                     {
                         documento = TalsaTo.Tools.DTETools.ConvertToDocumento(xml_raw);
@@ -117,10 +118,10 @@ namespace FenlaNix.Controller
                     }
                 }
 
-                if (tipo == TalsaTo.StaticConfig.JobType.Exportacion)
+                if (tipo == TalsaTo.StaticConfig.JobType.Exportaciones)
                 {
                     WriteLog("Validando Factura Exportacion", true);
-                    Verificado = TalsaTo.Tools.DTETools.IsValidExportacion(xml_raw, false, ref Error);
+                    Verificado = TalsaTo.Tools.DTETools.IsValidExportacion(xml_raw, false, out Error);
                     if (Verificado)
                     {
                         exportacion = TalsaTo.Tools.DTETools.ConvertToExportacion(xml_raw);
@@ -149,7 +150,7 @@ namespace FenlaNix.Controller
                     itemsValidados.Add(xml_raw);
                     itemsValidadosPath.Add(item);
                 }
-                if (tipo == TalsaTo.StaticConfig.JobType.BOLETA)
+                if (tipo == TalsaTo.StaticConfig.JobType.Boleta)
                 {
                     WriteLog("Validando Boleta", true);
                     // No schema validation runs for boletas. Only the conversion result decides,
@@ -177,7 +178,7 @@ namespace FenlaNix.Controller
                         WriteLog(" - No Valida", false);
                     }
                 }
-                if (tipo == TalsaTo.StaticConfig.JobType.CONSUMOFOLIOS)
+                if (tipo == TalsaTo.StaticConfig.JobType.ConsumoFolios)
                 {
                     WriteLog("Validando Consumo de Folio", true);
                     Verificado = true;
@@ -246,10 +247,10 @@ namespace FenlaNix.Controller
                     }
                 }
 
-                if (tipo == TalsaTo.StaticConfig.JobType.ENVIODTE)
+                if (tipo == TalsaTo.StaticConfig.JobType.EnvioDTE)
                 {
                     WriteLog("Validando Factura Electronica", true);
-                    Verificado = TalsaTo.Tools.DTETools.IsValidEnvioDTE(xml_raw, false, ref Error);
+                    Verificado = TalsaTo.Tools.DTETools.IsValidEnvioDTE(xml_raw, false, out Error);
                     if (Verificado)
                     {
                         envioDTE = TalsaTo.Tools.DTETools.ConvertToEnvioDTE(xml_raw);
@@ -295,13 +296,13 @@ namespace FenlaNix.Controller
                             String siValFormateado = siVal;
                             TalsaTo.StaticConfig.JobType toduin = TalsaTo.Tools.DTETools.verificaXML(siVal);
 
-                            if (toduin == TalsaTo.StaticConfig.JobType.lanmeVexDTE)
+                            if (toduin == TalsaTo.StaticConfig.JobType.LanmeVexDoc)
                             {
                                 siValFormateado = FormatearContenidoXml(siVal);
                                 toduin = TalsaTo.Tools.DTETools.verificaXML(siValFormateado);
                             }
 
-                            if (toduin == TalsaTo.StaticConfig.JobType.BOLETA)
+                            if (toduin == TalsaTo.StaticConfig.JobType.Boleta)
                             {
                                 WriteLog("Procesando Boleta", true);
                                 System.Console.WriteLine("Inicio proceso Boleta: " + DateTime.Now.ToString("hh:mm:ss fffff"));
@@ -514,7 +515,7 @@ namespace FenlaNix.Controller
                                     itemsValidadosPath.RemoveAt(id);
                                 }
                             }
-                            else if (toduin == TalsaTo.StaticConfig.JobType.ENVIODTE) {
+                            else if (toduin == TalsaTo.StaticConfig.JobType.EnvioDTE) {
                                 System.Console.WriteLine("Inicio proceso EnvioDTE: " + DateTime.Now.ToString("hh:mm:ss fffff"));
                                 WriteLog("Procesando EnvioDTE", true);
                                 // The envelope printed and written here is the object parsed
@@ -542,7 +543,7 @@ namespace FenlaNix.Controller
                                 GC.WaitForPendingFinalizers();
                                 File.Delete(itemsValidadosFirmadosPath[id]);
                             }
-                            else if (toduin == TalsaTo.StaticConfig.JobType.Exportacion)
+                            else if (toduin == TalsaTo.StaticConfig.JobType.Exportaciones)
                             {
                                 System.Console.WriteLine("Inicio proceso DTE: " + DateTime.Now.ToString("hh:mm:ss fffff"));
                                 AUTORIZACION autorizacionCaf = null;
@@ -657,7 +658,7 @@ namespace FenlaNix.Controller
                                 GC.WaitForPendingFinalizers();
                                 File.Delete(itemsValidadosFirmadosPath[id]);
                             }
-                            else if (toduin == TalsaTo.StaticConfig.JobType.CONSUMOFOLIOS)
+                            else if (toduin == TalsaTo.StaticConfig.JobType.ConsumoFolios)
                             {
                                 pathConProceso = String.Format("{0}", _Path + ProcessFolder);
                                 if (!Directory.Exists(pathConProceso))
@@ -698,10 +699,10 @@ namespace FenlaNix.Controller
                         // unformatted, so they arrive as lanmeVexDTE, which is why that type is
                         // listed.
                         TalsaTo.StaticConfig.JobType toduin = TalsaTo.Tools.DTETools.verificaXML(siFirmado);
-                        if (toduin == TalsaTo.StaticConfig.JobType.DTE || toduin == TalsaTo.StaticConfig.JobType.BOLETA ||
+                        if (toduin == TalsaTo.StaticConfig.JobType.DTE || toduin == TalsaTo.StaticConfig.JobType.Boleta ||
                             toduin == TalsaTo.StaticConfig.JobType.Token ||
-                            toduin == TalsaTo.StaticConfig.JobType.lanmeVexRCOF || toduin == TalsaTo.StaticConfig.JobType.CONSUMOFOLIOS ||
-                            toduin == TalsaTo.StaticConfig.JobType.lanmeVexDTE)
+                            toduin == TalsaTo.StaticConfig.JobType.lanmeVexRCOF || toduin == TalsaTo.StaticConfig.JobType.ConsumoFolios ||
+                            toduin == TalsaTo.StaticConfig.JobType.LanmeVexDoc)
                         {
                             pathConProceso = String.Format("{0}", _Path + ProcessFolder);
                             if (!Directory.Exists(pathConProceso))

@@ -6,6 +6,7 @@ using TalsaTo.SII.Model.EnvioFolios;
 using TalsaTo.SII.Model.IECV;
 using TalsaTo.Tools;
 using lanmeVex.Models.NoSII;
+using lanmeVex.Models.SII;
 using FenlaNix.Properties;
 using System;
 using System.Collections.Generic;
@@ -107,10 +108,10 @@ namespace FenlaNix.Controller
                             // of month 3 gives "...\3\5\39\1200".
                             pathResult = string.Format("{0}{1}\\{2}\\{3}\\{4}\\{5}\\{6}", _Path, ProcessFolder, fechaDoc.Year, fechaDoc.Month, fechaDoc.Day, (Int32)Boleta.Documento.Encabezado.IdDoc.TipoDTE, Boleta.Documento.Encabezado.IdDoc.Folio);
                         }
-                        else if (tipoDoc == JobType.Exportacion)
+                        else if (tipoDoc == JobType.Exportaciones)
                         {
                             String encryption = "";
-                            DTE docExp = DTETools.ConvertToDTE(XmlBoleta, ref encryption);
+                            DTE docExp = DTETools.ConvertToDTE(XmlBoleta, out encryption);
                             Exportaciones = docExp.Exportaciones;
                             fechaDoc = Convert.ToDateTime(Exportaciones.Encabezado.IdDoc.FchEmis);
                             // The TipoDTE enum name carries an "Item" prefix. Removing it gives
@@ -140,13 +141,13 @@ namespace FenlaNix.Controller
                             DateTime fechaLibro = Convert.ToDateTime(caratula.FchInicio);
                             pathResult = string.Format("{0}{1}\\{2}\\{3}\\{4}\\{5}\\{6}", _Path, ProcessFolder, fechaLibro.Year, fechaLibro.Month, fechaLibro.Day, "RCOF", caratula.Correlativo);
                         }
-                        else if (tipoDoc == JobType.RCOFLanmeVex)
+                        else if (tipoDoc == JobType.lanmeVexRCOF)
                         {
                             RCOF = DTETools.ConvertToLanmeVexRCOF(XmlContent);
                             DateTime fechaLibro = Convert.ToDateTime(RCOF.FechaCierre);
                             pathResult = string.Format("{0}{1}\\{2}\\{3}\\{4}\\{5}\\{6}", _Path, ProcessFolder, fechaLibro.Year, fechaLibro.Month, fechaLibro.Day, "CV", RCOF.NroCierre);
                         }
-                        else if (tipoDoc == JobType.LibroIECV)
+                        else if (tipoDoc == JobType.EnvioLibro)
                         {
                             LibroIECV = IECVTools.ConvertToLibroCompraVenta(XmlContent);
                             // PeriodoTributario must contain a hyphen, as in "2024-03", which
@@ -160,7 +161,7 @@ namespace FenlaNix.Controller
                         else if (tipoDoc == JobType.BoletaInterna)
                         {
                             string encryption = "";
-                            fenleniaDoc = DTETools.ConvertToLanmeVexDocumento(XmlContent, ref encryption);
+                            fenleniaDoc = DTETools.ConvertToLanmeVexDocumento(XmlContent, out encryption);
                             fechaDoc = fenleniaDoc.Boleta.Encabezado.IdDoc.FchEmis;
                             pathResult = string.Format("{0}{1}\\{2}\\{3}\\{4}\\{5}\\{6}", _Path, ProcessFolder, fechaDoc.Year, fechaDoc.Month, fechaDoc.Day, (int)fenleniaDoc.Boleta.Encabezado.IdDoc.TipoDTE, fenleniaDoc.Boleta.Encabezado.IdDoc.Folio);
                         }
@@ -257,15 +258,15 @@ namespace FenlaNix.Controller
                 {
                     lanmeVex_Documento lanmeVexLanmeVex_Documento = null;
                     String cryptedString = "";
-                    lanmeVexLanmeVex_Documento = DTETools.ConvertToLanmeVexDocumento(XmlContent, ref cryptedString);
+                    lanmeVexLanmeVex_Documento = DTETools.ConvertToLanmeVexDocumento(XmlContent, out cryptedString);
                     fenleniaDocs.Add(lanmeVexLanmeVex_Documento);
                     XmlContent = FormatearContenidoXml(XmlContent);
                     tipoDoc = DTETools.verificaXML(XmlContent);
                 }
 
-                if (tipoDoc == JobType.Exportacion)
+                if (tipoDoc == JobType.Exportaciones)
                 {
-                    additionalCondition = DTETools.IsValidExportacion(XmlContent, false, ref Error);
+                    additionalCondition = DTETools.IsValidExportacion(XmlContent, false, out Error);
                     if (additionalCondition)
                     {
                         Exportaciones = DTETools.ConvertToExportacion(XmlContent);
@@ -282,7 +283,7 @@ namespace FenlaNix.Controller
                 }
                 else if (tipoDoc == JobType.DTE)
                 {
-                    additionalCondition = DTETools.IsValidDocumento(XmlContent, false, ref Error);
+                    additionalCondition = DTETools.IsValidDocumento(XmlContent, false, out Error);
                     if (additionalCondition)
                     {
                         dto = DTETools.ConvertToDocumento(XmlContent);
@@ -297,7 +298,7 @@ namespace FenlaNix.Controller
                     else
                         ArchivoError.Add(file);
                 }
-                else if (tipoDoc == JobType.LibroIECV)
+                else if (tipoDoc == JobType.EnvioLibro)
                 {
                     // Books are accepted without validation or parsing.
                     ArchivoEnvio.Add(XmlContent);
@@ -337,7 +338,7 @@ namespace FenlaNix.Controller
                     else
                         ArchivoError.Add(file);
                 }
-                else if (tipoDoc == JobType.Caf)
+                else if (tipoDoc == JobType.CAF)
                 {
                     // Folio authorization files are accepted when they parse. They are kept in the
                     // batch, but the signing phase skips them.
@@ -350,7 +351,7 @@ namespace FenlaNix.Controller
                     else
                         ArchivoError.Add(file);
                 }
-                else if (tipoDoc == JobType.RCOFLanmeVex)
+                else if (tipoDoc == JobType.lanmeVexRCOF)
                 {
                     additionalCondition = true;
                     if (additionalCondition)
@@ -537,7 +538,7 @@ namespace FenlaNix.Controller
                                     ArchivoEnvioDTE.RemoveAt(i);
                                 }
                             }
-                            else if (tipoDoc == JobType.Exportacion)
+                            else if (tipoDoc == JobType.Exportaciones)
                             {
                                 Console.WriteLine("Inicio proceso DTE: " + DateTime.Now.ToString("hh:mm:ss fffff"));
                                 AUTORIZACION aFile = null;
@@ -611,14 +612,14 @@ namespace FenlaNix.Controller
                                     ArchivoEnvioDTE.RemoveAt(i);
                                 }
                             }
-                            else if (tipoDoc == JobType.Caf)
+                            else if (tipoDoc == JobType.CAF)
                             {
                                 // CAF files skip the processing. The increment is needed here
                                 // because continue bypasses the one at the end of the loop.
                                 i++;
                                 continue;
                             }
-                            else if ( tipoDoc == JobType.RCOFLanmeVex)
+                            else if ( tipoDoc == JobType.lanmeVexRCOF)
                             {                              
                                 // Daily folio reports are copied unchanged, with no signing or
                                 // sending in this phase.
@@ -665,7 +666,7 @@ namespace FenlaNix.Controller
                                 foreach (var item in ArchivoEnvioO)
                                 {
                                     string error = "";
-                                    documento = DTETools.ConvertToDTE(ArchivoEnvioBoleta[j], ref error);
+                                    documento = DTETools.ConvertToDTE(ArchivoEnvioBoleta[j], out error);
                                     DateTime fechaDoc = Convert.ToDateTime(documento.Documento.Encabezado.IdDoc.FchEmis);
                                     pathResult = string.Format("{0}{1}\\{2}\\{3}\\{4}\\{5}\\{6}", _Path, ProcessFolder, fechaDoc.Year, fechaDoc.Month, fechaDoc.Day, (Int32)documento.Documento.Encabezado.IdDoc.TipoDTE, documento.Documento.Encabezado.IdDoc.Folio);
                                     if (!Directory.Exists(pathResult))
@@ -706,7 +707,7 @@ namespace FenlaNix.Controller
                         
                         // Without local signing, only these types are filed. CAF and exportation
                         // files stay in the watched folder.
-                        if(tipoDoc == JobType.Boleta || tipoDoc == JobType.DTE || tipoDoc == JobType.LibroIECV || tipoDoc == JobType.RCOFLanmeVex || tipoDoc == JobType.ConsumoFolios)
+                        if(tipoDoc == JobType.Boleta || tipoDoc == JobType.DTE || tipoDoc == JobType.EnvioLibro || tipoDoc == JobType.lanmeVexRCOF || tipoDoc == JobType.ConsumoFolios)
                         {
                             pathResult = string.Format("{0}", _Path + ProcessFolder);
                             // Verificar si existe el path

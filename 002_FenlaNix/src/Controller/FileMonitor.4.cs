@@ -67,7 +67,7 @@ namespace FenlaNix.Controller
                 ContenidoXml = ContenidoXml.Replace("</Boleta>", "</Documento></BOLETADefType>");
 
                 // Verificamos si el documento final que creamos cumple con los requisitos de las reglas del esquema XML
-                x = DTETools.IsValidBoleta(ContenidoXml, false, ref ContEnvioRCOF);
+                x = DTETools.IsValidBoleta(ContenidoXml, false, out ContEnvioRCOF);
             }
 
             else if (ContenidoXml.Contains("<Documento "))
@@ -79,7 +79,7 @@ namespace FenlaNix.Controller
                 ContenidoXml = ContenidoXml.Substring(0, ContenidoXml.IndexOf("</Documento>") + 12);
 
                 // Verificamos si el documento final que creamos cumple con los requisitos de las reglas del esquema XML
-                x = DTETools.IsValidDocumento(ContenidoXml, false, ref ContEnvioRCOF);
+                x = DTETools.IsValidDocumento(ContenidoXml, false, out ContEnvioRCOF);
             }
             else if (ContenidoXml.Contains("<Documento>"))
             {
@@ -95,7 +95,7 @@ namespace FenlaNix.Controller
                 ContenidoXml = ContenidoXml.Replace("<Impresora>Send To OneNote 2016</Impresora>", "");
 
                 // Verificamos si el documento final que creamos cumple con los requisitos de las reglas del esquema XML
-                x = DTETools.IsValidDocumento(ContenidoXml, false, ref ContEnvioRCOF);
+                x = DTETools.IsValidDocumento(ContenidoXml, false, out ContEnvioRCOF);
             }
             else if (ContenidoXml.Contains("<Exportaciones>"))
             {
@@ -106,7 +106,7 @@ namespace FenlaNix.Controller
                 ContenidoXml = ContenidoXml.Substring(0, ContenidoXml.IndexOf("</Exportaciones>") + 16);
 
                 // Verificamos si el documento final que creamos cumple con los requisitos de las reglas del esquema XML
-                x = DTETools.IsValidExportacion(ContenidoXml, false, ref ContEnvioRCOF);
+                x = DTETools.IsValidExportacion(ContenidoXml, false, out ContEnvioRCOF);
             }
             return ContenidoXml;
         }
