@@ -48,6 +48,9 @@ public class FenlaNixTests
     static FenlaNixTests()
     {
         StaticConfig.UseStorageSetting("UseDevelopmentStorage=true");
+        // As FenlaNix.exe.config's connectionManagement: under Mono the storage client's unawaited
+        // calls keep their connections until the UI thread is free.
+        System.Net.ServicePointManager.DefaultConnectionLimit = 100;
     }
 
     // A RUT of its own for each test, so runs do not meet in the storage.
@@ -130,48 +133,79 @@ public class FenlaNixTests
         foreach (Control h in c.Controls) { yield return h; foreach (var n in Controles(h)) yield return n; }
     }
 
+    // One UI thread for all the tests, as in the program (Mono's Windows Forms serves one UI thread
+    // well, not a new one per test). Its timer closes each message box that opens, keeping its text,
+    // and gives a file dialog the file of the test and Open.
+    static Form Anfitrion;
+    static readonly List<string> Textos = new List<string>();
+    static string Archivo;
+
+    static void IniciarPantalla()
+    {
+        var listo = new ManualResetEventSlim();
+        var hilo = new Thread(() =>
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            Anfitrion = new Form();
+            IntPtr h = Anfitrion.Handle;
+            var reloj = new System.Windows.Forms.Timer { Interval = 100 };
+            reloj.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        Textos.Add(string.Join("|", f.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                            .Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f))));
+                        f.Close();
+                    }
+                    else if (Archivo != null && f.GetType().Name == "DialogForm")
+                    {
+                        Controles(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && !c.Text.Contains("(*.")).Text = Archivo;
+                        Controles(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+                    }
+                }
+            };
+            reloj.Start();
+            listo.Set();
+            Application.Run();
+        });
+        hilo.IsBackground = true;
+        hilo.SetApartmentState(ApartmentState.STA);
+        hilo.Start();
+        listo.Wait();
+    }
+
     /// <summary>
-    /// Runs inicio on a UI thread and pumps its messages until hasta holds (or 90 s pass). Each
-    /// message box that opens is closed and its text kept; a file dialog gets archivo and Open.
+    /// Runs inicio on the UI thread and waits until hasta holds there (or 90 s pass); returns the
+    /// texts of the message boxes that opened meanwhile.
     /// </summary>
     static List<string> EnPantalla(Func<Form> inicio, Func<Form, List<string>, bool> hasta, string archivo = null)
     {
-        var textos = new List<string>();
+        lock (Textos) if (Anfitrion == null) IniciarPantalla();
+        Form form = null;
         Exception error = null;
-        var hilo = new Thread(() =>
+        var hecho = new ManualResetEventSlim();
+        Anfitrion.BeginInvoke(new Action(() =>
         {
-            try
-            {
-                var reloj = new System.Windows.Forms.Timer { Interval = 100 };
-                reloj.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        if (f.GetType().Name == "MessageBoxForm")
-                        {
-                            textos.Add(string.Join("|", f.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
-                                .Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f))));
-                            f.Close();
-                        }
-                        else if (archivo != null && f.GetType().Name == "DialogForm")
-                        {
-                            Controles(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && !c.Text.Contains("(*.")).Text = archivo;
-                            Controles(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
-                        }
-                    }
-                };
-                reloj.Start();
-                Form form = inicio();
-                var fin = DateTime.Now.AddSeconds(90);
-                while (!hasta(form, textos) && DateTime.Now < fin) { Application.DoEvents(); Thread.Sleep(20); }
-                reloj.Stop();
-                if (!form.IsDisposed) form.Dispose();
-            }
+            Textos.Clear();
+            Archivo = archivo;
+            try { form = inicio(); }
             catch (Exception ex) { error = ex; }
-        });
-        hilo.SetApartmentState(ApartmentState.STA);
-        hilo.Start();
-        hilo.Join();
+            hecho.Set();
+        }));
+        var fin = DateTime.Now.AddSeconds(90);
+        while (DateTime.Now < fin)
+        {
+            Thread.Sleep(100);
+            if (hecho.IsSet && (error != null || (bool)Anfitrion.Invoke(new Func<bool>(() => hasta(form, Textos))))) break;
+        }
+        var textos = (List<string>)Anfitrion.Invoke(new Func<List<string>>(() =>
+        {
+            Archivo = null;
+            if (form != null && !form.IsDisposed) form.Dispose();
+            return new List<string>(Textos);
+        }));
         if (error != null) throw error;
         return textos;
     }
@@ -227,7 +261,7 @@ public class FenlaNixTests
         var mensajes = new List<string>();
         ModoOperacion.ProccesMessageHandler h = m => mensajes.Add(m);
         ModoOperacion.ProccesMessageEvent += h;
-        bool resultado = ModoOperacion.Modo_Offline().Result;
+        bool resultado = System.Threading.Tasks.Task.Run(() => ModoOperacion.Modo_Offline()).Result;
         ModoOperacion.ProccesMessageEvent -= h;
 
         Assert.True(resultado, string.Join("\n", mensajes));

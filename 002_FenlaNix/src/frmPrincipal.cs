@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using FenlaNix.Controller;
 using FenlaNix.Properties;
@@ -93,12 +94,16 @@ namespace FenlaNix
             frmLog.LogStatus(mensaje);
         }
 
-        private void propiedadesToolStripMenuItem_Click(object sender, EventArgs e)
+        private async void propiedadesToolStripMenuItem_Click(object sender, EventArgs e)
         {
             frmPropiedades frm = new frmPropiedades();
-            // Con otra carpeta de trabajo el monitor se vuelve a crear sobre ella.
+            // Con otra carpeta de trabajo el monitor se vuelve a crear sobre ella, una vez que
+            // Aceptar termina: el diálogo se cierra antes de que acabe su descarga offline
+            // (cursor de espera hasta el final).
             if (frm.ShowDialog(this) == DialogResult.OK && Settings.Default.RutaTrabajo != rutaMonitor)
             {
+                while (!frm.IsDisposed && frm.Cursor == Cursors.WaitCursor)
+                    await Task.Delay(200);
                 fileMonitor.Detener();
                 IniciarMonitor();
             }
