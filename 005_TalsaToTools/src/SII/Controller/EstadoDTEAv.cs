@@ -1,0 +1,21 @@
+using System;
+
+namespace TalsaTo.SII.Controller
+{
+    /// <summary>
+    /// Advanced status of a DTE: QueryEstDteAv.getEstDteAv. RUTs may come with their check digit
+    /// ("76086428-5"); the number is sent apart from the digit. The date goes as DDMMAAAA. Returns
+    /// the SII's RESPUESTA XML.
+    /// </summary>
+    public static class EstadoDTEAv
+    {
+        public static string getEstDteAv(string rutEmisor, string dvEmisor, string rutReceptor, string dvReceptor, string tipoDte, string folio, DateTime fchEmis, string mntTotal, string firma, string token)
+        {
+            return ServicioSII.LlamarRpc("/DTEWS/QueryEstDteAv.jws", "getEstDteAv", token,
+                "RutEmpresa", ServicioSII.Numero(rutEmisor), "DvEmpresa", dvEmisor,
+                "RutReceptor", ServicioSII.Numero(rutReceptor), "DvReceptor", dvReceptor,
+                "TipoDte", tipoDte, "FolioDte", folio, "FechaEmisionDte", fchEmis.ToString("ddMMyyyy"),
+                "MontoDte", mntTotal, "FirmaDte", firma, "Token", token);
+        }
+    }
+}
