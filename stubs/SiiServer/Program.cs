@@ -262,27 +262,28 @@ namespace SiiServer
                 new XElement("ESTADO", "0"), new XElement("GLOSA", "Consulta OK"));
         }
 
+        // Reply as the SII writes it for QueryEstDteAv: all in RESP_HDR (ESTADO DOK/DNK/FAU, GLOSA_ESTADO,
+        // ERR_CODE, GLOSA_ERR naming the fields that differ, NUM_ATENCION).
         static string EstadoDteAv(string token, string rutEmisor, string tipo, string folio, string rutReceptor, string fecha, string monto, string firma)
         {
             if (token == null || !Tokens.ContainsKey(token))
-                return Respuesta(null, new XElement("ESTADO", "001"), new XElement("GLOSA", "Token no existe"));
+                return Respuesta(null, new XElement("ESTADO", "001"), new XElement("GLOSA_ESTADO", "Token no existe"));
             Documento d = Buscar(rutEmisor, tipo, folio);
-            string estado, glosa;
-            if (d == null)
+            List<string> distintos = new List<string>();
+            if (d != null)
             {
-                estado = "FAU"; glosa = "Documento No Recibido por el SII";
+                if (d.RutReceptor != rutReceptor) distintos.Add("RUT Receptor");
+                if (DateTime.Parse(d.FchEmis).ToString("ddMMyyyy") != fecha) distintos.Add("Fecha Emision");
+                if (d.Monto != monto) distintos.Add("Monto");
+                if (d.Firma != (firma ?? "").Replace("\r", "")) distintos.Add("Firma");
             }
-            else if (d.RutReceptor != rutReceptor || DateTime.Parse(d.FchEmis).ToString("ddMMyyyy") != fecha || d.Monto != monto || d.Firma != (firma ?? "").Replace("\r", ""))
-            {
-                estado = "DNK"; glosa = "Documento Recibido por el SII pero Datos NO Coinciden con los registrados";
-            }
-            else
-            {
-                estado = "DOK"; glosa = "Documento Recibido por el SII. Datos Coinciden con los Registrados";
-            }
-            return Respuesta(new object[] { new XElement("RECIBIDO", d == null ? "NO" : "SI"), new XElement("ESTADO", estado), new XElement("GLOSA", glosa),
-                new XElement("NUMATENCION", UltimoTrackId + " (" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + ")") },
-                new XElement("ESTADO", "0"), new XElement("GLOSA", "Consulta OK"));
+            string estado = d == null ? "FAU" : distintos.Count > 0 ? "DNK" : "DOK";
+            string glosa = d == null ? "Documento No Recibido por el SII"
+                : distintos.Count > 0 ? "Documento Recibido por el SII pero Datos NO Coinciden con los registrados"
+                : "Documento Recibido por el SII. Datos Coinciden con los Registrados";
+            return Respuesta(null, new XElement("ESTADO", estado), new XElement("GLOSA_ESTADO", glosa),
+                new XElement("ERR_CODE", distintos.Count), new XElement("GLOSA_ERR", string.Join(", ", distintos)),
+                new XElement("NUM_ATENCION", UltimoTrackId + " (" + DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + ")"));
         }
 
         // ---- Claims registry ----
