@@ -36,7 +36,7 @@ namespace StorageAccountWrapper
                 WriteToEventLog(ex, key, value);
             }
         }
-        public static void WriteToEventLog(Exception ex,params string[] moreVals)
+        public static void WriteToEventLog(this Exception ex,params string[] moreVals)
         {
             try
             {

@@ -15,7 +15,7 @@ using System.Threading.Tasks;
 
 namespace StorageAccountWrapper
 {
-    public class StorageAccountWrapper
+    public partial class StorageAccountWrapper
     {
         #region StorageVaribles
         #region cuentaStorage
@@ -201,12 +201,12 @@ namespace StorageAccountWrapper
         /// <summary>
         /// Obtiene el containero especificado
         /// </summary>
-        /// <param name="tableContainerName">"Nombre del contenedor"</param>
-        private void GetTableContainer(string tableContainerName)
+        /// <param name="ContainerName">"Nombre del contenedor"</param>
+        private void GetTableContainer(string ContainerName)
         {
             try
             {
-                TableContainer = TableClient.GetTableReference(tableContainerName);
+                TableContainer = TableClient.GetTableReference(ContainerName);
                 TableRequestOptions tableRequestOptions = new TableRequestOptions
                 {
                     RetryPolicy = new ExponentialRetry(TimeSpan.FromSeconds(5), 3),
@@ -224,7 +224,7 @@ namespace StorageAccountWrapper
                 sEx.WriteToEventLog();
                 ChangeStorageAccount();
                 GetStorageAccount();
-                GetTableContainer(tableContainerName);
+                GetTableContainer(ContainerName);
             }
             catch (Exception ex)
             {
@@ -497,7 +497,7 @@ namespace StorageAccountWrapper
         /// <returns>Retorna la colleccion de blobs encontrados</returns>
         public async Task<IEnumerable<IListBlobItem>> GetBlobItemList(string containerName, string pathName, string accountName, string accountKey1)
         {
-            CloudStorageAccount backupStorageAccount = CloudStorageAccount.Parse("AccountName=" + accountName + ";AccountKey=" + accountKey1);
+            CloudStorageAccount backupStorageAccount = CloudStorageAccount.Parse(string.Format(TalsaTo.StaticConfig._connStringFormat, accountName, accountKey1));
 
             CloudBlobClient backupBlobClient = backupStorageAccount.CreateCloudBlobClient();
             CloudBlobContainer backupContainer = backupBlobClient.GetContainerReference(containerName);
@@ -569,7 +569,13 @@ namespace StorageAccountWrapper
                 }
                 else
                 {
-                    if (Content.LastIndexOf('\0') > 0) index1 = Content.LastIndexOf('\0') + 3;
+                    if (Content.LastIndexOf('\0') > 0)
+                    {
+                        // The text follows its 7-bit encoded length: 1 to 3 bytes, all but the last over 0x7F.
+                        index1 = Content.LastIndexOf('\0') + 1;
+                        while (Content[index1] > '\u007F') index1++;
+                        index1++;
+                    }
 
                     foreach (char caracter in Content)
                     {
@@ -579,7 +585,7 @@ namespace StorageAccountWrapper
                         {
                             if (condicion == false)
                             {
-                                if (numero < iffin)
+                                if (numero < iffin || numero == 11) // 11: the closing MessageEnd record
                                 {
                                     condicion = true;
                                 }
