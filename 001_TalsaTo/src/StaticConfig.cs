@@ -19,6 +19,35 @@ namespace TalsaTo
         public static string _accountKey2 = StorageAccountConfig.AccountKey2;
         public static string _accountName = StorageAccountConfig.AccountName;
 
+        /// <summary>
+        /// Called at each program's start (and by the tests). Points the storage connection at the
+        /// appSettings entry "StorageConnectionString" of the program's config, or at connString when
+        /// given (e.g. "UseDevelopmentStorage=true" for Azurite on 127.0.0.1). _connStringFormat
+        /// becomes that string, so every string.Format(_connStringFormat, name, key) gives it; the
+        /// _account fields take its AccountName/AccountKey when it has them. With no setting the code's
+        /// own values stay. It also makes Mono send a DELETE with Content-Length 0, else it
+        /// intermittently fails with "Error writing headers" though the server answered.
+        /// </summary>
+        public static void UseStorageSetting(string connString = null)
+        {
+            Microsoft.WindowsAzure.Storage.OperationContext.GlobalSendingRequest -= DeleteWithLength;
+            Microsoft.WindowsAzure.Storage.OperationContext.GlobalSendingRequest += DeleteWithLength;
+            connString = connString ?? System.Configuration.ConfigurationManager.AppSettings["StorageConnectionString"];
+            if (string.IsNullOrEmpty(connString)) return;
+            _connStringFormat = connString.Replace("{", "{{").Replace("}", "}}");
+            foreach (string part in connString.Split(';'))
+            {
+                if (part.StartsWith("AccountName=")) _accountName = part.Substring(12);
+                if (part.StartsWith("AccountKey=")) _accountKey1 = _accountKey2 = part.Substring(11);
+            }
+        }
+
+        private static void DeleteWithLength(object sender, Microsoft.WindowsAzure.Storage.RequestEventArgs e)
+        {
+            var r = e.Request as System.Net.HttpWebRequest;
+            if (r != null && r.Method == "DELETE" && r.ContentLength < 0) r.ContentLength = 0;
+        }
+
         public static class StorageAccountConfig
         {
             private static string accountKey1_Dev = "STORAGE_ACCOUNT_KEY1_DEV_PLACEHOLDER";
