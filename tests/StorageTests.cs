@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
+using TalsaTo;
+using TalsaTo.Model;
+using Xunit;
+using Wrapper = StorageAccountWrapper.StorageAccountWrapper;
+
+namespace Tests
+{
+    /// <summary>
+    /// StorageAccountWrapper against Azurite (started by .ci/services/azurite.sh), connected the way its
+    /// callers connect: from StaticConfig after the start-up call. Names are unique per run.
+    /// </summary>
+    public class StorageTests
+    {
+        static Wrapper Open(string blobContainer = null, string queue = null, string table = null)
+        {
+            StaticConfig.UseStorageSetting("UseDevelopmentStorage=true");
+            string connString = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey1);
+            string connString2 = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey2);
+            return new Wrapper(connString, connString2, blobContainer, queue, table);
+        }
+
+        static T Poll<T>(Func<T> read) where T : class
+        {
+            for (int i = 0; i < 50; i++) { var r = read(); if (r != null) return r; Thread.Sleep(100); }
+            return null;
+        }
+
+        static string NewRut() { return new Random().Next(10000000, 99999999) + "-" + new Random().Next(0, 9); }
+
+        [Fact]
+        public void UploadedBlobReadsBackAsTextAndBytes()
+        {
+            // A CAF (over 127 bytes: 2-byte length inside the BinaryFormatter wrapping) and a short design text (1 byte).
+            string rut = NewRut(), xml = "<AUTORIZACION><CAF version=\"1.0\"><DA><RE>" + rut + "</RE><RS>Comercial Ñuñoa</RS><TD>39</TD><RNG><D>1</D><H>100</H></RNG>"
+                + "<FA>2026-12-01</FA><RSAPK><M>" + new string('A', 86) + "</M><E>Aw==</E></RSAPK><IDK>100</IDK></DA></CAF></AUTORIZACION>";
+            var wrapper = Open(rut);
+            Assert.NotNull(wrapper.UploadBlob("CAF/T39/caf.xml", xml, rut).Result);
+            Assert.NotNull(wrapper.UploadBlob("DesignDEV/Pieboleta.txt", "Gracias por su compra\r\n", rut, "text/plain").Result);
+
+            var blob = wrapper.GetBlob("CAF/T39/caf.xml", rut).Result;
+            Assert.Equal(xml, wrapper.DownloadBlobString(blob));
+            Assert.Equal(xml, wrapper.DownloadBlobString(blob, null, true));
+            Assert.Equal(xml, new BinaryFormatter().Deserialize(new MemoryStream(wrapper.DownloadBlobToByteArray(blob).Result)));
+            Assert.Equal("Gracias por su compra\r\n", wrapper.DownloadBlobString(wrapper.GetBlob("DesignDEV/Pieboleta.txt", rut).Result));
+            var listed = wrapper.GetBlobItemList(rut, "DesignDEV/", StaticConfig._accountName, StaticConfig._accountKey1).Result;
+            Assert.Equal("/" + rut + "/DesignDEV/Pieboleta.txt", Assert.Single(listed).Uri.AbsolutePath.Replace("/devstoreaccount1", ""));
+        }
+
+        [Fact]
+        public void MissingBlobIsNull()
+        {
+            string rut = NewRut();
+            Assert.Null(Open(rut).GetBlob("CAF/T33/none.xml", rut).Result);
+        }
+
+        [Fact]
+        public void CafRowsAreFoundByCompanyTypeAndEstado()
+        {
+            string rut = NewRut();
+            var wrapper = Open(rut, null, StaticConfig.Tables.WCFCaf.ToString());
+            foreach (bool estado in new[] { true, false })
+                wrapper.UploadTable(new Table_WCFCafModel { PartitionKey = "talsato-cl", RowKey = Guid.NewGuid().ToString(), IDEmpresa = rut, TipoDTE = 39,
+                    FolioInicial = estado ? 1 : 101, FolioFinal = estado ? 100 : 200, BlobName = rut + "/CAF/" + estado, FechaAutorizacion = DateTime.UtcNow, FechaVencimiento = DateTime.UtcNow.AddDays(180), Estado = estado }, "WCFCaf");
+
+            var rows = Poll(() => wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(rut, 39, true, "WCFCaf"));
+            Assert.NotNull(rows);
+            Assert.Single(rows);
+            Assert.Equal(100, rows[0].FolioFinal);
+            Assert.Null(wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(rut, 33, true, "WCFCaf"));
+            Assert.Single(Poll(() => wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(rut, 39, false, "WCFCaf")));
+        }
+
+        [Fact]
+        public void ActorRowIsReadByPartitionAndRut()
+        {
+            string rut = NewRut(), actores = StaticConfig.Tables.Actores.ToString();
+            var wrapper = Open(null, null, actores);
+            wrapper.UploadTable(new Table_ActoresModel { PartitionKey = "talsato-cl", RowKey = rut, IDEmpresa = rut, RazonSocial = "Comercial Ñuñoa", NumeroResolucion = 80, Estado = true }, actores);
+
+            var actor = Poll(() => wrapper.ReadTableEntity<Table_ActoresModel>("talsato-cl", rut, actores).Result);
+            Assert.NotNull(actor);
+            Assert.Equal("Comercial Ñuñoa", actor.RazonSocial);
+            Assert.Equal(80, actor.NumeroResolucion);
+            Assert.Equal(rut, actor.RowKey);
+            Assert.Null(wrapper.ReadTableEntity<Table_ActoresModel>("talsato-cl", rut + "0", actores).Result);
+        }
+
+        [Fact]
+        public void QueueMessageIsReadOnceAndDeleted()
+        {
+            string queue = "q" + Guid.NewGuid().ToString("N");
+            var wrapper = Open(null, queue);
+            wrapper.UploadQueue("<Documento ID=\"F1T39\"/>", queue);
+
+            Assert.Equal("<Documento ID=\"F1T39\"/>", Poll(() => wrapper.GetQueue(queue).Result));
+            Assert.Null(wrapper.GetQueue(queue).Result);
+            Assert.Equal(0, wrapper.GetQueueLength(queue).Result);
+        }
+    }
+}
