@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
-using System.Threading;
+using System.Threading.Tasks;
 using TalsaTo;
 using TalsaTo.Model;
 using Xunit;
@@ -23,42 +23,44 @@ namespace Tests
             return new Wrapper(connString, connString2, blobContainer, queue, table);
         }
 
-        static T Poll<T>(Func<T> read) where T : class
+        // UploadTable and UploadQueue are async void: the callers' rows and messages appear a moment later.
+        static async Task<T> Poll<T>(Func<Task<T>> read) where T : class
         {
-            for (int i = 0; i < 50; i++) { var r = read(); if (r != null) return r; Thread.Sleep(100); }
+            for (int i = 0; i < 50; i++) { var r = await read(); if (r != null) return r; await Task.Delay(100); }
             return null;
         }
 
-        static string NewRut() { return new Random().Next(10000000, 99999999) + "-" + new Random().Next(0, 9); }
+        static readonly Random random = new Random();
+        static string NewRut() { lock (random) return random.Next(10000000, 99999999) + "-" + random.Next(0, 9); }
 
         [Fact]
-        public void UploadedBlobReadsBackAsTextAndBytes()
+        public async Task UploadedBlobReadsBackAsTextAndBytes()
         {
             // A CAF (over 127 bytes: 2-byte length inside the BinaryFormatter wrapping) and a short design text (1 byte).
             string rut = NewRut(), xml = "<AUTORIZACION><CAF version=\"1.0\"><DA><RE>" + rut + "</RE><RS>Comercial Ñuñoa</RS><TD>39</TD><RNG><D>1</D><H>100</H></RNG>"
                 + "<FA>2026-12-01</FA><RSAPK><M>" + new string('A', 86) + "</M><E>Aw==</E></RSAPK><IDK>100</IDK></DA></CAF></AUTORIZACION>";
             var wrapper = Open(rut);
-            Assert.NotNull(wrapper.UploadBlob("CAF/T39/caf.xml", xml, rut).Result);
-            Assert.NotNull(wrapper.UploadBlob("DesignDEV/Pieboleta.txt", "Gracias por su compra\r\n", rut, "text/plain").Result);
+            Assert.NotNull(await wrapper.UploadBlob("CAF/T39/caf.xml", xml, rut));
+            Assert.NotNull(await wrapper.UploadBlob("DesignDEV/Pieboleta.txt", "Gracias por su compra\r\n", rut, "text/plain"));
 
-            var blob = wrapper.GetBlob("CAF/T39/caf.xml", rut).Result;
+            var blob = await wrapper.GetBlob("CAF/T39/caf.xml", rut);
             Assert.Equal(xml, wrapper.DownloadBlobString(blob));
             Assert.Equal(xml, wrapper.DownloadBlobString(blob, null, true));
-            Assert.Equal(xml, new BinaryFormatter().Deserialize(new MemoryStream(wrapper.DownloadBlobToByteArray(blob).Result)));
-            Assert.Equal("Gracias por su compra\r\n", wrapper.DownloadBlobString(wrapper.GetBlob("DesignDEV/Pieboleta.txt", rut).Result));
-            var listed = wrapper.GetBlobItemList(rut, "DesignDEV/", StaticConfig._accountName, StaticConfig._accountKey1).Result;
+            Assert.Equal(xml, new BinaryFormatter().Deserialize(new MemoryStream(await wrapper.DownloadBlobToByteArray(blob))));
+            Assert.Equal("Gracias por su compra\r\n", wrapper.DownloadBlobString(await wrapper.GetBlob("DesignDEV/Pieboleta.txt", rut)));
+            var listed = await wrapper.GetBlobItemList(rut, "DesignDEV/", StaticConfig._accountName, StaticConfig._accountKey1);
             Assert.Equal("/" + rut + "/DesignDEV/Pieboleta.txt", Assert.Single(listed).Uri.AbsolutePath.Replace("/devstoreaccount1", ""));
         }
 
         [Fact]
-        public void MissingBlobIsNull()
+        public async Task MissingBlobIsNull()
         {
             string rut = NewRut();
-            Assert.Null(Open(rut).GetBlob("CAF/T33/none.xml", rut).Result);
+            Assert.Null(await Open(rut).GetBlob("CAF/T33/none.xml", rut));
         }
 
         [Fact]
-        public void CafRowsAreFoundByCompanyTypeAndEstado()
+        public async Task CafRowsAreFoundByCompanyTypeAndEstado()
         {
             string rut = NewRut();
             var wrapper = Open(rut, null, StaticConfig.Tables.WCFCaf.ToString());
@@ -66,39 +68,39 @@ namespace Tests
                 wrapper.UploadTable(new Table_WCFCafModel { PartitionKey = "talsato-cl", RowKey = Guid.NewGuid().ToString(), IDEmpresa = rut, TipoDTE = 39,
                     FolioInicial = estado ? 1 : 101, FolioFinal = estado ? 100 : 200, BlobName = rut + "/CAF/" + estado, FechaAutorizacion = DateTime.UtcNow, FechaVencimiento = DateTime.UtcNow.AddDays(180), Estado = estado }, "WCFCaf");
 
-            var rows = Poll(() => wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(rut, 39, true, "WCFCaf"));
+            var rows = await Poll(() => Task.FromResult(wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(rut, 39, true, "WCFCaf")));
             Assert.NotNull(rows);
             Assert.Single(rows);
             Assert.Equal(100, rows[0].FolioFinal);
             Assert.Null(wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(rut, 33, true, "WCFCaf"));
-            Assert.Single(Poll(() => wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(rut, 39, false, "WCFCaf")));
+            Assert.Single(await Poll(() => Task.FromResult(wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(rut, 39, false, "WCFCaf"))));
         }
 
         [Fact]
-        public void ActorRowIsReadByPartitionAndRut()
+        public async Task ActorRowIsReadByPartitionAndRut()
         {
             string rut = NewRut(), actores = StaticConfig.Tables.Actores.ToString();
             var wrapper = Open(null, null, actores);
             wrapper.UploadTable(new Table_ActoresModel { PartitionKey = "talsato-cl", RowKey = rut, IDEmpresa = rut, RazonSocial = "Comercial Ñuñoa", NumeroResolucion = 80, Estado = true }, actores);
 
-            var actor = Poll(() => wrapper.ReadTableEntity<Table_ActoresModel>("talsato-cl", rut, actores).Result);
+            var actor = await Poll(() => wrapper.ReadTableEntity<Table_ActoresModel>("talsato-cl", rut, actores));
             Assert.NotNull(actor);
             Assert.Equal("Comercial Ñuñoa", actor.RazonSocial);
             Assert.Equal(80, actor.NumeroResolucion);
             Assert.Equal(rut, actor.RowKey);
-            Assert.Null(wrapper.ReadTableEntity<Table_ActoresModel>("talsato-cl", rut + "0", actores).Result);
+            Assert.Null(await wrapper.ReadTableEntity<Table_ActoresModel>("talsato-cl", rut + "0", actores));
         }
 
         [Fact]
-        public void QueueMessageIsReadOnceAndDeleted()
+        public async Task QueueMessageIsReadOnceAndDeleted()
         {
             string queue = "q" + Guid.NewGuid().ToString("N");
             var wrapper = Open(null, queue);
             wrapper.UploadQueue("<Documento ID=\"F1T39\"/>", queue);
 
-            Assert.Equal("<Documento ID=\"F1T39\"/>", Poll(() => wrapper.GetQueue(queue).Result));
-            Assert.Null(wrapper.GetQueue(queue).Result);
-            Assert.Equal(0, wrapper.GetQueueLength(queue).Result);
+            Assert.Equal("<Documento ID=\"F1T39\"/>", await Poll(() => wrapper.GetQueue(queue)));
+            Assert.Null(await wrapper.GetQueue(queue));
+            Assert.Equal(0, await wrapper.GetQueueLength(queue));
         }
     }
 }
