@@ -1,8 +1,7 @@
-using lanmeVex.Models.NoSII;
 using System;
 using System.Xml.Serialization;
 
-namespace lanmeVex.Models.SII
+namespace lanmeVex.Models.NoSII
 {
     /// <summary>
     /// Intake document of the lanmeVex client: its own data (lanmeVex) plus one SII document, a
@@ -15,13 +14,13 @@ namespace lanmeVex.Models.SII
     {
         public lanmeVex_NoSII lanmeVex { get; set; }
 
-        public EnvioBoletas.BOLETADefTypeDocumento Boleta { get; set; }
+        public lanmeVex.Models.SII.EnvioBoletas.BOLETADefTypeDocumento Boleta { get; set; }
 
-        public DTE.Documento Documento { get; set; }
+        public lanmeVex.Models.SII.DTE.Documento Documento { get; set; }
 
         public TalsaTo.SII.Model.DTE.Exportaciones Exportaciones { get; set; }
 
-        public DTE.DTE DTE { get; set; }
+        public lanmeVex.Models.SII.DTE.DTE DTE { get; set; }
     }
 }
 

@@ -28,7 +28,7 @@ namespace TalsaTo.SII.Model.DTE
         [XmlElement("DscRcgGlobal")]
         public DocumentoDscRcgGlobal[] DscRcgGlobal { get; set; }
         [XmlElement("Referencia")]
-        public DocumentoReferencia[] Referencia { get; set; }
+        public System.Collections.Generic.List<DocumentoReferencia> Referencia { get; set; }
         [XmlElement("Comisiones")]
         public DocumentoComisiones[] Comisiones { get; set; }
         public DocumentoTED TED { get; set; }
@@ -609,7 +609,7 @@ namespace TalsaTo.SII.Model.DTE
         public DocumentoEncabezadoTransporteAduana Aduana { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDD
     {
         public string RE { get; set; }
@@ -809,7 +809,7 @@ namespace TalsaTo.SII.Model.DTE
         public ExportacionesEncabezadoTransporteAduana Aduana { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDD
     {
         public string RE { get; set; }
@@ -993,7 +993,7 @@ namespace TalsaTo.SII.Model.DTE
         public string NombreChofer { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAF
     {
         public DocumentoTEDDDCAFDA DA { get; set; }
@@ -1083,7 +1083,7 @@ namespace TalsaTo.SII.Model.DTE
         public string NombreChofer { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAF
     {
         public ExportacionesTEDDDCAFDA DA { get; set; }
@@ -1105,7 +1105,7 @@ namespace TalsaTo.SII.Model.DTE
         public string EmisorSello { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAFDA
     {
         public string RE { get; set; }
@@ -1119,7 +1119,7 @@ namespace TalsaTo.SII.Model.DTE
         public long IDK { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAFFRMA
     {
         [XmlAttribute]
@@ -1141,7 +1141,7 @@ namespace TalsaTo.SII.Model.DTE
         public string EmisorSello { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAFDA
     {
         public string RE { get; set; }
@@ -1155,7 +1155,7 @@ namespace TalsaTo.SII.Model.DTE
         public long IDK { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAFFRMA
     {
         [XmlAttribute]
@@ -1164,7 +1164,7 @@ namespace TalsaTo.SII.Model.DTE
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAFDADSAPK
     {
         [XmlElement(DataType="base64Binary")]
@@ -1177,7 +1177,7 @@ namespace TalsaTo.SII.Model.DTE
         public byte[] Y { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAFDARNG
     {
         [XmlElement(DataType="positiveInteger")]
@@ -1186,14 +1186,14 @@ namespace TalsaTo.SII.Model.DTE
         public string H { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAFDARSAPK
     {
         public string M { get; set; }
         public string E { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAFDADSAPK
     {
         [XmlElement(DataType="base64Binary")]
@@ -1206,7 +1206,7 @@ namespace TalsaTo.SII.Model.DTE
         public byte[] Y { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAFDARNG
     {
         [XmlElement(DataType="positiveInteger")]
@@ -1215,7 +1215,7 @@ namespace TalsaTo.SII.Model.DTE
         public string H { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAFDARSAPK
     {
         public string M { get; set; }

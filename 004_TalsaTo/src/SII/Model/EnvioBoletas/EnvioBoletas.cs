@@ -294,7 +294,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string VlrPagar { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDD
     {
         public string RE { get; set; }
@@ -320,7 +320,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAF
     {
         public BOLETADefTypeDocumentoTEDDDCAFDA DA { get; set; }
@@ -329,7 +329,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDA
     {
         public string RE { get; set; }
@@ -343,7 +343,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public long IDK { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFFRMA
     {
         [XmlAttribute]
@@ -352,7 +352,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDADSAPK
     {
         [XmlElement(DataType="base64Binary")]
@@ -365,7 +365,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public byte[] Y { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDARNG
     {
         [XmlElement(DataType="positiveInteger")]
@@ -374,7 +374,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string H { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDARSAPK
     {
         public string M { get; set; }
