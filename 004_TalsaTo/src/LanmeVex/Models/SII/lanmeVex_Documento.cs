@@ -30,13 +30,13 @@ namespace lanmeVex.Models.SII.DTE
     /// The SII DTE as the lanmeVex client sends it; same content as TalsaTo.SII.Model.DTE.DTE.
     /// </summary>
     [Serializable]
-    [XmlType("lanmeVexDTE", Namespace = "http://www.sii.cl/SiiDte")]
+    [XmlType("lanmeVexDTE")]
     public class DTE : TalsaTo.SII.Model.DTE.DTE
     {
     }
 
     [Serializable]
-    [XmlType("lanmeVexDocumento", Namespace = "http://www.sii.cl/SiiDte")]
+    [XmlType("lanmeVexDocumento")]
     public class Documento : TalsaTo.SII.Model.DTE.Documento
     {
     }
@@ -48,13 +48,13 @@ namespace lanmeVex.Models.SII.EnvioBoletas
     /// The SII boleta as the lanmeVex client sends it; same content as TalsaTo.SII.Model.EnvioBoletas.BOLETADefType.
     /// </summary>
     [Serializable]
-    [XmlType("lanmeVexBOLETADefType", Namespace = "http://www.sii.cl/SiiDte")]
+    [XmlType("lanmeVexBOLETADefType")]
     public class BOLETADefType : TalsaTo.SII.Model.EnvioBoletas.BOLETADefType
     {
     }
 
     [Serializable]
-    [XmlType("lanmeVexBOLETADefTypeDocumento", Namespace = "http://www.sii.cl/SiiDte")]
+    [XmlType("lanmeVexBOLETADefTypeDocumento")]
     public class BOLETADefTypeDocumento : TalsaTo.SII.Model.EnvioBoletas.BOLETADefTypeDocumento
     {
     }

@@ -168,12 +168,12 @@ namespace TalsaTo.SII.Model.AEC
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DTEDefTypeDocumento : TalsaTo.SII.Model.DTE.Documento
     {
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DTEDefTypeExportaciones : TalsaTo.SII.Model.DTE.Exportaciones
     {
     }

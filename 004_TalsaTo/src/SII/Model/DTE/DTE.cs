@@ -17,7 +17,7 @@ namespace TalsaTo.SII.Model.DTE
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class Documento
     {
         public DocumentoEncabezado Encabezado { get; set; }
@@ -38,7 +38,7 @@ namespace TalsaTo.SII.Model.DTE
         public string ID { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class Exportaciones
     {
         public ExportacionesEncabezado Encabezado { get; set; }
@@ -56,7 +56,7 @@ namespace TalsaTo.SII.Model.DTE
         public string ID { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoComisiones
     {
         [XmlElement(DataType="positiveInteger")]
@@ -74,7 +74,7 @@ namespace TalsaTo.SII.Model.DTE
         public string ValComIVA { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalle
     {
         [XmlElement(DataType="positiveInteger")]
@@ -132,7 +132,7 @@ namespace TalsaTo.SII.Model.DTE
         public string MontoItem { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDscRcgGlobal
     {
         [XmlElement(DataType="positiveInteger")]
@@ -149,7 +149,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool IndExeDRSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezado
     {
         public DocumentoEncabezadoIdDoc IdDoc { get; set; }
@@ -162,7 +162,7 @@ namespace TalsaTo.SII.Model.DTE
         public DocumentoEncabezadoOtraMoneda OtraMoneda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoReferencia
     {
         [XmlElement(DataType="positiveInteger")]
@@ -181,7 +181,7 @@ namespace TalsaTo.SII.Model.DTE
         public string RazonRef { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoSubTotInfo
     {
         [XmlElement(DataType="positiveInteger")]
@@ -208,7 +208,7 @@ namespace TalsaTo.SII.Model.DTE
         public string[] LineasDeta { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTED
     {
         public DocumentoTEDDD DD { get; set; }
@@ -217,7 +217,7 @@ namespace TalsaTo.SII.Model.DTE
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalle
     {
         [XmlElement(DataType="positiveInteger")]
@@ -271,7 +271,7 @@ namespace TalsaTo.SII.Model.DTE
         public decimal MontoItem { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDscRcgGlobal
     {
         [XmlElement(DataType="positiveInteger")]
@@ -288,7 +288,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool IndExeDRSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezado
     {
         public ExportacionesEncabezadoIdDoc IdDoc { get; set; }
@@ -299,7 +299,7 @@ namespace TalsaTo.SII.Model.DTE
         public ExportacionesEncabezadoOtraMoneda OtraMoneda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesReferencia
     {
         [XmlElement(DataType="positiveInteger")]
@@ -319,7 +319,7 @@ namespace TalsaTo.SII.Model.DTE
         public string RazonRef { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesSubTotInfo
     {
         [XmlElement(DataType="positiveInteger")]
@@ -346,7 +346,7 @@ namespace TalsaTo.SII.Model.DTE
         public string[] LineasDeta { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTED
     {
         public ExportacionesTEDDD DD { get; set; }
@@ -355,14 +355,14 @@ namespace TalsaTo.SII.Model.DTE
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleCdgItem
     {
         public string TpoCodigo { get; set; }
         public string VlrCodigo { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleOtrMnda
     {
         public decimal PrcOtrMon { get; set; }
@@ -381,7 +381,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool MontoItemOtrMndaSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleRetenedor
     {
         public DocumentoDetalleRetenedorIndAgente IndAgente { get; set; }
@@ -393,28 +393,28 @@ namespace TalsaTo.SII.Model.DTE
         public string PrcConsFinal { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleSubDscto
     {
         public DineroPorcentajeType TipoDscto { get; set; }
         public decimal ValorDscto { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleSubRecargo
     {
         public DineroPorcentajeType TipoRecargo { get; set; }
         public decimal ValorRecargo { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleSubcantidad
     {
         public decimal SubQty { get; set; }
         public string SubCod { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoEmisor
     {
         public string RUTEmisor { get; set; }
@@ -436,7 +436,7 @@ namespace TalsaTo.SII.Model.DTE
         public string IdAdicEmisor { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoIdDoc
     {
         public DTEType TipoDTE { get; set; }
@@ -508,7 +508,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool FchVencSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoOtraMoneda
     {
         public TipMonType TpoMoneda { get; set; }
@@ -538,7 +538,7 @@ namespace TalsaTo.SII.Model.DTE
         public decimal MntTotOtrMnda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoReceptor
     {
         public string RUTRecep { get; set; }
@@ -556,7 +556,7 @@ namespace TalsaTo.SII.Model.DTE
         public string CiudadPostal { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTotales
     {
         [XmlElement(DataType="nonNegativeInteger")]
@@ -597,7 +597,7 @@ namespace TalsaTo.SII.Model.DTE
         public string VlrPagar { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTransporte
     {
         public string Patente { get; set; }
@@ -626,7 +626,7 @@ namespace TalsaTo.SII.Model.DTE
         public DateTime TSTED { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDFRMT
     {
         [XmlAttribute]
@@ -635,14 +635,14 @@ namespace TalsaTo.SII.Model.DTE
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalleCdgItem
     {
         public string TpoCodigo { get; set; }
         public string VlrCodigo { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalleOtrMnda
     {
         public decimal PrcOtrMon { get; set; }
@@ -659,21 +659,21 @@ namespace TalsaTo.SII.Model.DTE
         public decimal MontoItemOtrMnda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalleSubDscto
     {
         public ExportacionesDetalleSubDsctoTipoDscto TipoDscto { get; set; }
         public decimal ValorDscto { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalleSubRecargo
     {
         public ExportacionesDetalleSubRecargoTipoRecargo TipoRecargo { get; set; }
         public decimal ValorRecargo { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalleSubcantidad
     {
         public decimal SubQty { get; set; }
@@ -681,7 +681,7 @@ namespace TalsaTo.SII.Model.DTE
         public string TipCodSubQty { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoEmisor
     {
         public string RUTEmisor { get; set; }
@@ -703,7 +703,7 @@ namespace TalsaTo.SII.Model.DTE
         public string IdAdicEmisor { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoIdDoc
     {
         public EXPType TipoDTE { get; set; }
@@ -758,7 +758,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool FchVencSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoOtraMoneda
     {
         public TipMonType TpoMoneda { get; set; }
@@ -771,7 +771,7 @@ namespace TalsaTo.SII.Model.DTE
         public decimal MntTotOtrMnda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoReceptor
     {
         public string RUTRecep { get; set; }
@@ -789,7 +789,7 @@ namespace TalsaTo.SII.Model.DTE
         public string CiudadPostal { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoTotales
     {
         public TipMonType TpoMoneda { get; set; }
@@ -797,7 +797,7 @@ namespace TalsaTo.SII.Model.DTE
         public decimal MntTotal { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoTransporte
     {
         public string Patente { get; set; }
@@ -826,7 +826,7 @@ namespace TalsaTo.SII.Model.DTE
         public DateTime TSTED { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDFRMT
     {
         [XmlAttribute]
@@ -835,7 +835,7 @@ namespace TalsaTo.SII.Model.DTE
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoEmisorGuiaExport
     {
         public DocumentoEncabezadoEmisorGuiaExportCdgTraslado CdgTraslado { get; set; }
@@ -849,7 +849,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool FchAutSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoIdDocMntPagos
     {
         [XmlElement(DataType="date")]
@@ -891,7 +891,7 @@ namespace TalsaTo.SII.Model.DTE
         Item4,
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoOtraMonedaImpRetOtrMnda
     {
         public ImpAdicDTEType TipoImpOtrMnda { get; set; }
@@ -901,14 +901,14 @@ namespace TalsaTo.SII.Model.DTE
         public decimal VlrImpOtrMnda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoReceptorExtranjero
     {
         public string NumId { get; set; }
         public string Nacionalidad { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTotalesComisiones
     {
         [XmlElement(DataType="nonNegativeInteger")]
@@ -919,7 +919,7 @@ namespace TalsaTo.SII.Model.DTE
         public string ValComIVA { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTotalesImptoReten
     {
         public ImpAdicDTEType TipoImp { get; set; }
@@ -930,7 +930,7 @@ namespace TalsaTo.SII.Model.DTE
         public string MontoImp { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTransporteAduana
     {
         [XmlElement(DataType="positiveInteger")]
@@ -986,7 +986,7 @@ namespace TalsaTo.SII.Model.DTE
         public string CodPaisDestin { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTransporteChofer
     {
         public string RUTChofer { get; set; }
@@ -1002,7 +1002,7 @@ namespace TalsaTo.SII.Model.DTE
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoIdDocMntPagos
     {
         [XmlElement(DataType="date")]
@@ -1012,7 +1012,7 @@ namespace TalsaTo.SII.Model.DTE
         public string GlosaPagos { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoReceptorExtranjero
     {
         public string NumId { get; set; }
@@ -1020,7 +1020,7 @@ namespace TalsaTo.SII.Model.DTE
         public string IdAdicRecep { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoTransporteAduana
     {
         [XmlElement(DataType="positiveInteger")]
@@ -1076,7 +1076,7 @@ namespace TalsaTo.SII.Model.DTE
         public string CodPaisDestin { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoTransporteChofer
     {
         public string RUTChofer { get; set; }
@@ -1092,7 +1092,7 @@ namespace TalsaTo.SII.Model.DTE
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTransporteAduanaTipoBultos
     {
         [XmlElement(DataType="positiveInteger")]
@@ -1128,7 +1128,7 @@ namespace TalsaTo.SII.Model.DTE
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoTransporteAduanaTipoBultos
     {
         [XmlElement(DataType="positiveInteger")]

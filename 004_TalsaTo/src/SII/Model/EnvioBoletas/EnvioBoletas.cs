@@ -14,7 +14,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class EnvioBOLETASetDTE
     {
         public EnvioBOLETASetDTECaratula Caratula { get; set; }
@@ -34,7 +34,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class EnvioBOLETASetDTECaratula
     {
         public string RutEmisor { get; set; }
@@ -51,7 +51,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumento
     {
         public BOLETADefTypeDocumentoEncabezado Encabezado { get; set; }
@@ -69,7 +69,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string ID { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class EnvioBOLETASetDTECaratulaSubTotDTE
     {
         public TalsaTo.SII.Model.DTE.DTEType TpoDTE { get; set; }
@@ -77,7 +77,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string NroDTE { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDetalle
     {
         [XmlElement(DataType="positiveInteger")]
@@ -115,7 +115,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string MontoItem { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDscRcgGlobal
     {
         [XmlElement(DataType="positiveInteger")]
@@ -129,7 +129,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public bool IndExeDRSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezado
     {
         public BOLETADefTypeDocumentoEncabezadoIdDoc IdDoc { get; set; }
@@ -138,7 +138,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public BOLETADefTypeDocumentoEncabezadoTotales Totales { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoReferencia
     {
         [XmlElement(DataType="positiveInteger")]
@@ -151,7 +151,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string CodCaja { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoSubTotInfo
     {
         [XmlElement(DataType="positiveInteger")]
@@ -178,7 +178,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string[] LineasDeta { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTED
     {
         public BOLETADefTypeDocumentoTEDDD DD { get; set; }
@@ -187,14 +187,14 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDetalleCdgItem
     {
         public string TpoCodigo { get; set; }
         public string VlrCodigo { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDetalleInfoTicket
     {
         [XmlElement(DataType="positiveInteger")]
@@ -219,7 +219,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         Item02,
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoEmisor
     {
         public string RUTEmisor { get; set; }
@@ -232,7 +232,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string CiudadOrigen { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoIdDoc
     {
         public TalsaTo.SII.Model.DTE.DTEType TipoDTE { get; set; }
@@ -258,7 +258,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public bool FchVencSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoReceptor
     {
         public string RUTRecep { get; set; }
@@ -273,7 +273,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string CiudadPostal { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoTotales
     {
         [XmlElement(DataType="nonNegativeInteger")]
@@ -311,7 +311,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public DateTime TSTED { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDFRMT
     {
         [XmlAttribute]
