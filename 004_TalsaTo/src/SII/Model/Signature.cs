@@ -1,3 +1,4 @@
+// xmldsig Signature of the SII documents, generated once with Mono xsd from ../shared/sii-xsd/xmldsignature_v10.xsd.
 using System;
 using System.Xml.Serialization;
 

@@ -1,3 +1,4 @@
+// SII schema AEC_v10 (with Cesion_v10, DTECedido_v10), generated once with Mono xsd from ../shared/sii-xsd/AEC_v10.xsd; the DTE inside is TalsaTo.SII.Model.DTE.
 using System;
 using System.Xml.Serialization;
 

@@ -1,3 +1,4 @@
+// SII schema EnvioBOLETA_v11, generated once with Mono xsd from ../shared/sii-xsd/EnvioBOLETA_v11.xsd; enums are 006's.
 using System;
 using System.Xml.Serialization;
 

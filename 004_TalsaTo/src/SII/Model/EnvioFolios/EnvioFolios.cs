@@ -1,3 +1,4 @@
+// SII schema ConsumoFolio_v10, generated once with Mono xsd from ../shared/sii-xsd/ConsumoFolio_v10.xsd.
 using System;
 using System.Xml.Serialization;
 

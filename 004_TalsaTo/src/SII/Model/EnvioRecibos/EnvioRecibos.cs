@@ -1,3 +1,4 @@
+// SII schema EnvioRecibos_v10 (with Recibos_v10), generated once with Mono xsd from ../shared/sii-xsd/EnvioRecibos_v10.xsd.
 using System;
 using System.Xml.Serialization;
 

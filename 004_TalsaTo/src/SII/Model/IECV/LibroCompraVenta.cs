@@ -1,3 +1,4 @@
+// SII schema LibroCV_v10 (with LceCoCertif, LceCal, LceSiiTypes), generated once with Mono xsd from ../shared/sii-xsd/LibroCV_v10.xsd; the rest is in this folder.
 using System;
 using System.Xml.Serialization;
 

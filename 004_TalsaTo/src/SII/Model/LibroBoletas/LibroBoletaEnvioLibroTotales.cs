@@ -1,3 +1,4 @@
+// SII schema LibroBOLETA_v10, generated once with Mono xsd from ../shared/sii-xsd/LibroBOLETA_v10.xsd; the rest is in this folder.
 using System;
 using System.Xml.Serialization;
 

@@ -1,3 +1,4 @@
+// SII schema RespuestaEnvioDTE_v10, generated once with Mono xsd from ../shared/sii-xsd/RespuestaEnvioDTE_v10.xsd; the rest is in RespuestaDTE.cs.
 using System;
 using System.Xml.Serialization;
 
