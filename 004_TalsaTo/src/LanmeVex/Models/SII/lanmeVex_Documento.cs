@@ -1,8 +1,7 @@
-using lanmeVex.Models.NoSII;
 using System;
 using System.Xml.Serialization;
 
-namespace lanmeVex.Models.SII
+namespace lanmeVex.Models.NoSII
 {
     /// <summary>
     /// Intake document of the lanmeVex client: its own data (lanmeVex) plus one SII document, a
@@ -15,13 +14,13 @@ namespace lanmeVex.Models.SII
     {
         public lanmeVex_NoSII lanmeVex { get; set; }
 
-        public EnvioBoletas.BOLETADefTypeDocumento Boleta { get; set; }
+        public lanmeVex.Models.SII.EnvioBoletas.BOLETADefTypeDocumento Boleta { get; set; }
 
-        public DTE.Documento Documento { get; set; }
+        public lanmeVex.Models.SII.DTE.Documento Documento { get; set; }
 
         public TalsaTo.SII.Model.DTE.Exportaciones Exportaciones { get; set; }
 
-        public DTE.DTE DTE { get; set; }
+        public lanmeVex.Models.SII.DTE.DTE DTE { get; set; }
     }
 }
 
@@ -31,13 +30,13 @@ namespace lanmeVex.Models.SII.DTE
     /// The SII DTE as the lanmeVex client sends it; same content as TalsaTo.SII.Model.DTE.DTE.
     /// </summary>
     [Serializable]
-    [XmlType("lanmeVexDTE", Namespace = "http://www.sii.cl/SiiDte")]
+    [XmlType("lanmeVexDTE")]
     public class DTE : TalsaTo.SII.Model.DTE.DTE
     {
     }
 
     [Serializable]
-    [XmlType("lanmeVexDocumento", Namespace = "http://www.sii.cl/SiiDte")]
+    [XmlType("lanmeVexDocumento")]
     public class Documento : TalsaTo.SII.Model.DTE.Documento
     {
     }
@@ -49,13 +48,13 @@ namespace lanmeVex.Models.SII.EnvioBoletas
     /// The SII boleta as the lanmeVex client sends it; same content as TalsaTo.SII.Model.EnvioBoletas.BOLETADefType.
     /// </summary>
     [Serializable]
-    [XmlType("lanmeVexBOLETADefType", Namespace = "http://www.sii.cl/SiiDte")]
+    [XmlType("lanmeVexBOLETADefType")]
     public class BOLETADefType : TalsaTo.SII.Model.EnvioBoletas.BOLETADefType
     {
     }
 
     [Serializable]
-    [XmlType("lanmeVexBOLETADefTypeDocumento", Namespace = "http://www.sii.cl/SiiDte")]
+    [XmlType("lanmeVexBOLETADefTypeDocumento")]
     public class BOLETADefTypeDocumento : TalsaTo.SII.Model.EnvioBoletas.BOLETADefTypeDocumento
     {
     }
