@@ -1,3 +1,4 @@
+// SII schema EnvioBOLETA_v11, generated once with Mono xsd from ../shared/sii-xsd/EnvioBOLETA_v11.xsd; enums are 006's.
 using System;
 using System.Xml.Serialization;
 
@@ -14,7 +15,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class EnvioBOLETASetDTE
     {
         public EnvioBOLETASetDTECaratula Caratula { get; set; }
@@ -34,7 +35,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class EnvioBOLETASetDTECaratula
     {
         public string RutEmisor { get; set; }
@@ -51,7 +52,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumento
     {
         public BOLETADefTypeDocumentoEncabezado Encabezado { get; set; }
@@ -69,7 +70,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string ID { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class EnvioBOLETASetDTECaratulaSubTotDTE
     {
         public TalsaTo.SII.Model.DTE.DTEType TpoDTE { get; set; }
@@ -77,7 +78,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string NroDTE { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDetalle
     {
         [XmlElement(DataType="positiveInteger")]
@@ -115,7 +116,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string MontoItem { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDscRcgGlobal
     {
         [XmlElement(DataType="positiveInteger")]
@@ -129,7 +130,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public bool IndExeDRSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezado
     {
         public BOLETADefTypeDocumentoEncabezadoIdDoc IdDoc { get; set; }
@@ -138,7 +139,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public BOLETADefTypeDocumentoEncabezadoTotales Totales { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoReferencia
     {
         [XmlElement(DataType="positiveInteger")]
@@ -151,7 +152,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string CodCaja { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoSubTotInfo
     {
         [XmlElement(DataType="positiveInteger")]
@@ -178,7 +179,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string[] LineasDeta { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTED
     {
         public BOLETADefTypeDocumentoTEDDD DD { get; set; }
@@ -187,14 +188,14 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDetalleCdgItem
     {
         public string TpoCodigo { get; set; }
         public string VlrCodigo { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDetalleInfoTicket
     {
         [XmlElement(DataType="positiveInteger")]
@@ -219,7 +220,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         Item02,
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoEmisor
     {
         public string RUTEmisor { get; set; }
@@ -232,7 +233,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string CiudadOrigen { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoIdDoc
     {
         public TalsaTo.SII.Model.DTE.DTEType TipoDTE { get; set; }
@@ -258,7 +259,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public bool FchVencSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoReceptor
     {
         public string RUTRecep { get; set; }
@@ -273,7 +274,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string CiudadPostal { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoTotales
     {
         [XmlElement(DataType="nonNegativeInteger")]
@@ -294,7 +295,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string VlrPagar { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDD
     {
         public string RE { get; set; }
@@ -311,7 +312,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public DateTime TSTED { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDFRMT
     {
         [XmlAttribute]
@@ -320,7 +321,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAF
     {
         public BOLETADefTypeDocumentoTEDDDCAFDA DA { get; set; }
@@ -329,7 +330,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDA
     {
         public string RE { get; set; }
@@ -343,7 +344,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public long IDK { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFFRMA
     {
         [XmlAttribute]
@@ -352,7 +353,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDADSAPK
     {
         [XmlElement(DataType="base64Binary")]
@@ -365,7 +366,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public byte[] Y { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDARNG
     {
         [XmlElement(DataType="positiveInteger")]
@@ -374,7 +375,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string H { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDARSAPK
     {
         public string M { get; set; }
