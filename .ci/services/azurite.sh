@@ -9,7 +9,7 @@ bin=.ci/node/node_modules/.bin/azurite
 listening() { (exec 3<>/dev/tcp/127.0.0.1/$1) 2>/dev/null; }
 # A stopped Azurite may take a moment to let go of its ports; one still running is not ours to use.
 for i in $(seq 1 50); do listening 10000 || listening 10001 || listening 10002 || break; sleep 0.1; done
-if listening 10000 || listening 10001 || listening 10002; then echo "azurite: 127.0.0.1:10000-10002 already in use" >&2; exit 1; fi
+if listening 10000 || listening 10001 || listening 10002; then echo "azurite: 127.0.0.1:10000-10002 already in use (another Azurite?); not starting a second one" >&2; exit 1; fi
 "$bin" --inMemoryPersistence --disableTelemetry --silent --blobHost 127.0.0.1 --queueHost 127.0.0.1 --tableHost 127.0.0.1 >/dev/null 2>&1 &
 pid=$!
 for i in $(seq 1 100); do
