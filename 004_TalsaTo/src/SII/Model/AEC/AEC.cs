@@ -1,3 +1,4 @@
+// SII schema AEC_v10 (with Cesion_v10, DTECedido_v10), generated once with Mono xsd from ../shared/sii-xsd/AEC_v10.xsd; the DTE inside is TalsaTo.SII.Model.DTE.
 using System;
 using System.Xml.Serialization;
 
@@ -168,12 +169,12 @@ namespace TalsaTo.SII.Model.AEC
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DTEDefTypeDocumento : TalsaTo.SII.Model.DTE.Documento
     {
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DTEDefTypeExportaciones : TalsaTo.SII.Model.DTE.Exportaciones
     {
     }
