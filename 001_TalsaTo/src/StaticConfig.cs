@@ -154,6 +154,7 @@ namespace TalsaTo
             FiltroWorker,
             Contribuyentes,
             CorreoIntercambioDTE,
+            WCFProcesoDTE, WCFBlobAuditoria, Evolblob,
         }
 
         public enum TipoTx
@@ -181,7 +182,8 @@ namespace TalsaTo
         {
             Documento, RecepcionDTE, EstadoUp, EnvioLibro, Boleta, ConsumoFolios,
             CAF, EnvioDTE, DTE, RespuestaDTE, EnvioRecibos, LibroCompraVenta,
-            LanmeVexDoc, CierreVentas, Exportaciones, ResultadoEnvio, Unknow
+            LanmeVexDoc, CierreVentas, Exportaciones, ResultadoEnvio, Unknow,
+            lanmeVexRCOF
         }
 
         /// <summary>

@@ -4,8 +4,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
-using TalsaTo.SII.Signature.AEC ;
-using TalsaTo.SII.Signature.DTE;
 
 namespace TalsaTo.Tools
     {

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using System.Xml.Linq;
 using System.Security.Cryptography;
 using System.Xml;
-using lanmeVex.Helpers;
 using TalsaTo.SII;
 using TalsaTo.SII.Model.EnvioBoletas;
 using lanmeVex.Models.NoSII;
@@ -23,7 +22,7 @@ namespace TalsaTo.Tools
 
         public static StaticConfig.JobType verificaXML(string xml)
         {
-            StaticConfig.JobType retTipo = StaticConfig.JobType.Unidentified;
+            StaticConfig.JobType retTipo = StaticConfig.JobType.Unknow;
             try
             {
                 XmlDocument xmlDocX = new XmlDocument();
@@ -42,13 +41,13 @@ namespace TalsaTo.Tools
                 nodoX = xmlDocX.SelectSingleNode("//lanmeVex_RCOF");
                 if (nodoX != null)
                 {
-                    retTipo = StaticConfig.JobType.lanmeVex_CreaRCOF;
+                    retTipo = StaticConfig.JobType.lanmeVexRCOF;
                     return retTipo;
                 }
                 nodoX = xmlDocX.SelectSingleNode("//ConsumoFolios");
                 if (nodoX != null)
                 {
-                    retTipo = StaticConfig.JobType.RCOF;
+                    retTipo = StaticConfig.JobType.ConsumoFolios;
                     return retTipo;
                 }
                 nodoX = xmlDocX.SelectSingleNode("//BOLETADefType");
@@ -60,19 +59,19 @@ namespace TalsaTo.Tools
                 nodoX = xmlDocX.SelectSingleNode("//lanmeVex_Documento");
                 if (nodoX != null)
                 {
-                    retTipo = StaticConfig.JobType.lanmeVex_Documento;
+                    retTipo = StaticConfig.JobType.LanmeVexDoc;
                     return retTipo;
                 }
                 nodoX = xmlDocX.SelectSingleNode("//Exportaciones");
                 if (nodoX != null)
                 {
-                    retTipo = StaticConfig.JobType.Exportacion;
+                    retTipo = StaticConfig.JobType.Exportaciones;
                     return retTipo;
                 }
                 nodoX = xmlDocX.SelectSingleNode("//AUTORIZACION");
                 if (nodoX != null)
                 {
-                    retTipo = StaticConfig.JobType.Caf;
+                    retTipo = StaticConfig.JobType.CAF;
                     return retTipo;
                 }
                 nodoX = xmlDocX.SelectSingleNode("//EnvioDTE");
@@ -84,7 +83,7 @@ namespace TalsaTo.Tools
                 nodoX = xmlDocX.SelectSingleNode("//Documento");
                 if (nodoX != null)
                 {
-                    retTipo = StaticConfig.JobType.Documento;
+                    retTipo = StaticConfig.JobType.DTE;
                     return retTipo;
                 }
             }
@@ -92,7 +91,7 @@ namespace TalsaTo.Tools
             {
                 if (xexX.Message.Contains("XML inesperada."))
                 {
-                    retTipo = StaticConfig.JobType.Unidentified;
+                    retTipo = StaticConfig.JobType.Unknow;
                 }
                 else if (xexX.Message.Contains("Hay varios elementos"))
                 {
@@ -107,7 +106,7 @@ namespace TalsaTo.Tools
 
         public static StaticConfig.JobType verificaNodoRaizXML(string xml)
         {
-            StaticConfig.JobType retTipo = StaticConfig.JobType.Unidentified;
+            StaticConfig.JobType retTipo = StaticConfig.JobType.Unknow;
             try
             {
                 XmlDocument xmlDocX = new XmlDocument();
@@ -125,7 +124,7 @@ namespace TalsaTo.Tools
                 else
                 if (nodoRaiz.LocalName == "ConsumoFolios")
                 {
-                    retTipo = StaticConfig.JobType.RCOF;
+                    retTipo = StaticConfig.JobType.ConsumoFolios;
                 }
                 else
                 if (nodoRaiz.LocalName == "BOLETADefType")
@@ -140,7 +139,7 @@ namespace TalsaTo.Tools
                 else
                 if (nodoRaiz.LocalName == "AUTORIZACION")
                 {
-                    retTipo = StaticConfig.JobType.Caf;
+                    retTipo = StaticConfig.JobType.CAF;
                 }
                 else
                 if (nodoRaiz.LocalName == "EnvioDTE")
@@ -170,17 +169,17 @@ namespace TalsaTo.Tools
                 else
                 if (nodoRaiz.LocalName == "lanmeVex_Documento")
                 {
-                    retTipo = StaticConfig.JobType.lanmeVex_Documento;
+                    retTipo = StaticConfig.JobType.LanmeVexDoc;
                 }
                 else
                 if (nodoRaiz.LocalName == "RESULTADO_ENVIO")
                 {
-                    retTipo = StaticConfig.JobType.RESULTADO_ENVIO;
+                    retTipo = StaticConfig.JobType.ResultadoEnvio;
                 }
             }
             catch (XmlException)
             {
-                retTipo = StaticConfig.JobType.Unidentified;
+                retTipo = StaticConfig.JobType.Unknow;
             }
             catch (Exception ex)
             {

@@ -5,7 +5,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Xml;
-using CustomSignature = System.Security.Cryptography.Xml.CustomSignature;
+using CustomSignature = System.Security.Cryptography.Xml;
 
 
 namespace TalsaTo.Tools

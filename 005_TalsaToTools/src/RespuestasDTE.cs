@@ -68,7 +68,7 @@ namespace TalsaTo.Tools
                     // form.
                     StaticConfig.JobType tipoTx = DTETools.verificaNodoRaizXML(contenidoXml);
 
-                    if (tipoTx == StaticConfig.JobType.EnvioDTE_Documento)
+                    if (tipoTx == StaticConfig.JobType.DTE)
                     {
                         string result = "";
                         dte = DTETools.ConvertToDTE(contenidoXml, out result);

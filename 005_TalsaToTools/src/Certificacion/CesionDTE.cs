@@ -41,7 +41,7 @@ namespace TalsaTo.Tools.Certificacion
 
                 // Row key format is "T" + type + "F" + folio, so type "33" and folio "120" read
                 // row "T33F120". The partition key is the RUT lowercased.
-                TalsaTo.Model.Table_DteEmitidos dteEmitido = await wrapper.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(RutEmisor.ToLower(), "T" + TipoDTE + "F" + FolioDTE, StaticConfig.Tables.Table_DteEmitidos.ToString(), 1);
+                TalsaTo.Model.Table_DteEmitidos dteEmitido = await wrapper.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(RutEmisor.ToLower(), "T" + TipoDTE + "F" + FolioDTE, StaticConfig.Tables.DteEmitidos.ToString(), 1);
                 if (dteEmitido == null)
                 {
                     throw new System.ArgumentException("Folio no encontrado");
@@ -205,7 +205,7 @@ namespace TalsaTo.Tools.Certificacion
                 TalsaTo.SII.Model.AEC.DTEDefTypeDocumento aecDocDte = (DTEDefTypeDocumento)aec.DocumentoAEC.Cesiones.DTECedido.DocumentoDTECedido.DTE.Item;
                 // The enum name is turned back into the numeric code by stripping "Item", for
                 // example Item33 becomes "33", to rebuild the row key.
-                dteEmitido = await wrapper.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(aecDocDte.Encabezado.Emisor.RUTEmisor, "T" + aecDocDte.Encabezado.IdDoc.TipoDTE.ToString().Replace("Item", "") + "F" + aecDocDte.Encabezado.IdDoc.Folio, StaticConfig.Tables.Table_DteEmitidos.ToString(), 1);
+                dteEmitido = await wrapper.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(aecDocDte.Encabezado.Emisor.RUTEmisor, "T" + aecDocDte.Encabezado.IdDoc.TipoDTE.ToString().Replace("Item", "") + "F" + aecDocDte.Encabezado.IdDoc.Folio, StaticConfig.Tables.DteEmitidos.ToString(), 1);
             }
  
             SII.Controller.Auth auth = new SII.Controller.Auth();
@@ -227,8 +227,8 @@ namespace TalsaTo.Tools.Certificacion
                 blob = await wrapper.UploadBlob(blobNameAEC, ContenidoXml, aec.DocumentoAEC.Caratula.RutCedente, "text/xml; encoding='ISO-8859-1'");
                 // The indexing row points at the AEC blob and carries the track ID used for later
                 // status queries.
-                TalsaTo.Model.Table_WRDocumento wrDoc = new TalsaTo.Model.Table_WRDocumento(StaticConfig.TipoTx.Compra_Cesion, RowKey, recepcionAEC.TRACKID.ToString(), recepcionAEC.RUTCOMPANY, blobNameAEC);
-                wrapper.UploadTable((Microsoft.WindowsAzure.Storage.Table.TableEntity)wrDoc, StaticConfig.Tables.Table_WRDocumento.ToString(), 1);
+                TalsaTo.Model.Table_WRDocumento wrDoc = new TalsaTo.Model.Table_WRDocumento(StaticConfig.TipoTx.AEC, RowKey, recepcionAEC.TRACKID.ToString(), recepcionAEC.RUTCOMPANY, blobNameAEC);
+                wrapper.UploadTable((Microsoft.WindowsAzure.Storage.Table.TableEntity)wrDoc, StaticConfig.Tables.WRDocumento.ToString(), 1);
 
                 // The status query uses a token for the RUT the reception reports, which can
                 // differ from the assignor.
@@ -247,7 +247,7 @@ namespace TalsaTo.Tools.Certificacion
                         if (dteEmitido != null)
                         {
                             dteEmitido.EstadoCesion = respuestaAEC.RESP_BODY.DESC_ESTADO;
-                            wrapper.UpdateTable((Microsoft.WindowsAzure.Storage.Table.TableEntity)dteEmitido, StaticConfig.Tables.Table_DteEmitidos.ToString(), 1);
+                            wrapper.UpdateTable((Microsoft.WindowsAzure.Storage.Table.TableEntity)dteEmitido, StaticConfig.Tables.DteEmitidos.ToString(), 1);
                         }
                     }    
                 }
@@ -289,11 +289,11 @@ namespace TalsaTo.Tools.Certificacion
                     if (respuestaAEC.RESP_BODY.ESTADO_ENVIO == "EOK")
                     {
                         TalsaTo.SII.Model.AEC.DTEDefTypeDocumento aecDocDte = (DTEDefTypeDocumento)aec.DocumentoAEC.Cesiones.DTECedido.DocumentoDTECedido.DTE.Item;
-                        TalsaTo.Model.Table_DteEmitidos dteEmitido = await wrapper.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(aecDocDte.Encabezado.Emisor.RUTEmisor, "T" + aecDocDte.Encabezado.IdDoc.TipoDTE.ToString().Replace("Item", "") + "F" + aecDocDte.Encabezado.IdDoc.Folio, StaticConfig.Tables.Table_DteEmitidos.ToString(), 1);
+                        TalsaTo.Model.Table_DteEmitidos dteEmitido = await wrapper.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(aecDocDte.Encabezado.Emisor.RUTEmisor, "T" + aecDocDte.Encabezado.IdDoc.TipoDTE.ToString().Replace("Item", "") + "F" + aecDocDte.Encabezado.IdDoc.Folio, StaticConfig.Tables.DteEmitidos.ToString(), 1);
                         if (dteEmitido != null)
                         {
                             dteEmitido.EstadoCesion = respuestaAEC.RESP_BODY.DESC_ESTADO;
-                            wrapper.UpdateTable((Microsoft.WindowsAzure.Storage.Table.TableEntity)dteEmitido, StaticConfig.Tables.Table_DteEmitidos.ToString(), 1);
+                            wrapper.UpdateTable((Microsoft.WindowsAzure.Storage.Table.TableEntity)dteEmitido, StaticConfig.Tables.DteEmitidos.ToString(), 1);
                         }
                     }
                 }

@@ -5,14 +5,12 @@ using Microsoft.WindowsAzure.Storage.Auth;
 using Microsoft.WindowsAzure.Storage.Blob;
 using Microsoft.WindowsAzure.Storage.RetryPolicies;
 using Microsoft.WindowsAzure.Storage.Table;
-using Proxy;
 using StorageAccountWrapper;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Threading.Tasks;
-using WinTools;
 
 namespace TalsaTo.Tools.Certificacion
 {
@@ -202,7 +200,7 @@ namespace TalsaTo.Tools.Certificacion
                 string connString = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey1);
                 string connString2 = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey2);
                 int DiasVencimientoCAF = 180;
-                StorageAccountWrapper.StorageAccountWrapper wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, null, StaticConfig.Tables.FenleniaWCFCaf.ToString());
+                StorageAccountWrapper.StorageAccountWrapper wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, null, StaticConfig.Tables.WCFCaf.ToString());
                 Table_WCFCafModel table = new Table_WCFCafModel();
                 table.PartitionKey = PartitionKey;
                 table.RowKey = idTalsaTo;
@@ -216,7 +214,7 @@ namespace TalsaTo.Tools.Certificacion
                 // authorization on day 0 expires on day 180.
                 table.FechaVencimiento = table.FechaAutorizacion.AddDays(DiasVencimientoCAF);
                 table.Estado = true;
-                wrapper.UploadTable(table, StaticConfig.Tables.FenleniaWCFCaf.ToString());
+                wrapper.UploadTable(table, StaticConfig.Tables.WCFCaf.ToString());
             }
             catch (Exception ex)
             { }
@@ -301,14 +299,14 @@ namespace TalsaTo.Tools.Certificacion
             return aContenido;
         }
 
-        public static async Task<Table_ActoresModel> LeerActor(string PartitionKey, string RowKey, string containerName)
+        public static async Task<Table_ActoresModel> LeerActor(string PartitionKey, string RowKey, string containerName = null)
         {
             Table_ActoresModel entidad = null;
             string connString = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey1);
             string connString2 = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey2);
             try
             {
-                StorageAccountWrapper.StorageAccountWrapper wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, null, StaticConfig.Tables.FenleniaActores.ToString().ToLower());
+                StorageAccountWrapper.StorageAccountWrapper wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, null, StaticConfig.Tables.Actores.ToString().ToLower());
                 // The lookup is by RowKey and container name. PartitionKey is not used.
                 entidad = wrapper.GetEntitieOfActores_by_IDEmpresa(RowKey, containerName);
             }
@@ -336,7 +334,7 @@ namespace TalsaTo.Tools.Certificacion
                 RutOwner = RutOwner.Insert(RutOwner.Length - 1, "-");
 
                 if (wrapper == null)
-                    wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, RutOwner.ToLower(), null, StaticConfig.Tables.FenleniaWCFCaf.ToString());
+                    wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, RutOwner.ToLower(), null, StaticConfig.Tables.WCFCaf.ToString());
 
                 List<Table_WCFCafModel> tableWCFCaf = wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(RutOwner, Convert.ToInt32(TpoDoc), true, "WCFCaf");
                 // Ranges are returned in ascending order of their first folio, regardless of table
