@@ -69,6 +69,9 @@ namespace TalsaTo.Tools
                 Reference Reference = new Reference();
                 Reference.Uri = referenciaUri;
                 Reference.AddTransform(new XmlDsigC14NTransform());
+                // The SII's schema fixes RSA-SHA1 and SHA-1 (newer runtimes default to SHA-256).
+                Reference.DigestMethod = SignedXml.XmlDsigSHA1Url;
+                XMLSignature.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
                 XMLSignature.SignedInfo.AddReference(Reference);
                 KeyInfo keyInfo = new KeyInfo();
                 keyInfo.AddClause(new RSAKeyValue((RSA)certificado.PrivateKey));
@@ -105,6 +108,9 @@ namespace TalsaTo.Tools
                 CustomSignature.Reference Reference = new CustomSignature.Reference();
                 Reference.Uri = referenciaUri;
                 Reference.AddTransform(new CustomSignature.XmlDsigC14NTransform());
+                // The SII's schema fixes RSA-SHA1 and SHA-1 (newer runtimes default to SHA-256).
+                Reference.DigestMethod = CustomSignature.SignedXml.XmlDsigSHA1Url;
+                XMLSignature.SignedInfo.SignatureMethod = CustomSignature.SignedXml.XmlDsigRSASHA1Url;
                 XMLSignature.SignedInfo.AddReference(Reference);
                 CustomSignature.KeyInfo keyInfo = new CustomSignature.KeyInfo();
                 keyInfo.AddClause(new CustomSignature.RSAKeyValue((RSA)certificado.PrivateKey));
