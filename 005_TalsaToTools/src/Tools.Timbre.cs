@@ -51,7 +51,7 @@ namespace TalsaTo.Tools
             dd.RE = encabezado.Emisor.RUTEmisor;
             dd.TD = encabezado.IdDoc.TipoDTE;
             dd.F = encabezado.IdDoc.Folio;
-            dd.FE = encabezado.IdDoc.FchEmis;
+            dd.FE = Convert.ToDateTime(encabezado.IdDoc.FchEmis);
             dd.RR = encabezado.Receptor.RUTRecep;
             dd.RSR = Cortar(encabezado.Receptor.RznSocRecep, 40);
             dd.MNT = Convert.ToUInt64(encabezado.Totales.MntTotal);
@@ -64,7 +64,7 @@ namespace TalsaTo.Tools
             dte.Documento.TED.FRMT = new DocumentoTEDFRMT();
             dte.Documento.TED.FRMT.algoritmo = DocumentoTEDFRMTAlgoritmo.SHA1withRSA;
             dte.Documento.TED.FRMT.Value = DTETools.TimbreDD(dd, autorizacion.RSASK);
-            dte.Documento.TmstFirma = dd.TSTED;
+            dte.Documento.TmstFirma = dd.TSTED.ToString("yyyy-MM-ddTHH:mm:ss");
             return dte;
         }
 
