@@ -27,10 +27,11 @@ namespace Tests
             p12.AddCertificate(new Mono.Security.X509.X509Certificate(b.Sign(rsa)));
             p12.AddPkcs8ShroudedKeyBag(rsa);
             byte[] pfx = p12.GetBytes();
-            Storage.UseAzurite();
-            var wrapper = new StorageAccountWrapper.StorageAccountWrapper(Storage.Conn, Storage.Conn, "761234560", null, "WCFCert");
+            StaticConfig.UseStorageSetting("UseDevelopmentStorage=true");
+            var wrapper = new StorageAccountWrapper.StorageAccountWrapper(StaticConfig._connStringFormat, StaticConfig._connStringFormat, "761234560", null, "WCFCert");
             wrapper.UploadBlob("cert/761234560.pfx", pfx, "761234560").Wait();
             wrapper.UploadTable(new TalsaTo.Model.Table_WCFCertModel { PartitionKey = "761234560", RowKey = "1", BlobName = "cert/761234560.pfx", Password = "clave" }, "WCFCert");
+            for (int i = 0; i < 50 && wrapper.GetEntitieOfWCFCert_by_RowKey("761234560") == null; i++) System.Threading.Thread.Sleep(100);
             return new X509Certificate2(pfx, "clave", X509KeyStorageFlags.Exportable);
         }
 
@@ -82,6 +83,7 @@ namespace Tests
             var caf = Caf(33);
             var dte = Tools.setTimbreDTE(Dte(), caf);
             Assert.True(DTETools.Valida_TimbreDD(dte.Documento.TED, caf.RSASK));
+            Assert.True(DTETools.VerificarTEDDDPublicKey(dte.Documento));
             dte.Documento.TED.DD.MNT = 1;
             Assert.False(DTETools.Valida_TimbreDD(dte.Documento.TED, caf.RSASK));
         }
@@ -95,18 +97,6 @@ namespace Tests
             Assert.True(await DTETools.Valida(dte));
             dte.Documento.Encabezado.Totales.MntTotal = "1";
             Assert.False(await DTETools.Valida(dte));
-        }
-    }
-
-    static class Storage
-    {
-        public const string Conn = "DefaultEndpointsProtocol=http;AccountName=devstoreaccount1;AccountKey=Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw==;BlobEndpoint=http://127.0.0.1:10000/devstoreaccount1;TableEndpoint=http://127.0.0.1:10002/devstoreaccount1;QueueEndpoint=http://127.0.0.1:10001/devstoreaccount1;";
-
-        public static void UseAzurite()
-        {
-            StaticConfig._connStringFormat = Conn.Replace("devstoreaccount1", "{0}").Replace("Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw==", "{1}");
-            StaticConfig._accountName = "devstoreaccount1";
-            StaticConfig._accountKey1 = StaticConfig._accountKey2 = "Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw==";
         }
     }
 }

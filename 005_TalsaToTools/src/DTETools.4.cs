@@ -625,7 +625,7 @@ namespace TalsaTo.Tools
 
                 // SignHash with "SHA1" produces an RSA PKCS#1 v1.5 signature of the 20-byte
                 // digest. For a 1024-bit key that is 128 bytes, or 172 Base64 characters.
-                byte[] signedHash = csp.SignHash(hash, "SHA1");
+                byte[] signedHash = csp.SignHash(hash, CryptoConfig.MapNameToOID("SHA1"));
 
                 string frmtPKCS1SHA1 = Convert.ToBase64String(signedHash);
 
