@@ -98,5 +98,57 @@ namespace Tests
             dte.Documento.Encabezado.Totales.MntTotal = "1";
             Assert.False(await DTETools.Valida(dte));
         }
+
+        [Fact]
+        public async Task FirmarYValidarEnvioBoleta()
+        {
+            var caf = Caf(39);
+            var boleta = Tools.setTimbreBoleta(DTETools.ConvertToBoleta("<BOLETADefType version=\"1.0\" " + Sii + "><Documento ID=\"B7\">" + string.Format(Encabezado, 39, "<RznSocEmisor>Emisor</RznSocEmisor><GiroEmisor>Giro</GiroEmisor>").Replace("</FchEmis>", "</FchEmis><IndServicio>3</IndServicio>") + "</Documento></BOLETADefType>"), caf);
+            boleta = DTETools.Firmar(boleta, Cert, caf);
+            Assert.True(DTETools.Valida(boleta, Cert, caf));
+            var envio = DTETools.ConvertToEnvioBoletas("<EnvioBOLETA version=\"1.0\" " + Sii + "><SetDTE ID=\"SetDoc\"><Caratula version=\"1.0\"><RutEmisor>" + Rut + "</RutEmisor><RutEnvia>11111111-1</RutEnvia><RutReceptor>60803000-K</RutReceptor><FchResol>2026-01-01</FchResol><NroResol>0</NroResol><TmstFirmaEnv>2026-12-01T10:00:00</TmstFirmaEnv><SubTotDTE><TpoDTE>39</TpoDTE><NroDTE>1</NroDTE></SubTotDTE></Caratula></SetDTE></EnvioBOLETA>");
+            envio.SetDTE.DTE = new[] { boleta };
+            var xml = new XmlDocument { PreserveWhitespace = true };
+            xml.LoadXml(DTETools.ConvertToString(envio, false, true));
+            Tools.firmarDocumentoXml(ref xml, Cert, "#SetDoc");
+            envio = DTETools.ConvertToEnvioBoletas(xml.InnerXml);
+            Assert.True(await DTETools.Valida(envio));
+            envio.SetDTE.Caratula.NroResol = "80";
+            Assert.False(await DTETools.Valida(envio));
+        }
+
+        // ConsumoFolios: Firmar, Valida, and the schema check of the signed text (IsValidConsumoFolios).
+        [Fact]
+        public async Task FirmarYValidarConsumoFolios()
+        {
+            var cf = await DTETools.Firmar(DTETools.ConvertToConsumoFolios("<ConsumoFolios version=\"1.0\" " + Sii + "><DocumentoConsumoFolios ID=\"CF1\"><Caratula version=\"1.0\"><RutEmisor>" + Rut + "</RutEmisor><RutEnvia>11111111-1</RutEnvia><FchResol>2026-01-01</FchResol><NroResol>0</NroResol><FchInicio>2026-12-01</FchInicio><FchFinal>2026-12-01</FchFinal><SecEnvio>1</SecEnvio><TmstFirmaEnv>2026-12-01T10:00:00</TmstFirmaEnv></Caratula><Resumen><TipoDocumento>39</TipoDocumento><MntTotal>1190</MntTotal><FoliosEmitidos>1</FoliosEmitidos><FoliosAnulados>0</FoliosAnulados><FoliosUtilizados>1</FoliosUtilizados><RangoUtilizados><Inicial>7</Inicial><Final>7</Final></RangoUtilizados></Resumen></DocumentoConsumoFolios></ConsumoFolios>"), Cert);
+            Assert.True(await DTETools.Valida(cf));
+            string salida, texto = DTETools.ConvertToString(cf, false, true);
+            Assert.True(DTETools.IsValidConsumoFolios(texto, false, out salida), salida);
+            Assert.False(DTETools.IsValidConsumoFolios(texto.Replace("<RutEnvia>11111111-1", "<RutEnvia>11111111"), false, out salida));
+            cf.DocumentoConsumoFolios[0].Resumen[0].MntTotal = "1";
+            Assert.False(await DTETools.Valida(cf));
+        }
+
+        [Fact]
+        public async Task FirmarYValidarRespuestaDTE()
+        {
+            var respuesta = await DTETools.Firmar(DTETools.ConvertToRespuestaDTE("<RespuestaDTE version=\"1.0\" " + Sii + "><Resultado ID=\"R1\"><Caratula version=\"1.0\"><RutResponde>" + Rut + "</RutResponde><RutRecibe>66666666-6</RutRecibe><IdRespuesta>1</IdRespuesta><NroDetalles>1</NroDetalles><TmstFirmaResp>2026-12-01T10:00:00</TmstFirmaResp></Caratula><ResultadoDTE><TipoDTE>33</TipoDTE><Folio>7</Folio><FchEmis>2026-12-01</FchEmis><RUTEmisor>66666666-6</RUTEmisor><RUTRecep>" + Rut + "</RUTRecep><MntTotal>1190</MntTotal><CodEnvio>1</CodEnvio><EstadoDTE>0</EstadoDTE><EstadoDTEGlosa>DTE Aceptado OK</EstadoDTEGlosa></ResultadoDTE></Resultado></RespuestaDTE>"), Cert);
+            Assert.True(await DTETools.Valida(respuesta));
+            respuesta.Resultado.Caratula.IdRespuesta = "2";
+            Assert.False(await DTETools.Valida(respuesta));
+        }
+
+        [Fact]
+        public async Task IECVyLBEFirmanUnLibroQueSeVerifica()
+        {
+            string caratula = "<RutEmisorLibro>" + Rut + "</RutEmisorLibro><RutEnvia>11111111-1</RutEnvia><PeriodoTributario>2026-12</PeriodoTributario><FchResol>2026-01-01</FchResol><NroResol>0</NroResol>";
+            var iecv = await IECVTools.Firmar(IECVTools.ConvertToLibroCompraVenta("<LibroCompraVenta version=\"1.0\" " + Sii + "><EnvioLibro ID=\"EnvioLibroID\"><Caratula>" + caratula + "<TipoOperacion>VENTA</TipoOperacion><TipoLibro>MENSUAL</TipoLibro><TipoEnvio>TOTAL</TipoEnvio></Caratula><TmstFirma>2026-12-01T10:00:00</TmstFirma></EnvioLibro></LibroCompraVenta>"), Cert);
+            Assert.NotNull(iecv.Signature);
+            Assert.True(await IECVTools.Valida(iecv));
+            var lbe = await LBETools.Firmar(DTETools.ConvertToLibroBoletas("<LibroBoleta version=\"1.0\" " + Sii + "><EnvioLibro ID=\"EnvioLibro\"><Caratula>" + caratula + "<TipoLibro>ESPECIAL</TipoLibro><TipoEnvio>TOTAL</TipoEnvio><FolioNotificacion>1</FolioNotificacion></Caratula><TmstFirma>2026-12-01T10:00:00</TmstFirma></EnvioLibro></LibroBoleta>"), Cert);
+            Assert.NotNull(lbe.Signature);
+            Assert.True(await DTETools.Valida(lbe));
+        }
     }
 }

@@ -24,7 +24,7 @@ namespace TalsaTo.Tools
         /// <returns></returns>
         public async static System.Threading.Tasks.Task<LibroBoleta> Firmar(LibroBoleta libroBoletas, X509Certificate2 certificado)
         {
-            XmlDocument xml = new XmlDocument();
+            LBEXmlDocument xml = new LBEXmlDocument();
             LibroBoleta libroBoletasTemp = null;
             string sLibroBoletasTemp = DTETools.ConvertToString(libroBoletas, false, true);
 
@@ -171,6 +171,8 @@ namespace TalsaTo.Tools
                 Reference Reference = new Reference();
                 Reference.Uri = referenciaUri;
                 Reference.AddTransform(new XmlDsigC14NTransform());
+                Reference.DigestMethod = SignedXml.XmlDsigSHA1Url;
+                XMLSignature.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
                 XMLSignature.SignedInfo.AddReference(Reference);
                 KeyInfo keyInfo = new KeyInfo();
                 keyInfo.AddClause(new RSAKeyValue((RSA)certificado.PrivateKey));
