@@ -183,6 +183,7 @@ namespace TalsaTo
             FiltroWorker,
             Contribuyentes,
             CorreoIntercambioDTE,
+            WCFProcesoDTE, WCFBlobAuditoria, Evolblob,
         }
 
         public enum TipoTx
@@ -210,7 +211,8 @@ namespace TalsaTo
         {
             Documento, RecepcionDTE, EstadoUp, EnvioLibro, Boleta, ConsumoFolios,
             CAF, EnvioDTE, DTE, RespuestaDTE, EnvioRecibos, LibroCompraVenta,
-            LanmeVexDoc, CierreVentas, Exportaciones, ResultadoEnvio, Unknow
+            LanmeVexDoc, CierreVentas, Exportaciones, ResultadoEnvio, Unknow,
+            lanmeVexRCOF
         }
 
         /// <summary>

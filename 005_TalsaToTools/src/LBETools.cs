@@ -5,7 +5,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Xml;
-using CustomSignature = System.Security.Cryptography.Xml.CustomSignature;
+using CustomSignature = System.Security.Cryptography.Xml;
 
 
 namespace TalsaTo.Tools
@@ -24,7 +24,7 @@ namespace TalsaTo.Tools
         /// <returns></returns>
         public async static System.Threading.Tasks.Task<LibroBoleta> Firmar(LibroBoleta libroBoletas, X509Certificate2 certificado)
         {
-            XmlDocument xml = new XmlDocument();
+            LBEXmlDocument xml = new LBEXmlDocument();
             LibroBoleta libroBoletasTemp = null;
             string sLibroBoletasTemp = DTETools.ConvertToString(libroBoletas, false, true);
 
@@ -69,6 +69,9 @@ namespace TalsaTo.Tools
                 Reference Reference = new Reference();
                 Reference.Uri = referenciaUri;
                 Reference.AddTransform(new XmlDsigC14NTransform());
+                // The SII's schema fixes RSA-SHA1 and SHA-1 (newer runtimes default to SHA-256).
+                Reference.DigestMethod = SignedXml.XmlDsigSHA1Url;
+                XMLSignature.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
                 XMLSignature.SignedInfo.AddReference(Reference);
                 KeyInfo keyInfo = new KeyInfo();
                 keyInfo.AddClause(new RSAKeyValue((RSA)certificado.PrivateKey));
@@ -105,6 +108,9 @@ namespace TalsaTo.Tools
                 CustomSignature.Reference Reference = new CustomSignature.Reference();
                 Reference.Uri = referenciaUri;
                 Reference.AddTransform(new CustomSignature.XmlDsigC14NTransform());
+                // The SII's schema fixes RSA-SHA1 and SHA-1 (newer runtimes default to SHA-256).
+                Reference.DigestMethod = CustomSignature.SignedXml.XmlDsigSHA1Url;
+                XMLSignature.SignedInfo.SignatureMethod = CustomSignature.SignedXml.XmlDsigRSASHA1Url;
                 XMLSignature.SignedInfo.AddReference(Reference);
                 CustomSignature.KeyInfo keyInfo = new CustomSignature.KeyInfo();
                 keyInfo.AddClause(new CustomSignature.RSAKeyValue((RSA)certificado.PrivateKey));
@@ -165,6 +171,8 @@ namespace TalsaTo.Tools
                 Reference Reference = new Reference();
                 Reference.Uri = referenciaUri;
                 Reference.AddTransform(new XmlDsigC14NTransform());
+                Reference.DigestMethod = SignedXml.XmlDsigSHA1Url;
+                XMLSignature.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
                 XMLSignature.SignedInfo.AddReference(Reference);
                 KeyInfo keyInfo = new KeyInfo();
                 keyInfo.AddClause(new RSAKeyValue((RSA)certificado.PrivateKey));
