@@ -104,8 +104,8 @@ namespace Emision
 
         /// <summary>
         /// This overload sets respuestaEstadoDTE and pathBlob but leaves envioDTE null.
-        /// SendMailRespuestaDTE and SendMailEnvioReciboDTE read envioDTE, so they throw on an
-        /// instance built this way, and the catch only swallows the exception.
+        /// SendMailRespuestaDTE and SendMailEnvioReciboDTE read envioDTE, so on an instance built this
+        /// way they mail without the party names.
         /// </summary>
         public ExchangeController(RESPUESTA respuesta, string PathBlob, string RowKey)
         {
@@ -213,18 +213,18 @@ namespace Emision
 
                 switch (resultType)
                 {
-                    case StaticConfig.JobType.xmlErrorDeserialized:
+                    case StaticConfig.JobType.Unknow:
                         continue;
-                    case StaticConfig.JobType.envioDTE:
+                    case StaticConfig.JobType.EnvioDTE:
                         DTE.Add(ItemXml);
                         break;
-                    case StaticConfig.JobType.respuestaDTE:
+                    case StaticConfig.JobType.RespuestaDTE:
                         RespuestaDTE.Add(ItemXml);
                         break;
-                    case StaticConfig.JobType.recepcionEnvioDTE:
+                    case StaticConfig.JobType.RecepcionDTE:
                         RecepcionDTE.Add(ItemXml);
                         break;
-                    case StaticConfig.JobType.envioRecibos:
+                    case StaticConfig.JobType.EnvioRecibos:
                         EnvioRecibos.Add(ItemXml);
                         break;
                     default:
@@ -256,9 +256,9 @@ namespace Emision
                     // emailReceptor must not be null. Its Length is read before any fallback is
                     // chosen.
                     if (emailReceptor.Length > 0)
-                        SendMailEnvioDTE(StaticConfig.JobType.envioDTE, ItemXml, emailReceptor);
+                        SendMailEnvioDTE(StaticConfig.JobType.EnvioDTE, ItemXml, emailReceptor);
                     else
-                        SendMailEnvioDTE(StaticConfig.JobType.envioDTE, ItemXml, emailDestino);
+                        SendMailEnvioDTE(StaticConfig.JobType.EnvioDTE, ItemXml, emailDestino);
                 }
             }
             catch (Exception ex)
@@ -273,7 +273,7 @@ namespace Emision
             {
                 foreach (string ItemXml in aContenidoXml)
                 {
-                    SendMailRespuestaDTE(StaticConfig.JobType.respuestaDTE, ItemXml, emailDestino);
+                    SendMailRespuestaDTE(StaticConfig.JobType.RespuestaDTE, ItemXml, emailDestino);
                 }
             }
             catch (Exception ex)
@@ -288,7 +288,7 @@ namespace Emision
             {
                 foreach (string ItemXml in aContenidoXml)
                 {
-                    SendMailEnvioReciboDTE(StaticConfig.JobType.envioRecibos, ItemXml, emailDestino);
+                    SendMailEnvioReciboDTE(StaticConfig.JobType.EnvioRecibos, ItemXml, emailDestino);
                 }
             }
             catch (Exception ex)
@@ -577,10 +577,10 @@ namespace Emision
                 htmlBODY += "<tr><td colspan='2'>" + StaticConfig.DeployMode.ToString() + " · SII · Envio de DTEs</td></tr>";
                 htmlBODY += "<tr><td colspan='2'><hr></td></tr>";
                 htmlBODY += "<tr><td style='width:50%'><strong>Emisor</strong></td><td><strong></strong></td></tr>";
-                htmlBODY += "<tr><td>" + TextoHtml(emisorNombre) + "</td><td><strong>TrackId: </strong>" + TextoHtml(respuestaEstadoDTE.RESP_HDR.TRACKID) + "</td></tr>";
+                htmlBODY += "<tr><td>" + TextoHtml(emisorNombre) + "</td><td><strong>TrackId: </strong>" + TextoHtml(respuestaEstadoDTE?.RESP_HDR?.TRACKID) + "</td></tr>";
                 htmlBODY += "<tr><td>RUT " + TextoHtml(emisorRut) + "</td>";
                 htmlBODY += "<td><strong> Fecha Entrega: </strong>" + fechaEnvio + "</td></tr>";
-                htmlBODY += "<tr><td></td><td><strong>Estado: </strong>" + TextoHtml(respuestaEstadoDTE.RESP_HDR.ESTADO) + " " + TextoHtml(respuestaEstadoDTE.RESP_HDR.GLOSA) + "</tr>";
+                htmlBODY += "<tr><td></td><td><strong>Estado: </strong>" + TextoHtml(respuestaEstadoDTE?.RESP_HDR?.ESTADO) + " " + TextoHtml(respuestaEstadoDTE?.RESP_HDR?.GLOSA) + "</tr>";
                 htmlBODY += "<tr><td colspan='2'>Detalle</td></tr>";
                 htmlBODY += "<tr><td colspan='2'></td></tr>";
                 htmlBODY += "<tr><td colspan='2'><hr></td></tr>";
@@ -621,7 +621,7 @@ namespace Emision
 
                 //----- Seteando Propiedades Transporte de Correo -------
 
-                Guid ConvRowKeyGuid = new Guid(RowKey);
+                Guid ConvRowKeyGuid = string.IsNullOrEmpty(RowKey) ? Guid.NewGuid() : new Guid(RowKey);
 
                 // Create an extended property definition.
                 ExtendedPropertyDefinition extPropDef = new ExtendedPropertyDefinition(PropiedadSetId,
@@ -641,7 +641,7 @@ namespace Emision
 
                 // In DEBUG, a mail for an unknown receptor is only saved as a draft and nothing is
                 // logged. A known receptor gets its exchange address.
-                if (StaticConfig.DeployMode == StaticConfig.ModeTypeEnum.DEBUG)
+                if (StaticConfig.DeployMode == StaticConfig.ModeTypeEnum.Desarrollo)
                 {
                     if (entity == null)
                     {
@@ -706,8 +706,8 @@ namespace Emision
 
                 // Names come from the envelope passed to the constructor, not from the response
                 // XML. That envelope must be the one this response answers.
-                string emisorNombre = envioDTE.SetDTE.DTE[0].Documento.Encabezado.Emisor.RznSoc;
-                string receptorNombre = envioDTE.SetDTE.DTE[0].Documento.Encabezado.Receptor.RznSocRecep;
+                string emisorNombre = envioDTE?.SetDTE.DTE[0].Documento.Encabezado.Emisor.RznSoc;
+                string receptorNombre = envioDTE?.SetDTE.DTE[0].Documento.Encabezado.Receptor.RznSocRecep;
 
                 if (RespuestaDTE.Resultado.Items[0] is RespuestaDTEResultadoRecepcionEnvio)
                 {
@@ -896,7 +896,7 @@ namespace Emision
                 Table_ContribuyentesModel entity = ObtenerContribuyente("talsato-cl",
                                                                             RespuestaDTE.Resultado.Caratula.RutRecibe,
                                                                             StaticConfig.Tables.Contribuyentes.ToString());
-                if (StaticConfig.DeployMode == StaticConfig.ModeTypeEnum.DEBUG)
+                if (StaticConfig.DeployMode == StaticConfig.ModeTypeEnum.Desarrollo)
                 {
                     if (entity != null)
                     {
@@ -991,8 +991,8 @@ namespace Emision
 
                 string prSpace = "&nbsp;";
 
-                string emisorNombre = envioDTE.SetDTE.DTE[0].Documento.Encabezado.Emisor.RznSoc;
-                string receptorNombre = envioDTE.SetDTE.DTE[0].Documento.Encabezado.Receptor.RznSocRecep;
+                string emisorNombre = envioDTE?.SetDTE.DTE[0].Documento.Encabezado.Emisor.RznSoc;
+                string receptorNombre = envioDTE?.SetDTE.DTE[0].Documento.Encabezado.Receptor.RznSocRecep;
 
                 string MailHTML = "<html><table width='100%' border='0' cellspacing='0' cellpadding='0'>";
                 MailHTML = MailHTML + "<tr><td colspan='2'>" + StaticConfig.DeployMode.ToString() + " · Intercambio · Acuse de Recibo de Mercaderías</td></tr>";
@@ -1054,7 +1054,7 @@ namespace Emision
                                                                             StaticConfig.Tables.Contribuyentes.ToString());
                 // Only DEBUG redirects to the taxpayer's exchange address. Otherwise the current
                 // emailDestino field is used.
-                if (StaticConfig.DeployMode == StaticConfig.ModeTypeEnum.DEBUG && entity != null)
+                if (StaticConfig.DeployMode == StaticConfig.ModeTypeEnum.Desarrollo && entity != null)
                 {
                     emailDestino = entity.Mail_Intercambio;
                 }

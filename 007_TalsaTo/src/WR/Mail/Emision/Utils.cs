@@ -15,12 +15,12 @@ namespace TalsaTo.WR.Mail.Emision
     public class Utils
     {
         /// <summary>
-        /// Returns Unknown for any unlisted root, for malformed XML and for any other failure, so
-        /// callers must handle Unknown rather than catch exceptions.
+        /// Returns Unknow for any unlisted root, for malformed XML and for any other failure, so
+        /// callers must handle Unknow rather than catch exceptions.
         /// </summary>
         public static StaticConfig.JobType verificaNodoRaizXML(String xml)
         {
-            StaticConfig.JobType tipoDteServicio = StaticConfig.JobType.Unknown;
+            StaticConfig.JobType tipoDteServicio = StaticConfig.JobType.Unknow;
             XmlDocument xmlDoc;
             try
             {
@@ -40,54 +40,54 @@ namespace TalsaTo.WR.Mail.Emision
                 // Root names are compared case-sensitively, so "Dte" does not match "DTE".
                 if (xmlRoot.LocalName == "EnvioLibro")
                 {
-                    tipoDteServicio = StaticConfig.JobType.CrSimple;
+                    tipoDteServicio = StaticConfig.JobType.EnvioLibro;
                 }
                 else if (xmlRoot.LocalName == "ConsumoFolios")
                 {
-                    tipoDteServicio = StaticConfig.JobType.ConsultaSaldoFolios;
+                    tipoDteServicio = StaticConfig.JobType.ConsumoFolios;
                 }
                 else if (xmlRoot.LocalName == "BOLETADefType")
                 {
-                    tipoDteServicio = StaticConfig.JobType.ConsultaBoleta;
+                    tipoDteServicio = StaticConfig.JobType.Boleta;
                 }
                 else if (xmlRoot.LocalName == "Documento")
                 {
-                    tipoDteServicio = StaticConfig.JobType.Acuse;
+                    tipoDteServicio = StaticConfig.JobType.Documento;
                 }
                 else if (xmlRoot.LocalName == "AUTORIZACION")
                 {
-                    tipoDteServicio = StaticConfig.JobType.Folios;
+                    tipoDteServicio = StaticConfig.JobType.CAF;
                 }
                 else if (xmlRoot.LocalName == "EnvioDTE")
                 {
-                    tipoDteServicio = StaticConfig.JobType.Emision;
+                    tipoDteServicio = StaticConfig.JobType.EnvioDTE;
                 }
                 else if (xmlRoot.LocalName == "RespuestaDTE")
                 {
-                    tipoDteServicio = StaticConfig.JobType.EmisionResultado;
+                    tipoDteServicio = StaticConfig.JobType.RespuestaDTE;
                 }
                 else if (xmlRoot.LocalName == "EnvioRecibos")
                 {
-                    tipoDteServicio = StaticConfig.JobType.Recepcion;
+                    tipoDteServicio = StaticConfig.JobType.EnvioRecibos;
                 }
                 else if (xmlRoot.LocalName == "DTE")
                 {
-                    tipoDteServicio = StaticConfig.JobType.Contingencia;
+                    tipoDteServicio = StaticConfig.JobType.DTE;
                 }
                 else if (xmlRoot.LocalName == "LibroCompraVenta")
                 {
-                    tipoDteServicio = StaticConfig.JobType.ResumenDiario;
+                    tipoDteServicio = StaticConfig.JobType.LibroCompraVenta;
                 }
                 else if (xmlRoot.LocalName == "lanmeVex_Documento")
                 {
-                    tipoDteServicio = StaticConfig.JobType.QueueManager;
+                    tipoDteServicio = StaticConfig.JobType.LanmeVexDoc;
                 }
 
                 return tipoDteServicio;
             }
             catch (XmlException)
             {
-                tipoDteServicio = StaticConfig.JobType.Unknown;
+                tipoDteServicio = StaticConfig.JobType.Unknow;
                 return tipoDteServicio;
             }
             catch (Exception)
