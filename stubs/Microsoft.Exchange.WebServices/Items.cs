@@ -133,7 +133,7 @@ namespace Microsoft.Exchange.WebServices.Data
             if (Body != null && Body.BodyType == BodyType.HTML) builder.HtmlBody = Body.Text;
             else if (Body != null) builder.TextBody = Body.Text;
             foreach (FileAttachment a in Attachments.OfType<FileAttachment>())
-                builder.Attachments.Add(a.Name, a.Content, ContentType.Parse(a.ContentType));
+                ((MimePart)builder.Attachments.Add(a.Name, a.Content, ContentType.Parse(a.ContentType))).ContentTransferEncoding = ContentEncoding.Base64;
             message.Body = builder.ToMessageBody();
 
             string path = Path.Combine(folder, DateTime.UtcNow.ToString("yyyyMMddHHmmssfff") + "-" + Guid.NewGuid().ToString("N") + ".eml");
