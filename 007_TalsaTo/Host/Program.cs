@@ -11,6 +11,7 @@ namespace TalsaTo.WCF.Mail.Host
     {
         static void Main()
         {
+            StaticConfig.UseStorageSetting();
             ServiceHost host = new ServiceHost(typeof(SvcSendMail));
             host.Open();
             foreach (var endpoint in host.Description.Endpoints)
