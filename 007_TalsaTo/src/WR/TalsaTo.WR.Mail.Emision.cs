@@ -547,9 +547,9 @@ namespace Emision
                     // example "076123456-7" becomes "76123456-7". An empty RUT throws here.
                     if (receptorRut.Substring(0, 1).ToString() == "0") receptorRut = receptorRut.Substring(1);
 
-                    // TmstFirma has a 'T' between date and time. It is swapped for a space before
+                    // TmstFirma comes from the model as a DateTime (the schema's xs:dateTime), so it needs no
                     // parsing.
-                    fechaEnvio = Convert.ToDateTime(documento.Documento.TmstFirma.Replace("T", " ")).ToString("dd-MM-yyyy");
+                    fechaEnvio = Convert.ToDateTime(documento.Documento.TmstFirma).ToString("dd-MM-yyyy");
 
                     aTipoDTE = Convert.ToInt32(documento.Documento.Encabezado.IdDoc.TipoDTE).ToString();
                     aFolio = documento.Documento.Encabezado.IdDoc.Folio;
