@@ -639,8 +639,8 @@ namespace Emision
                                                                             receptorRut,
                                                                             StaticConfig.Tables.Contribuyentes.ToString());
 
-                // In DEBUG, a mail for an unknown receptor is only saved as a draft and nothing is
-                // logged. A known receptor gets its exchange address.
+                // In Desarrollo (the test-mail mode), a mail for an unknown receptor is only saved as a
+                // draft and nothing is logged. A known receptor gets its exchange address.
                 if (StaticConfig.DeployMode == StaticConfig.ModeTypeEnum.Desarrollo)
                 {
                     if (entity == null)
@@ -891,7 +891,7 @@ namespace Emision
 
                 byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(ContenidoXml);
 
-                // The lookup key is the RUT that receives the response. Only DEBUG uses the result
+                // The lookup key is the RUT that receives the response. Only Desarrollo uses the result
                 // to redirect the mail.
                 Table_ContribuyentesModel entity = ObtenerContribuyente("talsato-cl",
                                                                             RespuestaDTE.Resultado.Caratula.RutRecibe,
@@ -1052,7 +1052,7 @@ namespace Emision
                 Table_ContribuyentesModel entity = ObtenerContribuyente("talsato-cl",
                                                                             caratula.RutRecibe,
                                                                             StaticConfig.Tables.Contribuyentes.ToString());
-                // Only DEBUG redirects to the taxpayer's exchange address. Otherwise the current
+                // Only Desarrollo redirects to the taxpayer's exchange address. Otherwise the current
                 // emailDestino field is used.
                 if (StaticConfig.DeployMode == StaticConfig.ModeTypeEnum.Desarrollo && entity != null)
                 {
