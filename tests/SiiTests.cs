@@ -1,46 +1,191 @@
 using System;
+using System.Linq;
+using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml;
+using TalsaTo;
 using TalsaTo.SII.Controller;
+using TalsaTo.SII.Model;
+using TalsaTo.Tools;
+using TalsaTo.Tools.Certificacion;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>The SII clients against the SII stand-in (.ci/services/sii.sh, 127.0.0.1:18180).</summary>
+    /// <summary>
+    /// The SII clients and the jobs that use them, against the SII stand-in (.ci/services/sii.sh,
+    /// 127.0.0.1:18180) and Azurite.
+    /// </summary>
     public class SiiTests
     {
+        const string Emisor = "76111222-3", Receptor = "77333444-5", Sii = "http://www.sii.cl/SiiDte";
+        static readonly X509Certificate2 CertEmisor, CertReceptor;
+
         static SiiTests()
         {
             ServicioSII.Url = ServicioSII.UrlRegistroReclamo = "http://127.0.0.1:18180";
+            StaticConfig.UseStorageSetting("UseDevelopmentStorage=true");
+            CertEmisor = Guardar(Emisor);
+            CertReceptor = Guardar(Receptor);
         }
 
         /// <summary>A self-signed certificate with its key, for the holder's RUT, in force from desde to hasta.</summary>
         internal static X509Certificate2 Certificado(string rut, DateTime desde, DateTime hasta)
         {
-            RSA rsa = RSA.Create();
-            rsa.KeySize = 2048;
-            var b = new Mono.Security.X509.X509CertificateBuilder(3);
-            b.SerialNumber = Guid.NewGuid().ToByteArray();
+            return new X509Certificate2(Pfx(rut, desde, hasta), "clave", X509KeyStorageFlags.Exportable);
+        }
+
+        static byte[] Pfx(string rut, DateTime desde, DateTime hasta)
+        {
+            var rsa = new RSACryptoServiceProvider(1024);
+            var b = new Mono.Security.X509.X509CertificateBuilder(3) { SerialNumber = Guid.NewGuid().ToByteArray(), NotBefore = desde, NotAfter = hasta, SubjectPublicKey = rsa, Hash = "SHA1" };
             b.IssuerName = b.SubjectName = "CN=Prueba " + rut + ", SERIALNUMBER=" + rut;
-            b.NotBefore = desde;
-            b.NotAfter = hasta;
-            b.SubjectPublicKey = rsa;
-            b.Hash = "SHA256";
-            var p12 = new Mono.Security.X509.PKCS12();
-            p12.Password = "clave";
+            var p12 = new Mono.Security.X509.PKCS12 { Password = "clave" };
             p12.AddCertificate(new Mono.Security.X509.X509Certificate(b.Sign(rsa)));
             p12.AddPkcs8ShroudedKeyBag(rsa);
-            return new X509Certificate2(p12.GetBytes(), "clave", X509KeyStorageFlags.Exportable);
+            return p12.GetBytes();
+        }
+
+        // The company's certificate kept in Azurite as SGO_DTE.getCertificado reads it.
+        static X509Certificate2 Guardar(string rut)
+        {
+            byte[] pfx = Pfx(rut, DateTime.Now.AddDays(-1), DateTime.Now.AddYears(1));
+            string clave = rut.Replace("-", "");
+            var w = Wrapper(clave, "WCFCert");
+            w.UploadBlob("cert/" + clave + ".pfx", pfx, clave).Wait();
+            w.UploadTable(new TalsaTo.Model.Table_WCFCertModel { PartitionKey = clave, RowKey = "1", BlobName = "cert/" + clave + ".pfx", Password = "clave" }, "WCFCert");
+            Esperar(() => w.GetEntitieOfWCFCert_by_RowKey(clave) != null);
+            return new X509Certificate2(pfx, "clave", X509KeyStorageFlags.Exportable);
+        }
+
+        // UploadTable returns before the row is written.
+        static void Esperar(Func<bool> listo)
+        {
+            for (int i = 0; i < 100 && !listo(); i++)
+                Thread.Sleep(100);
+        }
+
+        static StorageAccountWrapper.StorageAccountWrapper Wrapper(string contenedor, string tabla)
+        {
+            string cs = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey1);
+            return new StorageAccountWrapper.StorageAccountWrapper(cs, cs, contenedor, null, tabla);
+        }
+
+        /// <summary>An EnvioDTE from the emitter to the receiver with one invoice (type 33), signed as the emitter signs it.</summary>
+        static string EnvioFirmado(string folio)
+        {
+            string resultado;
+            var dte = DTETools.ConvertToDTE("<DTE version=\"1.0\" xmlns=\"" + Sii + "\"><Documento ID=\"T33F" + folio + "\"><Encabezado>"
+                + "<IdDoc><TipoDTE>33</TipoDTE><Folio>" + folio + "</Folio><FchEmis>" + DateTime.Today.ToString("yyyy-MM-dd") + "</FchEmis><FchVenc>" + DateTime.Today.AddDays(30).ToString("yyyy-MM-dd") + "</FchVenc></IdDoc>"
+                + "<Emisor><RUTEmisor>" + Emisor + "</RUTEmisor><RznSoc>Emisora Ltda</RznSoc><GiroEmis>Ventas</GiroEmis><Acteco>523930</Acteco><DirOrigen>Calle 1</DirOrigen><CmnaOrigen>Santiago</CmnaOrigen></Emisor>"
+                + "<Receptor><RUTRecep>" + Receptor + "</RUTRecep><RznSocRecep>Receptora SpA</RznSocRecep><CorreoRecep>pagos@receptora.example</CorreoRecep></Receptor>"
+                + "<Totales><MntNeto>1000</MntNeto><TasaIVA>19</TasaIVA><IVA>190</IVA><MntTotal>1190</MntTotal></Totales></Encabezado>"
+                + "<Detalle><NroLinDet>1</NroLinDet><NmbItem>Tornillos</NmbItem><QtyItem>1</QtyItem><PrcItem>1000</PrcItem><MontoItem>1000</MontoItem></Detalle>"
+                + "<TmstFirma>" + DateTime.Now.ToString("s") + "</TmstFirma></Documento></DTE>", out resultado);
+            dte = DTETools.Firmar(dte, CertEmisor, null);
+            var doc = new XmlDocument { PreserveWhitespace = true };
+            doc.LoadXml("<EnvioDTE xmlns=\"" + Sii + "\" version=\"1.0\"><SetDTE ID=\"SetDoc\"><Caratula version=\"1.0\"><RutEmisor>" + Emisor + "</RutEmisor>"
+                + "<RutEnvia>11111111-1</RutEnvia><RutReceptor>" + Receptor + "</RutReceptor><FchResol>2014-08-22</FchResol><NroResol>80</NroResol>"
+                + "<TmstFirmaEnv>" + DateTime.Now.ToString("s") + "</TmstFirmaEnv><SubTotDTE><TpoDTE>33</TpoDTE><NroDTE>1</NroDTE></SubTotDTE></Caratula>"
+                + DTETools.ConvertToString(dte, false, true).Replace("<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>", "") + "</SetDTE></EnvioDTE>");
+            Tools.firmarDocumentoXml(ref doc, CertEmisor, "#SetDoc");
+            return doc.OuterXml;
+        }
+
+        /// <summary>The emitter's upload of the EnvioDTE to the SII (DTEUpload), so that the SII knows its documents.</summary>
+        static async Task<EnvioDTE> Recibido(string folio)
+        {
+            string xml = EnvioFirmado(folio);
+            string token = await new Auth().getToken(Emisor);
+            string b = "----" + Guid.NewGuid().ToString("N");
+            Func<string, string, string> campo = (n, v) => "--" + b + "\r\nContent-Disposition: form-data; name=\"" + n + "\"\r\n\r\n" + v + "\r\n";
+            string cuerpo = campo("rutSender", "11111111") + campo("dvSender", "1") + campo("rutCompany", Emisor.Split('-')[0]) + campo("dvCompany", Emisor.Split('-')[1])
+                + "--" + b + "\r\nContent-Disposition: form-data; name=\"archivo\"; filename=\"envio.xml\"\r\n\r\n" + xml + "\r\n--" + b + "--\r\n";
+            using (var web = new WebClient())
+            {
+                web.Headers.Add("Content-Type", "multipart/form-data; boundary=" + b);
+                web.Headers.Add("Cookie", "TOKEN=" + token);
+                web.Encoding = Encoding.GetEncoding("ISO-8859-1");
+                Assert.Contains("<STATUS>0</STATUS>", web.UploadString(ServicioSII.Url + "/cgi_dte/UPL/DTEUpload", cuerpo));
+            }
+            return DTETools.ConvertToEnvioDTE(xml);
+        }
+
+        static string Folio()
+        {
+            return (DateTime.Now.Ticks / 10000 % 100000000).ToString();
         }
 
         [Fact]
-        public async System.Threading.Tasks.Task TokenForTheSeedSignedWithTheCertificate()
+        public async Task TokenForTheSeedSignedWithTheCertificate()
         {
             var auth = new Auth();
             string token = await auth.getToken(Certificado("11111111-1", DateTime.Now.AddDays(-1), DateTime.Now.AddYears(1)));
             Assert.Matches("^[A-Z0-9]{13}$", token);
             // A certificate no longer in force signs correctly but gets no token.
             Assert.Null(await auth.getToken(Certificado("11111111-1", DateTime.Now.AddYears(-2), DateTime.Now.AddDays(-1))));
+        }
+
+        [Fact]
+        public async Task ConsultarEstadoDTE()
+        {
+            string folio = Folio();
+            EnvioDTE envio = await Recibido(folio);
+            string respuesta = await RespuestasDTE.ConsultarEstadoDTE(Receptor, envio, "33", folio);
+            var estado = DTETools.ConvertToEstadoDTEAv(respuesta);
+            Assert.True(estado != null, respuesta);
+            Assert.Equal("DOK", estado.RESP_HDR.ESTADO);
+        }
+
+        [Fact]
+        public async Task ConsultarFechaDTE()
+        {
+            string folio = Folio();
+            EnvioDTE envio = await Recibido(folio);
+            string fecha = await RespuestasDTE.ConsultarFechaDTE(envio, "33", folio);
+            Assert.StartsWith(DateTime.Today.ToString("dd-MM-yyyy"), fecha);
+        }
+
+        [Fact]
+        public async Task AccionDTEenSIIThenConsultarEventosDTE()
+        {
+            string folio = Folio();
+            EnvioDTE envio = await Recibido(folio);
+            string accion = await RespuestasDTE.AccionDTEenSII(envio, "33", folio, RegistroReclamoDTE.ReclamoDocEnumValues.ERM);
+            Assert.Contains("<codResp>0</codResp>", accion);
+            string eventos = await RespuestasDTE.ConsultarEventosDTE(envio, "33", folio);
+            Assert.Contains("<codEvento>ERM</codEvento>", eventos);
+            Assert.Contains("<rutResponsable>" + Receptor.Split('-')[0] + "</rutResponsable>", eventos);
+        }
+        [Fact]
+        public async Task CesionDTEGenerarEnviarYEstadoAEC()
+        {
+            string folio = Folio();
+            string blob = DateTime.Today.ToString("yyyy/M/d") + "/33/" + folio + "/Documento.xml";
+            var w = Wrapper(Emisor, StaticConfig.Tables.DteEmitidos.ToString());
+            await w.UploadBlob(blob.Replace("33/" + folio + "/Documento", "EnvioDTE/EnvioDTE"), EnvioFirmado(folio), Emisor, "text/xml");
+            w.UploadTable(new TalsaTo.Model.Table_DteEmitidos("1", 33, int.Parse(folio), DateTime.Today, Emisor, "Emisora Ltda", Receptor, "Receptora SpA", blob, 0, 1000, 190, 1190, "DOK", "", "", 0)
+                { PartitionKey = Emisor, RowKey = "T33F" + folio }, StaticConfig.Tables.DteEmitidos.ToString());
+            Wrapper(null, "actores").UploadTable(new TalsaTo.Model.Table_ActoresModel { PartitionKey = "talsato-cl", RowKey = Emisor, IDEmpresa = Emisor, Nombre = "Emisora Ltda",
+                Direccion = "Calle 1", IDRepresentanteLegal = "11111111-1" }, "actores");
+            Esperar(() => Wrapper(null, "actores").GetEntitieOfActores_by_IDEmpresa(Emisor) != null);
+            Assert.NotNull(Wrapper(null, "actores").GetEntitieOfActores_by_IDEmpresa(Emisor));
+            Esperar(() => w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result != null);
+            Assert.NotNull(w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result);
+
+            var aec = await CesionDTE.GenerarAEC(Emisor, "33", folio, "Contacto", "contacto@emisora.example", "221234567", "Representante", "96666666-6", "Factoring SA", "Calle 2", "cesion@factoring.example");
+            Assert.NotNull(aec);
+            Assert.NotNull(aec.Signature);
+            var respuesta = await CesionDTE.EnviarAEC(aec, "aec_" + folio + ".xml");
+            Assert.Equal("EOK", respuesta.RESP_BODY.ESTADO_ENVIO);
+            var fila = await w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1);
+            Assert.Equal(respuesta.RESP_BODY.DESC_ESTADO, fila.EstadoCesion);
+            var estado = await CesionDTE.EstadoAEC(aec, new TalsaTo.SII.Model.RecepcionAEC.RECEPCIONAEC { RUTCOMPANY = Emisor, TRACKID = respuesta.RESP_BODY.TRACKID });
+            Assert.Equal("EOK", estado.RESP_BODY.ESTADO_ENVIO);
         }
     }
 }

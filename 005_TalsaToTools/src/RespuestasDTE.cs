@@ -1327,7 +1327,7 @@ namespace TalsaTo.Tools
 
             string connString2 = string.Format(StaticConfig._connStringFormat, StaticConfig.StorageAccountConfig.AccountName, StaticConfig.StorageAccountConfig.AccountKey2);
 
-            StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, StaticConfig.JobType.EnvioDTE_AccionDocumento.ToString().ToLower(), null);
+            StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, StaticConfig.JobType.RespuestaDTE.ToString().ToLower(), null);
 
             EnvioDTESetDTECaratula caratulaEnvioDTE = envioDTE.SetDTE.Caratula;
 
@@ -1360,7 +1360,7 @@ namespace TalsaTo.Tools
 
             string connString2 = string.Format(StaticConfig._connStringFormat, StaticConfig.StorageAccountConfig.AccountName, StaticConfig.StorageAccountConfig.AccountKey2);
 
-            StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, StaticConfig.JobType.EnvioDTE_AccionDocumento.ToString().ToLower(), null);
+            StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, StaticConfig.JobType.RespuestaDTE.ToString().ToLower(), null);
 
             EnvioDTESetDTECaratula caratulaEnvioDTE = envioDTE.SetDTE.Caratula;
 
