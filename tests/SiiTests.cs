@@ -57,16 +57,19 @@ namespace Tests
             string clave = rut.Replace("-", "");
             var w = Wrapper(clave, "WCFCert");
             w.UploadBlob("cert/" + clave + ".pfx", pfx, clave).Wait();
-            w.UploadTable(new TalsaTo.Model.Table_WCFCertModel { PartitionKey = clave, RowKey = "1", BlobName = "cert/" + clave + ".pfx", Password = "clave" }, "WCFCert");
-            Esperar(() => w.GetEntitieOfWCFCert_by_RowKey(clave) != null);
+            Esperar("WCFCert " + clave, () => w.GetEntitieOfWCFCert_by_RowKey(clave) != null,
+                () => w.UploadTable(new TalsaTo.Model.Table_WCFCertModel { PartitionKey = clave, RowKey = "1", BlobName = "cert/" + clave + ".pfx", Password = "clave" }, "WCFCert"));
             return new X509Certificate2(pfx, "clave", X509KeyStorageFlags.Exportable);
         }
 
-        // UploadTable returns before the row is written.
-        static void Esperar(Func<bool> listo)
+        static void Esperar(string que, Func<bool> listo, Action subir)
         {
-            for (int i = 0; i < 100 && !listo(); i++)
-                Thread.Sleep(100);
+            for (int i = 0; i < 50 && !listo(); i++)
+            {
+                subir();
+                Thread.Sleep(200);
+            }
+            Assert.True(listo(), que);
         }
 
         static StorageAccountWrapper.StorageAccountWrapper Wrapper(string contenedor, string tabla)
@@ -161,6 +164,7 @@ namespace Tests
             Assert.Contains("<codEvento>ERM</codEvento>", eventos);
             Assert.Contains("<rutResponsable>" + Receptor.Split('-')[0] + "</rutResponsable>", eventos);
         }
+
         [Fact]
         public async Task CesionDTEGenerarEnviarYEstadoAEC()
         {
@@ -168,22 +172,21 @@ namespace Tests
             string blob = DateTime.Today.ToString("yyyy/M/d") + "/33/" + folio + "/Documento.xml";
             var w = Wrapper(Emisor, StaticConfig.Tables.DteEmitidos.ToString());
             await w.UploadBlob(blob.Replace("33/" + folio + "/Documento", "EnvioDTE/EnvioDTE"), EnvioFirmado(folio), Emisor, "text/xml");
-            w.UploadTable(new TalsaTo.Model.Table_DteEmitidos("1", 33, int.Parse(folio), DateTime.Today, Emisor, "Emisora Ltda", Receptor, "Receptora SpA", blob, 0, 1000, 190, 1190, "DOK", "", "", 0)
-                { PartitionKey = Emisor, RowKey = "T33F" + folio }, StaticConfig.Tables.DteEmitidos.ToString());
-            Wrapper(null, "actores").UploadTable(new TalsaTo.Model.Table_ActoresModel { PartitionKey = "talsato-cl", RowKey = Emisor, IDEmpresa = Emisor, Nombre = "Emisora Ltda",
-                Direccion = "Calle 1", IDRepresentanteLegal = "11111111-1" }, "actores");
-            Esperar(() => Wrapper(null, "actores").GetEntitieOfActores_by_IDEmpresa(Emisor) != null);
-            Assert.NotNull(Wrapper(null, "actores").GetEntitieOfActores_by_IDEmpresa(Emisor));
-            Esperar(() => w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result != null);
-            Assert.NotNull(w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result);
+            // UploadTable neither waits for the table it creates nor for the insert: written until read back.
+            Esperar("DteEmitidos", () => w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result != null,
+                () => w.UploadTable(new TalsaTo.Model.Table_DteEmitidos("1", 33, int.Parse(folio), DateTime.Today, Emisor, "Emisora Ltda", Receptor, "Receptora SpA", blob, 0, 1000, 190, 1190, "DOK", "", "", 0)
+                    { PartitionKey = Emisor, RowKey = "T33F" + folio }, StaticConfig.Tables.DteEmitidos.ToString()));
+            var actores = Wrapper(null, StaticConfig.Tables.Actores.ToString());
+            Esperar("actor", () => actores.GetEntitieOfActores_by_IDEmpresa(Emisor) != null, () => actores.UploadTable(new TalsaTo.Model.Table_ActoresModel { PartitionKey = "talsato-cl",
+                RowKey = Emisor, IDEmpresa = Emisor, Nombre = "Emisora Ltda", Direccion = "Calle 1", IDRepresentanteLegal = "11111111-1" }, StaticConfig.Tables.Actores.ToString()));
 
             var aec = await CesionDTE.GenerarAEC(Emisor, "33", folio, "Contacto", "contacto@emisora.example", "221234567", "Representante", "96666666-6", "Factoring SA", "Calle 2", "cesion@factoring.example");
-            Assert.NotNull(aec);
+            Assert.True(aec != null, "GenerarAEC");
             Assert.NotNull(aec.Signature);
             var respuesta = await CesionDTE.EnviarAEC(aec, "aec_" + folio + ".xml");
             Assert.Equal("EOK", respuesta.RESP_BODY.ESTADO_ENVIO);
-            var fila = await w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1);
-            Assert.Equal(respuesta.RESP_BODY.DESC_ESTADO, fila.EstadoCesion);
+            // The invoice's row takes the assignment's state (UpdateTable does not wait either).
+            Esperar("EstadoCesion", () => w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result.EstadoCesion == respuesta.RESP_BODY.DESC_ESTADO, () => { });
             var estado = await CesionDTE.EstadoAEC(aec, new TalsaTo.SII.Model.RecepcionAEC.RECEPCIONAEC { RUTCOMPANY = Emisor, TRACKID = respuesta.RESP_BODY.TRACKID });
             Assert.Equal("EOK", estado.RESP_BODY.ESTADO_ENVIO);
         }

@@ -306,7 +306,7 @@ namespace TalsaTo.Tools.Certificacion
             string connString2 = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey2);
             try
             {
-                StorageAccountWrapper.StorageAccountWrapper wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, null, StaticConfig.Tables.Actores.ToString().ToLower());
+                StorageAccountWrapper.StorageAccountWrapper wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, null, StaticConfig.Tables.Actores.ToString());
                 // The lookup is by RowKey and container name. PartitionKey is not used.
                 entidad = wrapper.GetEntitieOfActores_by_IDEmpresa(RowKey, containerName);
             }
