@@ -78,7 +78,7 @@ namespace Tests
             return new StorageAccountWrapper.StorageAccountWrapper(cs, cs, contenedor, null, tabla);
         }
 
-        /// <summary>An EnvioDTE from the emitter to the receiver with one invoice (type 33), signed as the emitter signs it.</summary>
+        /// <summary>An EnvioDTE from the emitter to the receiver with one invoice (type 33), signed as DTETools writes and reads it.</summary>
         static string EnvioFirmado(string folio)
         {
             string resultado;
@@ -90,11 +90,10 @@ namespace Tests
                 + "<Detalle><NroLinDet>1</NroLinDet><NmbItem>Tornillos</NmbItem><QtyItem>1</QtyItem><PrcItem>1000</PrcItem><MontoItem>1000</MontoItem></Detalle>"
                 + "<TmstFirma>" + DateTime.Now.ToString("s") + "</TmstFirma></Documento></DTE>", out resultado);
             dte = DTETools.Firmar(dte, CertEmisor, null);
-            var doc = new XmlDocument { PreserveWhitespace = true };
-            doc.LoadXml("<EnvioDTE xmlns=\"" + Sii + "\" version=\"1.0\"><SetDTE ID=\"SetDoc\"><Caratula version=\"1.0\"><RutEmisor>" + Emisor + "</RutEmisor>"
+            var doc = Cargar(DTETools.ConvertToString(DTETools.ConvertToEnvioDTE("<EnvioDTE xmlns=\"" + Sii + "\" version=\"1.0\"><SetDTE ID=\"SetDoc\"><Caratula version=\"1.0\"><RutEmisor>" + Emisor + "</RutEmisor>"
                 + "<RutEnvia>11111111-1</RutEnvia><RutReceptor>" + Receptor + "</RutReceptor><FchResol>2014-08-22</FchResol><NroResol>80</NroResol>"
                 + "<TmstFirmaEnv>" + DateTime.Now.ToString("s") + "</TmstFirmaEnv><SubTotDTE><TpoDTE>33</TpoDTE><NroDTE>1</NroDTE></SubTotDTE></Caratula>"
-                + DTETools.ConvertToString(dte, false, true).Replace("<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>", "") + "</SetDTE></EnvioDTE>");
+                + DTETools.ConvertToString(dte, false, true).Replace("<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>", "") + "</SetDTE></EnvioDTE>"), false, true));
             Tools.firmarDocumentoXml(ref doc, CertEmisor, "#SetDoc");
             return doc.OuterXml;
         }
@@ -189,6 +188,61 @@ namespace Tests
             Esperar("EstadoCesion", () => w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result.EstadoCesion == respuesta.RESP_BODY.DESC_ESTADO, () => { });
             var estado = await CesionDTE.EstadoAEC(aec, new TalsaTo.SII.Model.RecepcionAEC.RECEPCIONAEC { RUTCOMPANY = Emisor, TRACKID = respuesta.RESP_BODY.TRACKID });
             Assert.Equal("EOK", estado.RESP_BODY.ESTADO_ENVIO);
+        }
+        /// <summary>
+        /// What the receiver's intake does with an EnvioDTE that arrives: stores it, opens its reply
+        /// and mail rows, checks the sender's signature and has the RecepcionEnvio answered (0/0, or
+        /// 2 "Error de Firma" / 1 when the signature fails). Returns the reply as stored.
+        /// </summary>
+        static async Task<TalsaTo.SII.Model.RespuestaDTE.RespuestaDTE> Responder(string xml)
+        {
+            string rk = Guid.NewGuid().ToString(), doc = "R" + Emisor.Replace("-", "") + "ENVIODTE" + rk.Substring(0, 8), blob = "RECIBIDOS/" + rk + "/envio.xml";
+            var w = Wrapper(Receptor, "WCFRespuestaDTE");
+            await w.UploadBlob(blob, xml, Receptor, "text/xml");
+            Esperar("WCFRespuestaDTE", () => w.GetEntitieWCFRespuestaDTE_by_Rowkey(rk, doc, Receptor, "WCFRespuestaDTE") != null,
+                () => w.UploadTable(new TalsaTo.Model.Table_WCFRespuestaDTEModel { PartitionKey = Receptor, RowKey = rk, IDEmpresa = Receptor, DocumentoID = doc }, "WCFRespuestaDTE"));
+            string mail = StaticConfig.Tables.WCFMailEmision.ToString();
+            DateTime antes = new DateTime(1900, 1, 1);
+            Esperar("WCFMailEmision", () => w.GetEntitieWCFMailEmision_by_PartitionKey_Rowkey("talsato-cl", rk, mail) != null,
+                () => w.UploadTable(new TalsaTo.Model.Table_WCFMailEmisionModel("talsato-cl", rk, Emisor, Receptor, DateTime.Now, antes, antes, antes), mail));
+
+            bool firma = await DTETools.Valida(DTETools.ConvertToEnvioDTE(xml));
+            RespuestasDTE.GeneraRespuesta(firma ? "0" : "2", "", blob, doc, Receptor, rk, Receptor, firma ? 0 : 1, "");
+
+            // GeneraRespuesta returns nothing and stores in the background: the mail row names the reply's blob once sent.
+            TalsaTo.Model.Table_WCFMailEmisionModel fila = null;
+            Esperar("RecepcionEnvio enviada", () => (fila = w.GetEntitieWCFMailEmision_by_PartitionKey_Rowkey("talsato-cl", rk, mail)).MailRecepcionEnvio, () => { });
+            Assert.Equal("T2+" + rk, fila.IDMailRecepcionEnvio);
+            Assert.True(System.IO.Directory.GetFiles(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "maildrop"), "*.eml").Any(f => System.IO.File.ReadAllText(f).Contains("T2+" + rk)));
+            string respuesta = await SetBasico.LeerArchivo(fila.PathBlobRecepcionEnvio, Receptor);
+            Assert.True(Tools.VerificaDocumentoXml(Cargar(respuesta), CertReceptor), "firma de la respuesta");
+            return DTETools.ConvertToRespuestaDTE(respuesta);
+        }
+
+        static XmlDocument Cargar(string xml)
+        {
+            var doc = new XmlDocument { PreserveWhitespace = true };
+            doc.LoadXml(xml);
+            return doc;
+        }
+
+        [Fact]
+        public async Task GeneraRespuestaAcceptsAReceivedEnvioDTE()
+        {
+            var recepcion = (TalsaTo.SII.Model.RespuestaDTE.RespuestaDTEResultadoRecepcionEnvio)(await Responder(EnvioFirmado(Folio()))).Resultado.Items[0];
+            Assert.Equal(TalsaTo.SII.Model.RespuestaDTE.RespuestaDTEResultadoRecepcionEnvioEstadoRecepEnv.Item0, recepcion.EstadoRecepEnv);
+            Assert.Equal(Emisor, recepcion.RutEmisor);
+            Assert.Equal(TalsaTo.SII.Model.RespuestaDTE.RespuestaDTEResultadoRecepcionEnvioRecepcionDTEEstadoRecepDTE.Item0, recepcion.RecepcionDTE.Single().EstadoRecepDTE);
+        }
+
+        [Fact]
+        public async Task GeneraRespuestaRejectsAnEnvioDTEWhoseSignatureFails()
+        {
+            string xml = EnvioFirmado(Folio()).Replace("<MntTotal>1190</MntTotal>", "<MntTotal>119</MntTotal>");
+            var recepcion = (TalsaTo.SII.Model.RespuestaDTE.RespuestaDTEResultadoRecepcionEnvio)(await Responder(xml)).Resultado.Items[0];
+            Assert.Equal(TalsaTo.SII.Model.RespuestaDTE.RespuestaDTEResultadoRecepcionEnvioEstadoRecepEnv.Item2, recepcion.EstadoRecepEnv);
+            Assert.Equal("Envío Rechazado - Error de Firma", recepcion.RecepEnvGlosa);
+            Assert.Equal(TalsaTo.SII.Model.RespuestaDTE.RespuestaDTEResultadoRecepcionEnvioRecepcionDTEEstadoRecepDTE.Item1, recepcion.RecepcionDTE.Single().EstadoRecepDTE);
         }
     }
 }

@@ -653,7 +653,7 @@ namespace TalsaTo.Tools
             respuestaEnvio.Signature = null;
             respuestaEnvio = await FirmarRespuestaEnvio(respuestaEnvio, respuestaEnvio.Resultado.Caratula.RutResponde);
 
-            string ContenidoXml = DTETools.ConvertToString(respuestaEnvio, true);
+            string ContenidoXml = DTETools.ConvertToString(respuestaEnvio, false);
 
             // Nothing is stored or mailed when the signed XML fails validation, and the method
             // then returns false.
@@ -776,7 +776,7 @@ namespace TalsaTo.Tools
             respuestaDocumentos.Signature = null;
             respuestaDocumentos = await FirmarRespuestaDocumentos(respuestaDocumentos, respuestaDocumentos.Resultado.Caratula.RutResponde);
 
-            string ContenidoXml = DTETools.ConvertToString(respuestaDocumentos, true);
+            string ContenidoXml = DTETools.ConvertToString(respuestaDocumentos, false);
 
             Validacion = DTETools.IsValidRespuestaDTE(ContenidoXml, false, out Salida);
 
@@ -853,7 +853,7 @@ namespace TalsaTo.Tools
             envioRecibos.Signature = null;
             envioRecibos = await FirmarEnvioRecibos(envioRecibos, envioRecibos.SetRecibos.Caratula.RutResponde);
 
-            string ContenidoXml = DTETools.ConvertToString(envioRecibos, true);
+            string ContenidoXml = DTETools.ConvertToString(envioRecibos, false);
 
             Validacion = DTETools.IsValidEnvioRecibos(ContenidoXml, false, out Salida);
 
