@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Security.Cryptography;
@@ -22,7 +23,10 @@ namespace Tests
     /// </summary>
     public class SiiTests
     {
-        const string Emisor = "76111222-3", Receptor = "77333444-5", Sii = "http://www.sii.cl/SiiDte";
+        const string Sii = "http://www.sii.cl/SiiDte";
+        // Companies of this run (storage may hold other runs'): RUTs with their check digit, none ending in K.
+        static readonly Random Azar = new Random();
+        static readonly string Emisor = Rut(), Receptor = Rut();
         static readonly X509Certificate2 CertEmisor, CertReceptor;
 
         static SiiTests()
@@ -31,6 +35,19 @@ namespace Tests
             StaticConfig.UseStorageSetting("UseDevelopmentStorage=true");
             CertEmisor = Guardar(Emisor);
             CertReceptor = Guardar(Receptor);
+        }
+
+        static string Rut()
+        {
+            while (true)
+            {
+                int n = Azar.Next(50000000, 99999999), suma = 0, factor = 2;
+                for (int r = n; r > 0; r /= 10, factor = factor == 7 ? 2 : factor + 1)
+                    suma += r % 10 * factor;
+                int dv = 11 - suma % 11;
+                if (dv != 10)
+                    return n + "-" + (dv == 11 ? 0 : dv);
+            }
         }
 
         /// <summary>A self-signed certificate with its key, for the holder's RUT, in force from desde to hasta.</summary>
@@ -76,6 +93,15 @@ namespace Tests
         {
             string cs = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey1);
             return new StorageAccountWrapper.StorageAccountWrapper(cs, cs, contenedor, null, tabla);
+        }
+
+        // The emitter as a company of the system (Actores), as the RCOF's cover and the AEC's assignor read it.
+        static void Actor()
+        {
+            var actores = Wrapper(null, StaticConfig.Tables.Actores.ToString());
+            Esperar("actor", () => actores.GetEntitieOfActores_by_IDEmpresa(Emisor) != null, () => actores.UploadTable(new TalsaTo.Model.Table_ActoresModel { PartitionKey = "talsato-cl",
+                RowKey = Emisor, IDEmpresa = Emisor, Nombre = "Emisora Ltda", Direccion = "Calle 1", IDRepresentanteLegal = "11111111-1", FechaResolucion = "2014-08-22", NumeroResolucion = 80 },
+                StaticConfig.Tables.Actores.ToString()));
         }
 
         /// <summary>An EnvioDTE from the emitter to the receiver with one invoice (type 33), signed as DTETools writes and reads it.</summary>
@@ -175,9 +201,7 @@ namespace Tests
             Esperar("DteEmitidos", () => w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result != null,
                 () => w.UploadTable(new TalsaTo.Model.Table_DteEmitidos("1", 33, int.Parse(folio), DateTime.Today, Emisor, "Emisora Ltda", Receptor, "Receptora SpA", blob, 0, 1000, 190, 1190, "DOK", "", "", 0)
                     { PartitionKey = Emisor, RowKey = "T33F" + folio }, StaticConfig.Tables.DteEmitidos.ToString()));
-            var actores = Wrapper(null, StaticConfig.Tables.Actores.ToString());
-            Esperar("actor", () => actores.GetEntitieOfActores_by_IDEmpresa(Emisor) != null, () => actores.UploadTable(new TalsaTo.Model.Table_ActoresModel { PartitionKey = "talsato-cl",
-                RowKey = Emisor, IDEmpresa = Emisor, Nombre = "Emisora Ltda", Direccion = "Calle 1", IDRepresentanteLegal = "11111111-1" }, StaticConfig.Tables.Actores.ToString()));
+            Actor();
 
             var aec = await CesionDTE.GenerarAEC(Emisor, "33", folio, "Contacto", "contacto@emisora.example", "221234567", "Representante", "96666666-6", "Factoring SA", "Calle 2", "cesion@factoring.example");
             Assert.True(aec != null, "GenerarAEC");
@@ -243,6 +267,34 @@ namespace Tests
             Assert.Equal(TalsaTo.SII.Model.RespuestaDTE.RespuestaDTEResultadoRecepcionEnvioEstadoRecepEnv.Item2, recepcion.EstadoRecepEnv);
             Assert.Equal("Envío Rechazado - Error de Firma", recepcion.RecepEnvGlosa);
             Assert.Equal(TalsaTo.SII.Model.RespuestaDTE.RespuestaDTEResultadoRecepcionEnvioRecepcionDTEEstadoRecepDTE.Item1, recepcion.RecepcionDTE.Single().EstadoRecepDTE);
+        }
+        [Fact]
+        public async Task SetBoletasConsumoFoliosOfTheDaysBoletas()
+        {
+            Actor();
+            var w = Wrapper(Emisor, "WCFBoleta");
+            int folio = int.Parse(Folio()) % 1000000;
+            foreach (var b in new[] { Tuple.Create(folio, DateTime.Today), Tuple.Create(folio + 1, DateTime.Today), Tuple.Create(folio + 2, DateTime.Today.AddDays(-1)) })
+            {
+                string blob = b.Item2.ToString("yyyy/M/d") + "/39/" + b.Item1 + "/Boleta.xml";
+                await w.UploadBlob(blob, "<BOLETADefType version=\"1.0\" xmlns=\"" + Sii + "\"><Documento ID=\"B" + b.Item1 + "\"><Encabezado><IdDoc><TipoDTE>39</TipoDTE><Folio>" + b.Item1
+                    + "</Folio><FchEmis>" + b.Item2.ToString("yyyy-MM-dd") + "</FchEmis><IndServicio>3</IndServicio></IdDoc><Emisor><RUTEmisor>" + Emisor + "</RUTEmisor><RznSocEmisor>Emisora Ltda</RznSocEmisor>"
+                    + "<GiroEmisor>Ventas</GiroEmisor></Emisor><Receptor><RUTRecep>66666666-6</RUTRecep></Receptor><Totales><MntTotal>1190</MntTotal></Totales></Encabezado>"
+                    + "<Detalle><NroLinDet>1</NroLinDet><NmbItem>Pan</NmbItem><QtyItem>1</QtyItem><PrcItem>1190</PrcItem><MontoItem>1190</MontoItem></Detalle></Documento></BOLETADefType>", Emisor, "text/xml");
+                Esperar("WCFBoleta", () => (w.GetEntitiesOfWCFBoleta_by_FechaEmision(Emisor, "Folio", "39F" + b.Item1, null, "WCFBoleta") ?? new List<TalsaTo.Model.Table_WCFBoletaModel>()).Count > 0,
+                    () => w.UploadTable(new TalsaTo.Model.Table_WCFBoletaModel(StaticConfig.TipoTx.BE, Guid.NewGuid().ToString(), Emisor, "39F" + b.Item1, "1", Emisor + "/" + blob, b.Item2, 1190, b.Item1) { TipoTx = "Boleta" }, "WCFBoleta"));
+            }
+            // The job also leaves a copy in its developer's folder, C:\Users\Usuario\...: Mono (MONO_IOMAP in .ci/test) writes it
+            // under the current folder.
+            System.IO.Directory.CreateDirectory("C:/Users/Usuario/Documents/TalsaTo archivos test/Archivos Envio SII/ConsumoFolios");
+
+            string rcof = await SetBoletas.ObtenerBoletasPorFecha(Emisor, DateTime.Today, DateTime.Today, null, true);
+            var resumen = DTETools.ConvertToConsumoFolios(rcof).DocumentoConsumoFolios[0].Resumen.Single(r => r.TipoDocumento == "39");
+            Assert.Equal("2", resumen.FoliosEmitidos);
+            Assert.Equal("2380", resumen.MntTotal);
+            Assert.Equal(folio.ToString(), resumen.RangoUtilizados.Single().Inicial);
+            Assert.Equal((folio + 1).ToString(), resumen.RangoUtilizados.Single().Final);
+            Assert.True(Tools.VerificaDocumentoXml(Cargar(rcof), CertEmisor), "firma del RCOF");
         }
     }
 }

@@ -89,7 +89,7 @@ namespace TalsaTo.Tools.Certificacion
             // receipt summary can be produced.
             ConsumoFolios consumoFolios = await GenerarConsumoFolios(RutEmisor, FechaInicialEmisionBoleta, 1, ListaBoletasDefType, ListaCAF, ListaNotasCredito);
             string Resultado = "";
-            String sConsumoFolios2 = DTETools.ConvertToString(consumoFolios, true, true);
+            String sConsumoFolios2 = DTETools.ConvertToString(consumoFolios, false, true);
             // The validation result is computed but does not affect the string that is returned.
             bool lValidacion = DTETools.IsValidConsumoFolios(sConsumoFolios2, false, out Resultado);
             DTETools.Serializar(consumoFolios, @"C:\Users\Usuario\Documents\TalsaTo archivos test\Archivos Envio SII\ConsumoFolios\ConsumoFolios.xml");
