@@ -77,6 +77,15 @@ namespace Tests
             Assert.Equal(tipo, DTETools.verificaXML(xml));
         }
 
+        // The bare Documento intake file, as DTETools writes it, against its two schemas (Properties.Resources).
+        [Fact]
+        public void IsValidDocumentoConLosEsquemasDelArchivoDeEntrada()
+        {
+            string salida, documento = DTETools.ConvertToString(Dte().Documento, false, true);
+            Assert.True(DTETools.IsValidDocumento(documento, false, out salida), salida);
+            Assert.False(DTETools.IsValidDocumento(documento.Replace("<RUTEmisor>" + Rut, "<RUTEmisor>76123456"), false, out salida));
+        }
+
         [Fact]
         public void TimbreDDSeVerificaConElCafYNoSiCambia()
         {
