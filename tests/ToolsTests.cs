@@ -148,6 +148,17 @@ namespace Tests
             Assert.False(await DTETools.Valida(respuesta));
         }
 
+        // Each Recibo is signed as well as the set: both signatures must survive the round trip.
+        [Fact]
+        public async Task FirmarEnvioRecibosFirmaCadaReciboYElSet()
+        {
+            var envio = await DTETools.Firmar(DTETools.ConvertToEnvioRecibos("<EnvioRecibos version=\"1.0\" " + Sii + "><SetRecibos ID=\"SR1\"><Caratula version=\"1.0\"><RutResponde>" + Rut + "</RutResponde><RutRecibe>66666666-6</RutRecibe><TmstFirmaEnv>2026-12-01T10:00:00</TmstFirmaEnv></Caratula><Recibo version=\"1.0\"><DocumentoRecibo ID=\"RC1\"><TipoDoc>33</TipoDoc><Folio>7</Folio><FchEmis>2026-12-01</FchEmis><RUTEmisor>66666666-6</RUTEmisor><RUTRecep>" + Rut + "</RUTRecep><MntTotal>1190</MntTotal><Recinto>Bodega</Recinto><RutFirma>11111111-1</RutFirma><Declaracion>-</Declaracion><TmstFirmaRecibo>2026-12-01T10:00:00</TmstFirmaRecibo></DocumentoRecibo></Recibo></SetRecibos></EnvioRecibos>"), Cert);
+            var xml = new XmlDocument { PreserveWhitespace = true };
+            xml.LoadXml(DTETools.ConvertToString(envio, false, true));
+            Assert.True(await DTETools.Valida(envio));
+            Assert.True(Tools.VerificaElementoXml(xml, Cert, "Recibo") && Tools.VerificaElementoXml(xml, Cert, "EnvioRecibos"));
+        }
+
         [Fact]
         public async Task IECVyLBEFirmanUnLibroQueSeVerifica()
         {

@@ -131,8 +131,9 @@ namespace TalsaTo.Tools
             doc.PreserveWhitespace = true;
             doc.LoadXml(sXML);
             regex = new Regex(@">\s*<");
-            if (doc.GetElementsByTagName("Signature").Count > 0)
-                doc.GetElementsByTagName("Signature")[0].InnerXml = regex.Replace(doc.GetElementsByTagName("Signature")[0].InnerXml.Trim().Replace("\r\n", ""), "><");
+            // Each Recibo carries its signature besides the set's: every one is kept on one line.
+            for (int i = 0; i < doc.GetElementsByTagName("Signature").Count; i++)
+                doc.GetElementsByTagName("Signature")[i].InnerXml = regex.Replace(doc.GetElementsByTagName("Signature")[i].InnerXml.Trim().Replace("\r\n", ""), "><");
             return doc.InnerXml.Replace("</Signature>\r\n", "</Signature>");
         }
 
