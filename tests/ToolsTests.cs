@@ -14,7 +14,9 @@ namespace Tests
 {
     public class ToolsTests
     {
-        const string Rut = "76123456-0", Sii = "xmlns=\"http://www.sii.cl/SiiDte\"";
+        // The company of every document, one per run (the certificate is looked up by it in a shared Azurite).
+        static readonly string Rut = new Random().Next(10000000, 99999999) + "-0", Clave = Rut.Replace("-", "");
+        const string Sii = "xmlns=\"http://www.sii.cl/SiiDte\"";
 
         // The company's certificate (self-signed, made here) kept in Azurite as SGO_DTE.getCertificado reads it.
         static readonly X509Certificate2 Cert = CrearCertificado();
@@ -28,10 +30,10 @@ namespace Tests
             p12.AddPkcs8ShroudedKeyBag(rsa);
             byte[] pfx = p12.GetBytes();
             StaticConfig.UseStorageSetting("UseDevelopmentStorage=true");
-            var wrapper = new StorageAccountWrapper.StorageAccountWrapper(StaticConfig._connStringFormat, StaticConfig._connStringFormat, "761234560", null, "WCFCert");
-            wrapper.UploadBlob("cert/761234560.pfx", pfx, "761234560").Wait();
-            wrapper.UploadTable(new TalsaTo.Model.Table_WCFCertModel { PartitionKey = "761234560", RowKey = "1", BlobName = "cert/761234560.pfx", Password = "clave" }, "WCFCert");
-            for (int i = 0; i < 50 && wrapper.GetEntitieOfWCFCert_by_RowKey("761234560") == null; i++) System.Threading.Thread.Sleep(100);
+            var wrapper = new StorageAccountWrapper.StorageAccountWrapper(StaticConfig._connStringFormat, StaticConfig._connStringFormat, Clave, null, "WCFCert");
+            wrapper.UploadBlob("cert/" + Clave + ".pfx", pfx, Clave).Wait();
+            wrapper.UploadTable(new TalsaTo.Model.Table_WCFCertModel { PartitionKey = Clave, RowKey = "1", BlobName = "cert/" + Clave + ".pfx", Password = "clave" }, "WCFCert");
+            for (int i = 0; i < 50 && wrapper.GetEntitieOfWCFCert_by_RowKey(Clave) == null; i++) System.Threading.Thread.Sleep(100);
             return new X509Certificate2(pfx, "clave", X509KeyStorageFlags.Exportable);
         }
 
@@ -51,7 +53,7 @@ namespace Tests
             return new[] { tag }.Concat(largo).Concat(v).ToArray();
         }
 
-        const string Encabezado = "<Encabezado><IdDoc><TipoDTE>{0}</TipoDTE><Folio>7</Folio><FchEmis>2026-12-01</FchEmis></IdDoc><Emisor><RUTEmisor>" + Rut + "</RUTEmisor>{1}</Emisor><Receptor><RUTRecep>66666666-6</RUTRecep><RznSocRecep>Cliente</RznSocRecep></Receptor><Totales><MntTotal>1190</MntTotal></Totales></Encabezado><Detalle><NroLinDet>1</NroLinDet><NmbItem>Servicio</NmbItem><MontoItem>1190</MontoItem></Detalle>";
+        static readonly string Encabezado = "<Encabezado><IdDoc><TipoDTE>{0}</TipoDTE><Folio>7</Folio><FchEmis>2026-12-01</FchEmis></IdDoc><Emisor><RUTEmisor>" + Rut + "</RUTEmisor>{1}</Emisor><Receptor><RUTRecep>66666666-6</RUTRecep><RznSocRecep>Cliente</RznSocRecep></Receptor><Totales><MntTotal>1190</MntTotal></Totales></Encabezado><Detalle><NroLinDet>1</NroLinDet><NmbItem>Servicio</NmbItem><MontoItem>1190</MontoItem></Detalle>";
 
         static DTE Dte()
         {
