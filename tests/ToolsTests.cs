@@ -110,6 +110,23 @@ namespace Tests
             Assert.False(await DTETools.Valida(dte));
         }
 
+        // The stamped and signed DTE in a signed EnvioDTE: Valida and the SII's schemas (IsValidEnvioDTE) accept it.
+        [Fact]
+        public async Task EnvioDTEConUnDTEFirmadoEsValido()
+        {
+            var caf = Caf(33);
+            var envio = DTETools.ConvertToEnvioDTE("<EnvioDTE version=\"1.0\" " + Sii + "><SetDTE ID=\"SetDoc\"><Caratula version=\"1.0\"><RutEmisor>" + Rut + "</RutEmisor><RutEnvia>11111111-1</RutEnvia><RutReceptor>60803000-K</RutReceptor><FchResol>2026-01-01</FchResol><NroResol>0</NroResol><TmstFirmaEnv>2026-12-01T10:00:00</TmstFirmaEnv><SubTotDTE><TpoDTE>33</TpoDTE><NroDTE>1</NroDTE></SubTotDTE></Caratula></SetDTE></EnvioDTE>");
+            envio.SetDTE.DTE.Add(DTETools.Firmar(Tools.setTimbreDTE(Dte(), caf), Cert, caf));
+            var xml = new XmlDocument { PreserveWhitespace = true };
+            xml.LoadXml(DTETools.ConvertToString(envio, false, true));
+            Tools.firmarDocumentoXml(ref xml, Cert, "#SetDoc");
+            envio = DTETools.ConvertToEnvioDTE(xml.InnerXml);
+            Assert.True(await DTETools.Valida(envio));
+            string salida, texto = DTETools.ConvertToString(envio, false, true);
+            Assert.True(DTETools.IsValidEnvioDTE(texto, false, out salida), salida);
+            Assert.False(DTETools.IsValidEnvioDTE(texto.Replace("<RutEnvia>11111111-1", "<RutEnvia>1"), false, out salida));
+        }
+
         [Fact]
         public async Task FirmarYValidarEnvioBoleta()
         {
