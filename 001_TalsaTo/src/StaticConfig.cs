@@ -212,7 +212,7 @@ namespace TalsaTo
             Documento, RecepcionDTE, EstadoUp, EnvioLibro, Boleta, ConsumoFolios,
             CAF, EnvioDTE, DTE, RespuestaDTE, EnvioRecibos, LibroCompraVenta,
             LanmeVexDoc, CierreVentas, Exportaciones, ResultadoEnvio, Unknow,
-            lanmeVexRCOF, EnvioDTE_AccionDocumento
+            lanmeVexRCOF
         }
 
         /// <summary>
