@@ -27,8 +27,8 @@ namespace TalsaTo.DocumentDB
     /// </summary>
     public static class DTEController
     {
-        private static readonly string endpointUrl = "https://docdb-account.example:443/";
-        private static readonly string authorizationKey = "<authorization-key>";
+        private static readonly string endpointUrl = System.Configuration.ConfigurationManager.AppSettings["DTEController.EndpointUrl"] ?? "https://docdb-account.example:443/";
+        private static readonly string authorizationKey = System.Configuration.ConfigurationManager.AppSettings["DTEController.AuthorizationKey"] ?? "<authorization-key>";
 
         // The names of the database and collection we will create
         private static readonly string databaseId = "talsato";
@@ -80,7 +80,7 @@ namespace TalsaTo.DocumentDB
                     getDTE(collection.SelfLink, RutOwner, TpoDoc, Folio, out dte, out selfLink);
 
                     string XMLDTE = "";
-                    DTE tmpDTE = TalsaTo.Tools.DTETools.ConvertToDTE(dte, ref XMLDTE);
+                    DTE tmpDTE = TalsaTo.Tools.DTETools.ConvertToDTE(dte, out XMLDTE);
 
                     return tmpDTE;
                 }
@@ -128,7 +128,7 @@ namespace TalsaTo.DocumentDB
                     getDTE(collection.SelfLink, Id, out dte, out selfLink);
 
                     string XMLDTE = "";
-                    DTE tmpDTE = TalsaTo.Tools.DTETools.ConvertToDTE(dte, ref XMLDTE);
+                    DTE tmpDTE = TalsaTo.Tools.DTETools.ConvertToDTE(dte, out XMLDTE);
 
                     return tmpDTE;
                 }
@@ -220,7 +220,7 @@ namespace TalsaTo.DocumentDB
             string XMLDTE = "";
             // If dte is empty, ConvertToDTE decides what comes back. Only a non-null result is
             // modified and saved.
-            var tmpDTE = TalsaTo.Tools.DTETools.ConvertToDTE(dte, ref XMLDTE);
+            var tmpDTE = TalsaTo.Tools.DTETools.ConvertToDTE(dte, out XMLDTE);
 
             string dteId = RUTEmisor.Replace("-", "") + "-" + TipoDTE + "-" + Folio;
 
@@ -267,7 +267,7 @@ namespace TalsaTo.DocumentDB
             getDTE(collection.SelfLink, RutOwner, TpoDoc, Folio, out dte, out selfLink);
 
             string XMLDTE = "";
-            DTE tmpDTE = TalsaTo.Tools.DTETools.ConvertToDTE(dte, ref XMLDTE);
+            DTE tmpDTE = TalsaTo.Tools.DTETools.ConvertToDTE(dte, out XMLDTE);
 
             return tmpDTE;
         }
@@ -461,7 +461,7 @@ namespace TalsaTo.DocumentDB
                 if (query != null)
                 {
                     id = query.Id;
-                    return id;
+                    if (!Update) return id;
                 }
             }
             catch (Exception e)

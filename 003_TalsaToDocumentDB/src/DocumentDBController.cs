@@ -16,10 +16,10 @@ namespace TalsaTo.DocumentDB
         #region Attributes
 
         // The Azure Cosmos DB endpoint.
-        private static readonly string endpointUrl = "https://cosmos-account.example:443/";
+        private static readonly string endpointUrl = System.Configuration.ConfigurationManager.AppSettings["DocumentDBController.EndpointUrl"] ?? "https://cosmos-account.example:443/";
 
         // The primary key for the Azure DocumentDB account.
-        private static readonly string authorizationKey = "<AUTHORIZATION_KEY>";
+        private static readonly string authorizationKey = System.Configuration.ConfigurationManager.AppSettings["DocumentDBController.AuthorizationKey"] ?? "<AUTHORIZATION_KEY>";
 
         // The name of the database and collection
         private static readonly string databaseId = "talsato";

@@ -15,8 +15,8 @@ namespace TalsaTo.DocumentDB
     public class EnvioDTEController
     {
 
-        private readonly string endpointUrl = "https://cosmos-dev.example:443/";
-        private readonly string authorizationKey = "<authorization-key>";
+        private readonly string endpointUrl = System.Configuration.ConfigurationManager.AppSettings["EnvioDTEController.EndpointUrl"] ?? "https://cosmos-dev.example:443/";
+        private readonly string authorizationKey = System.Configuration.ConfigurationManager.AppSettings["EnvioDTEController.AuthorizationKey"] ?? "<authorization-key>";
         private readonly string databaseId = "talsato";
         private readonly string collectionIdDTE = "documentdb";
         private DocumentClient client;
@@ -88,7 +88,7 @@ namespace TalsaTo.DocumentDB
                     string selfLink = "";
                     getDTE(collection.SelfLink, RutOwner, TpoDoc, Folio, out dte, out selfLink);
                     string warn = "";
-                    return DTETools.ConvertToDTE(dte, ref warn);
+                    return DTETools.ConvertToDTE(dte, out warn);
                 }
 
 
@@ -238,8 +238,8 @@ namespace TalsaTo.DocumentDB
         }
 
         /// <summary>
-        /// Finds the document, converts it and sets the status fields on the converted model.
-        /// Nothing is changed when the document is not found.
+        /// Finds the document, converts it, sets the status fields on the converted model and saves
+        /// its DTE back into the stored record. Nothing is changed when the document is not found.
         /// </summary>
         private async Task setEnvioDTE_Estado(string databaseId, string collectionId,
                          string RUTEmisor, string TipoDTE, string Folio, Estado estado)
@@ -252,7 +252,7 @@ namespace TalsaTo.DocumentDB
             getDTE(collection.SelfLink, RUTEmisor, TipoDTE, Folio, out dte,out selfLink);
 
             string warn = "";
-            SII.Model.DTE.DTE dte_aux = DTETools.ConvertToDTE(dte, ref warn);
+            SII.Model.DTE.DTE dte_aux = DTETools.ConvertToDTE(dte, out warn);
             string documentID = RUTEmisor.Replace("-", "") + "-" + TipoDTE + "-" + Folio;
             if (dte_aux != null)
             {
@@ -281,6 +281,12 @@ namespace TalsaTo.DocumentDB
                     default:
                         break;
                 }
+                // The DTE goes back under the stored record's DocumentDB root; id and dates stay.
+                XmlDocument dteXml = new XmlDocument();
+                dteXml.LoadXml(DTETools.ConvertToString(dte_aux, false, true));
+                JObject stored = JObject.Parse((await client.ReadDocumentAsync(selfLink)).Resource.ToString());
+                stored["DocumentDB"]["DTE"] = JObject.Parse(JsonConvert.SerializeObject(dteXml.DocumentElement, Newtonsoft.Json.Formatting.None, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore }))["DTE"];
+                await client.ReplaceDocumentAsync(selfLink, stored);
             }
         }
 
@@ -295,7 +301,7 @@ namespace TalsaTo.DocumentDB
             getDTE(collection.SelfLink, RutOwner, TpoDoc, Folio, out dte_str, out selfLink);
 
             string warn = "";
-            return DTETools.ConvertToDTE(dte_str, ref warn);
+            return DTETools.ConvertToDTE(dte_str, out warn);
         }
  
         /// <summary>
@@ -312,9 +318,9 @@ namespace TalsaTo.DocumentDB
                   new SqlQuerySpec
                   {
                       QueryText =
-                 "SELECT * FROM c where (c.DTE.Documento.Encabezado.Emisor.RUTEmisor = @RUTEmisor) " +
-                        "AND (c.DTE.Documento.Encabezado.IdDoc.TipoDTE = @TipoDTE) " +
-                        "AND (c.DTE.Documento.Encabezado.IdDoc.Folio = @Folio)",
+                 "SELECT * FROM c where (c.DocumentDB.DTE.Documento.Encabezado.Emisor.RUTEmisor = @RUTEmisor) " +
+                        "AND (c.DocumentDB.DTE.Documento.Encabezado.IdDoc.TipoDTE = @TipoDTE) " +
+                        "AND (c.DocumentDB.DTE.Documento.Encabezado.IdDoc.Folio = @Folio)",
                       Parameters = new SqlParameterCollection {
                                     new SqlParameter { Name = "@RUTEmisor", Value = RutOwner },
                                     new SqlParameter { Name = "@TipoDTE", Value = TpoDoc },
@@ -326,9 +332,10 @@ namespace TalsaTo.DocumentDB
                 if (query != null)
                 {
                     // The JSON is wrapped in a "TalsaTo" XML root so that documents with several
-                    // top-level properties still convert. The caller receives only the inner XML.
+                    // top-level properties still convert. The caller receives the inner XML of the
+                    // stored DocumentDB root: the DTE first, then the dates.
                     XmlDocument doc = JsonConvert.DeserializeXmlNode(query.ToString(), "TalsaTo"); ;
-                    dtestr = doc.SelectNodes("TalsaTo")[0].InnerXml;
+                    dtestr = doc.SelectNodes("TalsaTo/DocumentDB")[0].InnerXml;
                     selfLink = query.SelfLink;
                     dte = dtestr;
                     return;
@@ -369,7 +376,12 @@ namespace TalsaTo.DocumentDB
                 {
                     // No root name is passed here. That works because the projection returns a
                     // single "DocumentDB" property, which becomes the XML root.
-                    XmlDocument doc = JsonConvert.DeserializeXmlNode(query.ToString()); 
+                    // fixJSONtoDocumentDB stored the dates as epoch seconds; they go back to
+                    // xs:dateTime text so that ConvertToDocumentDB can read them.
+                    JObject json = JObject.Parse(query.ToString());
+                    foreach (JProperty fecha in ((JObject)json["DocumentDB"]["DocumentDB"]).Properties().Where(p => p.Name.StartsWith("Fecha") && p.Value.Type == JTokenType.Integer).ToList())
+                        fecha.Value = new DateTime(1970, 1, 1).AddSeconds((long)fecha.Value).ToString("s");
+                    XmlDocument doc = JsonConvert.DeserializeXmlNode(json.ToString()); 
                     dtestr = doc.SelectNodes("DocumentDB")[0].InnerXml; ;
                     selfLink = query.SelfLink;
                     dte = dtestr;
@@ -508,9 +520,9 @@ namespace TalsaTo.DocumentDB
                       new SqlQuerySpec
                       {
                           QueryText =
-                         "SELECT * FROM c where (c.DTE.Documento.Encabezado.Emisor.RUTEmisor = @RUTEmisor) " +
-                        "AND (c.DTE.Documento.Encabezado.IdDoc.TipoDTE = @TipoDTE) " +
-                        "AND (c.DTE.Documento.Encabezado.IdDoc.Folio = @Folio)",
+                         "SELECT * FROM c where (c.DocumentDB.DTE.Documento.Encabezado.Emisor.RUTEmisor = @RUTEmisor) " +
+                        "AND (c.DocumentDB.DTE.Documento.Encabezado.IdDoc.TipoDTE = @TipoDTE) " +
+                        "AND (c.DocumentDB.DTE.Documento.Encabezado.IdDoc.Folio = @Folio)",
                           Parameters = new SqlParameterCollection {
                                     new SqlParameter { Name = "@RUTEmisor", Value = RutOwner },
                                     new SqlParameter { Name = "@TipoDTE", Value = TpoDoc },
