@@ -15,6 +15,7 @@ namespace TalsaTo.SII.Model
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
     public class DocumentDB
     {
+        [System.Xml.Serialization.XmlElementAttribute(Namespace = "http://www.sii.cl/SiiDte")]
         public DTE.DTE DTE { get; set; }
 
         [System.Xml.Serialization.XmlAttributeAttribute()]
