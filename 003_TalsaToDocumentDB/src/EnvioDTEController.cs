@@ -579,7 +579,7 @@ namespace TalsaTo.DocumentDB
                                     new SqlParameter { Name = "@RUTEmisor", Value = DocDB.DTE.Documento.Encabezado.Emisor.RUTEmisor.ToString() },
                                     new SqlParameter { Name = "@TipoDTE", Value = Convert.ToInt32(DocDB.DTE.Documento.Encabezado.IdDoc.TipoDTE).ToString()  },
                                     new SqlParameter { Name = "@Folio", Value = DocDB.DTE.Documento.Encabezado.IdDoc.Folio.ToString() },
-                                    new SqlParameter { Name = "@FchEmis", Value = DocDB.DTE.Documento.Encabezado.IdDoc.FchEmis.ToString("yyyy-MM-dd") },
+                                    new SqlParameter { Name = "@FchEmis", Value = DocDB.DTE.Documento.Encabezado.IdDoc.FchEmis.ToString() },
                                     new SqlParameter { Name = "@IVA", Value = DocDB.DTE.Documento.Encabezado.Totales.IVA.ToString() },
                                     new SqlParameter { Name = "@MntTot", Value = DocDB.DTE.Documento.Encabezado.Totales.MntTotal.ToString() },
                                     new SqlParameter { Name = "@RUTRecep", Value = DocDB.DTE.Documento.Encabezado.Receptor.RUTRecep.ToString() }
