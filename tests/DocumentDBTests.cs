@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Microsoft.Azure.Documents;
 using Microsoft.Azure.Documents.Client;
@@ -16,6 +17,18 @@ using Xunit;
 public class DocumentDBTests
 {
     static readonly Random Rnd = new Random();
+
+    // Under Mono, System.Web's HttpRuntime (started by the SOAP clients other tests use) replaces
+    // ConfigurationManager's config system with its web one, after which this AppDomain's
+    // appSettings (tests/App.config) read as empty (mono/mono#20205). Run that start once here, then
+    // put a client config system back; HttpRuntime does not replace it again.
+    static DocumentDBTests()
+    {
+        RuntimeHelpers.RunClassConstructor(Type.GetType("System.Web.HttpRuntime, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a").TypeHandle);
+        FieldInfo system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+        if (system != null && ConfigurationManager.AppSettings["DTEController.EndpointUrl"] == null)
+            system.SetValue(null, Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
+    }
 
     static string NewRut() { return Rnd.Next(10000000, 99999999) + "-" + Rnd.Next(0, 10); }
 

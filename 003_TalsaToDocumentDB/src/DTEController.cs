@@ -15,7 +15,7 @@ using System.IO.Compression;
 
 using TalsaTo.SII.Model.DTE;
 using TalsaTo.SII.Model.RespuestaDTE;
-using TalsaTo.SII.Model.SetDTE;
+using static TalsaTo.SII.Model.SetDTE;
 using TalsaTo.Tools;
 
 namespace TalsaTo.DocumentDB
