@@ -221,14 +221,8 @@ namespace Tests
         static async Task<TalsaTo.SII.Model.RespuestaDTE.RespuestaDTE> Responder(string xml)
         {
             string rk = Guid.NewGuid().ToString(), doc = "R" + Emisor.Replace("-", "") + "ENVIODTE" + rk.Substring(0, 8), blob = "RECIBIDOS/" + rk + "/envio.xml";
-            var w = Wrapper(Receptor, "WCFRespuestaDTE");
-            await w.UploadBlob(blob, xml, Receptor, "text/xml");
-            Esperar("WCFRespuestaDTE", () => w.GetEntitieWCFRespuestaDTE_by_Rowkey(rk, doc, Receptor, "WCFRespuestaDTE") != null,
-                () => w.UploadTable(new TalsaTo.Model.Table_WCFRespuestaDTEModel { PartitionKey = Receptor, RowKey = rk, IDEmpresa = Receptor, DocumentoID = doc }, "WCFRespuestaDTE"));
+            var w = await Recepcion(xml, rk, doc, blob);
             string mail = StaticConfig.Tables.WCFMailEmision.ToString();
-            DateTime antes = new DateTime(1900, 1, 1);
-            Esperar("WCFMailEmision", () => w.GetEntitieWCFMailEmision_by_PartitionKey_Rowkey("talsato-cl", rk, mail) != null,
-                () => w.UploadTable(new TalsaTo.Model.Table_WCFMailEmisionModel("talsato-cl", rk, Emisor, Receptor, DateTime.Now, antes, antes, antes), mail));
 
             bool firma = await DTETools.Valida(DTETools.ConvertToEnvioDTE(xml));
             RespuestasDTE.GeneraRespuesta(firma ? "0" : "2", "", blob, doc, Receptor, rk, Receptor, firma ? 0 : 1, "");
@@ -237,10 +231,29 @@ namespace Tests
             TalsaTo.Model.Table_WCFMailEmisionModel fila = null;
             Esperar("RecepcionEnvio enviada", () => (fila = w.GetEntitieWCFMailEmision_by_PartitionKey_Rowkey("talsato-cl", rk, mail)).MailRecepcionEnvio, () => { });
             Assert.Equal("T2+" + rk, fila.IDMailRecepcionEnvio);
-            Assert.True(System.IO.Directory.GetFiles(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "maildrop"), "*.eml").Any(f => System.IO.File.ReadAllText(f).Contains("T2+" + rk)));
+            Enviado("T2+" + rk);
             string respuesta = await SetBasico.LeerArchivo(fila.PathBlobRecepcionEnvio, Receptor);
             Assert.True(Tools.VerificaDocumentoXml(Cargar(respuesta), CertReceptor), "firma de la respuesta");
             return DTETools.ConvertToRespuestaDTE(respuesta);
+        }
+
+        // The received file in the receiver's container and its reply and mail rows.
+        static async Task<StorageAccountWrapper.StorageAccountWrapper> Recepcion(string xml, string rk, string doc, string blob)
+        {
+            var w = Wrapper(Receptor, "WCFRespuestaDTE");
+            await w.UploadBlob(blob, xml, Receptor, "text/xml");
+            Esperar("WCFRespuestaDTE", () => w.GetEntitieWCFRespuestaDTE_by_Rowkey(rk, doc, Receptor, "WCFRespuestaDTE") != null,
+                () => w.UploadTable(new TalsaTo.Model.Table_WCFRespuestaDTEModel { PartitionKey = Receptor, RowKey = rk, IDEmpresa = Receptor, DocumentoID = doc }, "WCFRespuestaDTE"));
+            string mail = StaticConfig.Tables.WCFMailEmision.ToString();
+            DateTime antes = new DateTime(1900, 1, 1);
+            Esperar("WCFMailEmision", () => w.GetEntitieWCFMailEmision_by_PartitionKey_Rowkey("talsato-cl", rk, mail) != null,
+                () => w.UploadTable(new TalsaTo.Model.Table_WCFMailEmisionModel("talsato-cl", rk, Emisor, Receptor, DateTime.Now, antes, antes, antes), mail));
+            return w;
+        }
+
+        static void Enviado(string etiqueta)
+        {
+            Assert.True(System.IO.Directory.GetFiles(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "maildrop"), "*.eml").Any(f => System.IO.File.ReadAllText(f).Contains(etiqueta)), "correo " + etiqueta);
         }
 
         static XmlDocument Cargar(string xml)
@@ -295,6 +308,25 @@ namespace Tests
             Assert.Equal(folio.ToString(), resumen.RangoUtilizados.Single().Inicial);
             Assert.Equal((folio + 1).ToString(), resumen.RangoUtilizados.Single().Final);
             Assert.True(Tools.VerificaDocumentoXml(Cargar(rcof), CertEmisor), "firma del RCOF");
+        }
+        [Fact]
+        public async Task ResultadoDTEAndEnvioRecibosForAReceivedEnvioDTE()
+        {
+            string xml = EnvioFirmado(Folio()), rk = Guid.NewGuid().ToString();
+            var w = await Recepcion(xml, rk, "R" + rk, "RECIBIDOS/" + rk + "/envio.xml");
+            EnvioDTE envio = DTETools.ConvertToEnvioDTE(xml);
+
+            var resultado = await RespuestasDTE.GenerarRespuestaDocumentos(envio, Receptor, 1, "1");
+            Assert.True(await RespuestasDTE.GrabarRespuestaDocumentos(resultado, envio, Receptor, rk, true));
+            var recibos = await RespuestasDTE.GenerarEnvioRecibos(envio, Receptor, "Bodega Sur");
+            Assert.True(await RespuestasDTE.GrabarEnvioRecibos(recibos, envio, Receptor, rk, true));
+
+            var fila = w.GetEntitieWCFMailEmision_by_PartitionKey_Rowkey("talsato-cl", rk, StaticConfig.Tables.WCFMailEmision.ToString());
+            foreach (string blob in new[] { fila.PathBlobRespuestaEnvio, fila.PathBlobEnvioRecibos })
+                Assert.True(Tools.VerificaDocumentoXml(Cargar(await SetBasico.LeerArchivo(blob, Receptor)), CertReceptor), "firma de " + blob);
+            Enviado("T3+" + rk);
+            Enviado("T4+" + rk);
+            Assert.True(w.GetEntitieWCFRespuestaDTE_by_PartitionKey_Rowkey(Receptor, rk, "WCFRespuestaDTE").EstadoProcesoDTE);
         }
     }
 }
