@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts the SII stand-in (stubs/SiiServer, see its Program.cs) on 127.0.0.1:18180 under Mono;
-# builds it first if needed. Prints its PID as the last line.
+# builds it first if needed (DTE.slnx builds it). Prints its PID as the last line.
 set -eu
 cd "$(dirname "$0")/../.."
 exe=stubs/SiiServer/bin/Release/net48/SiiServer.exe
