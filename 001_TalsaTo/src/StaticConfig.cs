@@ -186,6 +186,7 @@ namespace TalsaTo
             Caf,
             BlobStorage,
             lanmeVex_t_Actores,
+            WCFProcesoDTE, WCFBlobAuditoria, Evolblob,
         }
 
         public enum TipoTx
@@ -213,7 +214,8 @@ namespace TalsaTo
         {
             Documento, RecepcionDTE, EstadoUp, EnvioLibro, Boleta, ConsumoFolios,
             CAF, EnvioDTE, DTE, RespuestaDTE, EnvioRecibos, LibroCompraVenta,
-            LanmeVexDoc, CierreVentas, Exportaciones, ResultadoEnvio, Unknow
+            LanmeVexDoc, CierreVentas, Exportaciones, ResultadoEnvio, Unknow,
+            lanmeVexRCOF
         }
 
         /// <summary>
