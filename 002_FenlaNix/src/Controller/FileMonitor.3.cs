@@ -90,7 +90,7 @@ namespace FenlaNix.Controller
                         string XmlBoleta = "";
                         // Internal receipts are reshaped by FormatearContenidoXml before being
                         // parsed as a receipt.
-                        if(tipoDoc == JobType.BoletaInterna)
+                        if(tipoDoc == JobType.LanmeVexDoc)
                         {
                             XmlBoleta = FormatearContenidoXml(XmlContent);
                             tipoDoc = DTETools.verificaXML(XmlContent);
@@ -124,7 +124,7 @@ namespace FenlaNix.Controller
                             fechaDoc = Convert.ToDateTime(Documento.Encabezado.IdDoc.FchEmis);
                             pathResult = string.Format("{0}{1}\\{2}\\{3}\\{4}\\{5}\\{6}", _Path, ProcessFolder,fechaDoc.Year,fechaDoc.Month,fechaDoc.Day,(Int32)Documento.Encabezado.IdDoc.TipoDTE, Documento.Encabezado.IdDoc.Folio);
                         }
-                        else if (tipoDoc == JobType.Envio)
+                        else if (tipoDoc == JobType.EnvioDTE)
                         {
                             Envio = DTETools.ConvertToEnvioDTE(XmlContent);
                             // An envelope is filed under its signature timestamp and the set ID,
@@ -158,7 +158,7 @@ namespace FenlaNix.Controller
                             // year\month\IECV\operation\notification folio.
                             pathResult = string.Format("{0}{1}\\{2}\\{3}\\{4}\\{5}\\{6}", _Path, ProcessFolder, periodoAno, periodoMes, "IECV", LibroIECV.EnvioLibro.Caratula.TipoOperacion, LibroIECV.EnvioLibro.Caratula.FolioNotificacion);
                         }
-                        else if (tipoDoc == JobType.BoletaInterna)
+                        else if (tipoDoc == JobType.LanmeVexDoc)
                         {
                             string encryption = "";
                             fenleniaDoc = DTETools.ConvertToLanmeVexDocumento(XmlContent, out encryption);
@@ -254,7 +254,7 @@ namespace FenlaNix.Controller
                 // The parsed internal document is kept in fenleniaDocs so it can later be matched by
                 // type and folio before printing. Only the reshaped content goes on to
                 // classification.
-                if (tipoDoc == JobType.BoletaInterna)
+                if (tipoDoc == JobType.LanmeVexDoc)
                 {
                     lanmeVex_Documento lanmeVexLanmeVex_Documento = null;
                     String cryptedString = "";
