@@ -113,7 +113,8 @@ namespace FenlaNix.Controller
         public static bool CheckNet()
         {
             int desc;
-            return InternetGetConnectedState(out desc, 0);
+            // wininet.dll exists only on Windows: elsewhere the managed check answers.
+            return Environment.OSVersion.Platform == PlatformID.Win32NT ? InternetGetConnectedState(out desc, 0) : System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable();
         }
         /// <summary>
         /// The certificate password is decrypted from Config\CDSIG\CDCP with the key passed in, and
