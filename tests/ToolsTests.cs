@@ -14,10 +14,10 @@ namespace Tests
 {
     public class ToolsTests
     {
-        const string Rut = "76123456-0", Sii = "xmlns=\"http://www.sii.cl/SiiDte\"";
+        internal const string Rut = "76123456-0", Sii = "xmlns=\"http://www.sii.cl/SiiDte\"";
 
         // The company's certificate (self-signed, made here) kept in Azurite as SGO_DTE.getCertificado reads it.
-        static readonly X509Certificate2 Cert = CrearCertificado();
+        internal static readonly X509Certificate2 Cert = CrearCertificado();
 
         static X509Certificate2 CrearCertificado()
         {
@@ -36,7 +36,7 @@ namespace Tests
         }
 
         // A CAF for folios 1-100 of a type, built from an RSA key (RSASK: its PKCS#1 PEM).
-        static AUTORIZACION Caf(int tipo)
+        internal static AUTORIZACION Caf(int tipo)
         {
             var p = new RSACryptoServiceProvider(1024).ExportParameters(true);
             Func<byte[], byte[]> entero = v => Der(2, v[0] >= 0x80 ? new byte[] { 0 }.Concat(v).ToArray() : v);

@@ -379,9 +379,10 @@ namespace FenlaNix.Controller
                                         {
                                             Directory.CreateDirectory(pathConProceso);
                                         }
-                                        // The processed file for a boleta is the serialized
-                                        // _fenleniaDoc wrapper, not the signed boleta built above.
-                                        string xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString<lanmeVex_Documento>(_fenleniaDoc, true, true);
+                                        // The processed file for a boleta that came in a wrapper
+                                        // of this call is that _fenleniaDoc wrapper; for a bare
+                                        // boleta, the signed boleta built above.
+                                        string xmlPostProceso = fenleniaDocumento.Contains(_fenleniaDoc) ? TalsaTo.Tools.DTETools.ConvertToString<lanmeVex_Documento>(_fenleniaDoc, true, true) : TalsaTo.Tools.DTETools.ConvertToString(boletaFirmada, false, true);
                                         File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosFirmadosPath[id]), xmlPostProceso, CodificacionESP);
                                         // Forces a collection and waits for finalizers before the
                                         // source file is deleted. Every branch repeats this pair
@@ -490,7 +491,7 @@ namespace FenlaNix.Controller
                                             Directory.CreateDirectory(pathConProceso);
                                         }
 
-                                        String xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(dteSigned, true, true);
+                                        String xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(dteSigned, false, true);
 
                                         // The signed DTE replaces the original under the same file
                                         // name in the processed folder and overwrites any file
@@ -607,7 +608,7 @@ namespace FenlaNix.Controller
                                         {
                                             Directory.CreateDirectory(pathConProceso);
                                         }
-                                        String xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(dteSigned, true, true);
+                                        String xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(dteSigned, false, true);
                                         File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosFirmadosPath[id]), xmlPostProceso, CodificacionESP);
                                         GC.Collect();
                                         GC.WaitForPendingFinalizers();

@@ -592,7 +592,7 @@ namespace FenlaNix.Controller
 
                                         // The signed exportation XML replaces the source content
                                         // in ProcessFolder.
-                                        String contenido = DTETools.ConvertToString(documentoSigned, true, true);
+                                        String contenido = DTETools.ConvertToString(documentoSigned, false, true);
                                         File.WriteAllText(string.Format("{0}\\{1}", pathResult, Path.GetFileName(ArchivoEnvioO[i])), contenido, encoding);
                                         GC.Collect();
                                         GC.WaitForPendingFinalizers();

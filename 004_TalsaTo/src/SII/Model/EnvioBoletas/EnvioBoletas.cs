@@ -26,6 +26,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
     }
 
     [XmlType(Namespace="http://www.sii.cl/SiiDte")]
+    [XmlRoot("BOLETADefType", Namespace="http://www.sii.cl/SiiDte", IsNullable=false)]
     public partial class BOLETADefType
     {
         public BOLETADefTypeDocumento Documento { get; set; }
