@@ -25,9 +25,9 @@ namespace Tests
         static readonly AUTORIZACION Caf33 = ToolsTests.Caf(33), Caf39 = ToolsTests.Caf(39), Caf110 = ToolsTests.Caf(110);
 
         // The document's content (Encabezado and Detalle), under the root the input kind names.
-        static string Doc(string raiz, int tipo, int folio, string rut = ToolsTests.Rut)
+        static string Doc(string raiz, int tipo, int folio, string rut = null)
         {
-            return string.Format(raiz, "<Encabezado><IdDoc><TipoDTE>" + tipo + "</TipoDTE><Folio>" + folio + "</Folio><FchEmis>2026-12-01</FchEmis>" + (tipo == 39 ? "<IndServicio>3</IndServicio>" : "") + "</IdDoc><Emisor><RUTEmisor>" + rut +
+            return string.Format(raiz, "<Encabezado><IdDoc><TipoDTE>" + tipo + "</TipoDTE><Folio>" + folio + "</Folio><FchEmis>2026-12-01</FchEmis>" + (tipo == 39 ? "<IndServicio>3</IndServicio>" : "") + "</IdDoc><Emisor><RUTEmisor>" + (rut ?? ToolsTests.Rut) +
                 "</RUTEmisor><RznSoc>Emisor</RznSoc></Emisor><Receptor><RUTRecep>66666666-6</RUTRecep><RznSocRecep>Cliente</RznSocRecep></Receptor><Totales><MntTotal>1190</MntTotal></Totales></Encabezado>" +
                 "<Detalle><NroLinDet>1</NroLinDet><NmbItem>Servicio</NmbItem><MontoItem>1190</MontoItem></Detalle>");
         }
