@@ -125,6 +125,21 @@ namespace Tests
             Assert.Equal(cierre, Timbrado(dir, "cierre.xml"));
         }
 
+        // An issuer's signed envelope (as ToolsTests makes it) is filed with its signature.
+        [Fact]
+        public void EnvioDTESeArchivaFirmado()
+        {
+            var envio = DTETools.ConvertToEnvioDTE("<EnvioDTE version=\"1.0\"" + Sii + "><SetDTE ID=\"SetDoc\"><Caratula version=\"1.0\"><RutEmisor>" + ToolsTests.Rut + "</RutEmisor><RutEnvia>11111111-1</RutEnvia><RutReceptor>60803000-K</RutReceptor><FchResol>2026-01-01</FchResol><NroResol>0</NroResol><TmstFirmaEnv>2026-12-01T10:00:00</TmstFirmaEnv><SubTotDTE><TpoDTE>33</TpoDTE><NroDTE>1</NroDTE></SubTotDTE></Caratula></SetDTE></EnvioDTE>");
+            envio.SetDTE.DTE.Add(DTETools.Firmar(TalsaTo.Tools.Tools.setTimbreDTE(ToolsTests.Dte(), Caf33), ToolsTests.Cert, Caf33));
+            var xml = new System.Xml.XmlDocument { PreserveWhitespace = true };
+            xml.LoadXml(DTETools.ConvertToString(envio, false, true));
+            TalsaTo.Tools.Tools.firmarDocumentoXml(ref xml, ToolsTests.Cert, "#SetDoc");
+            string dir = Procesar("Emitidos", "envio.xml", xml.InnerXml);
+            xml.LoadXml(Timbrado(dir, "envio.xml"));
+            Assert.True(TalsaTo.Tools.Tools.VerificaElementoXml(xml, ToolsTests.Cert, "EnvioDTE"));
+            Assert.False(File.Exists(Path.Combine(dir, "Emitidos", "envio.xml")));
+        }
+
         [Fact]
         public void CafQuedaEnLaCarpeta()
         {

@@ -55,7 +55,7 @@ namespace Tests
 
         static readonly string Encabezado = "<Encabezado><IdDoc><TipoDTE>{0}</TipoDTE><Folio>7</Folio><FchEmis>2026-12-01</FchEmis></IdDoc><Emisor><RUTEmisor>" + Rut + "</RUTEmisor>{1}</Emisor><Receptor><RUTRecep>66666666-6</RUTRecep><RznSocRecep>Cliente</RznSocRecep></Receptor><Totales><MntTotal>1190</MntTotal></Totales></Encabezado><Detalle><NroLinDet>1</NroLinDet><NmbItem>Servicio</NmbItem><MontoItem>1190</MontoItem></Detalle>";
 
-        static DTE Dte()
+        internal static DTE Dte()
         {
             string resultado;
             return DTETools.ConvertToDTE("<DTE version=\"1.0\" " + Sii + "><Documento ID=\"T33F7\">" + string.Format(Encabezado, 33, "<RznSoc>Emisor</RznSoc><GiroEmis>Giro</GiroEmis><Acteco>1</Acteco><DirOrigen>Calle</DirOrigen><CmnaOrigen>Comuna</CmnaOrigen>") + "</Documento></DTE>", out resultado);

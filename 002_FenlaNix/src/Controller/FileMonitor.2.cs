@@ -538,7 +538,7 @@ namespace FenlaNix.Controller
                                 if (!Directory.Exists(pathConProceso)) {
                                     Directory.CreateDirectory(pathConProceso);
                                 }
-                                string xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(envioDTE, true, true);
+                                string xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(envioDTE, false, true);
                                 File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosFirmadosPath[id]), xmlPostProceso, CodificacionESP);
                                 GC.Collect();
                                 GC.WaitForPendingFinalizers();
