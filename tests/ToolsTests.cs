@@ -15,11 +15,11 @@ namespace Tests
     public class ToolsTests
     {
         // The company of every document, one per run (the certificate is looked up by it in a shared Azurite).
-        static readonly string Rut = new Random().Next(10000000, 99999999) + "-0", Clave = Rut.Replace("-", "");
+        internal static readonly string Rut = new Random().Next(10000000, 99999999) + "-0", Clave = Rut.Replace("-", "");
         const string Sii = "xmlns=\"http://www.sii.cl/SiiDte\"";
 
         // The company's certificate (self-signed, made here) kept in Azurite as SGO_DTE.getCertificado reads it.
-        static readonly X509Certificate2 Cert = CrearCertificado();
+        internal static readonly X509Certificate2 Cert = CrearCertificado();
 
         static X509Certificate2 CrearCertificado()
         {
@@ -38,7 +38,7 @@ namespace Tests
         }
 
         // A CAF for folios 1-100 of a type, built from an RSA key (RSASK: its PKCS#1 PEM).
-        static AUTORIZACION Caf(int tipo)
+        internal static AUTORIZACION Caf(int tipo)
         {
             var p = new RSACryptoServiceProvider(1024).ExportParameters(true);
             Func<byte[], byte[]> entero = v => Der(2, v[0] >= 0x80 ? new byte[] { 0 }.Concat(v).ToArray() : v);
@@ -55,7 +55,7 @@ namespace Tests
 
         static readonly string Encabezado = "<Encabezado><IdDoc><TipoDTE>{0}</TipoDTE><Folio>7</Folio><FchEmis>2026-12-01</FchEmis></IdDoc><Emisor><RUTEmisor>" + Rut + "</RUTEmisor>{1}</Emisor><Receptor><RUTRecep>66666666-6</RUTRecep><RznSocRecep>Cliente</RznSocRecep></Receptor><Totales><MntTotal>1190</MntTotal></Totales></Encabezado><Detalle><NroLinDet>1</NroLinDet><NmbItem>Servicio</NmbItem><MontoItem>1190</MontoItem></Detalle>";
 
-        static DTE Dte()
+        internal static DTE Dte()
         {
             string resultado;
             return DTETools.ConvertToDTE("<DTE version=\"1.0\" " + Sii + "><Documento ID=\"T33F7\">" + string.Format(Encabezado, 33, "<RznSoc>Emisor</RznSoc><GiroEmis>Giro</GiroEmis><Acteco>1</Acteco><DirOrigen>Calle</DirOrigen><CmnaOrigen>Comuna</CmnaOrigen>") + "</Documento></DTE>", out resultado);

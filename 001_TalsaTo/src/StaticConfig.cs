@@ -183,6 +183,9 @@ namespace TalsaTo
             FiltroWorker,
             Contribuyentes,
             CorreoIntercambioDTE,
+            Caf,
+            BlobStorage,
+            lanmeVex_t_Actores,
             WCFProcesoDTE, WCFBlobAuditoria, Evolblob,
         }
 
@@ -212,7 +215,7 @@ namespace TalsaTo
             Documento, RecepcionDTE, EstadoUp, EnvioLibro, Boleta, ConsumoFolios,
             CAF, EnvioDTE, DTE, RespuestaDTE, EnvioRecibos, LibroCompraVenta,
             LanmeVexDoc, CierreVentas, Exportaciones, ResultadoEnvio, Unknow,
-            lanmeVexRCOF
+            lanmeVexRCOF, Token, EnviaCorreo, AutoCommit
         }
 
         /// <summary>

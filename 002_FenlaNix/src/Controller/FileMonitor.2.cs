@@ -1,9 +1,8 @@
 using TalsaTo.SII.Model;
 using TalsaTo.SII.Model.DTE;
-using FenlaNix.Model;
 using FenlaNix.Properties;
-using FenlaNix.Tools;
 using lanmeVex.Models.NoSII;
+using lanmeVex.Models.SII;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +14,7 @@ using System.Xml.Serialization;
 
 namespace FenlaNix.Controller
 {
+    using TalsaTo = global::TalsaTo;
     public partial class FileMonitor
     {
         /// <summary>
@@ -77,11 +77,11 @@ namespace FenlaNix.Controller
                 TalsaTo.StaticConfig.JobType tipo = TalsaTo.Tools.DTETools.verificaXML(xml_raw);
                 WriteLog(String.Format("Tipo: {0}", tipo.ToString()), true);
 
-                if (tipo == TalsaTo.StaticConfig.JobType.lanmeVexDTE)
+                if (tipo == TalsaTo.StaticConfig.JobType.LanmeVexDoc)
                 {
                     lanmeVex_Documento eDoc = null;
                     string strTalsaTo = "";
-                    eDoc = TalsaTo.Tools.DTETools.ConvertToLanmeVexDocumento(xml_raw, ref strTalsaTo);
+                    eDoc = TalsaTo.Tools.DTETools.ConvertToLanmeVexDocumento(xml_raw, out strTalsaTo);
                     // These wrappers are matched later by document type and folio to choose
                     // _fenleniaDoc for each signed item. The list keeps every wrapper from the batch,
                     // in file order.
@@ -95,7 +95,7 @@ namespace FenlaNix.Controller
                 if (tipo == TalsaTo.StaticConfig.JobType.DTE)
                 {
                     WriteLog("Validando Factura Electronica", true);
-                    Verificado = TalsaTo.Tools.DTETools.IsValidDocumento(xml_raw, false, ref Error);
+                    Verificado = TalsaTo.Tools.DTETools.IsValidDocumento(xml_raw, false, out Error);
                     if (Verificado)
                     {
                         documento = TalsaTo.Tools.DTETools.ConvertToDocumento(xml_raw);
@@ -118,10 +118,10 @@ namespace FenlaNix.Controller
                     }
                 }
 
-                if (tipo == TalsaTo.StaticConfig.JobType.Exportacion)
+                if (tipo == TalsaTo.StaticConfig.JobType.Exportaciones)
                 {
                     WriteLog("Validando Factura Exportacion", true);
-                    Verificado = TalsaTo.Tools.DTETools.IsValidExportacion(xml_raw, false, ref Error);
+                    Verificado = TalsaTo.Tools.DTETools.IsValidExportacion(xml_raw, false, out Error);
                     if (Verificado)
                     {
                         exportacion = TalsaTo.Tools.DTETools.ConvertToExportacion(xml_raw);
@@ -150,7 +150,7 @@ namespace FenlaNix.Controller
                     itemsValidados.Add(xml_raw);
                     itemsValidadosPath.Add(item);
                 }
-                if (tipo == TalsaTo.StaticConfig.JobType.BOLETA)
+                if (tipo == TalsaTo.StaticConfig.JobType.Boleta)
                 {
                     WriteLog("Validando Boleta", true);
                     // No schema validation runs for boletas. Only the conversion result decides,
@@ -178,7 +178,7 @@ namespace FenlaNix.Controller
                         WriteLog(" - No Valida", false);
                     }
                 }
-                if (tipo == TalsaTo.StaticConfig.JobType.CONSUMOFOLIOS)
+                if (tipo == TalsaTo.StaticConfig.JobType.ConsumoFolios)
                 {
                     WriteLog("Validando Consumo de Folio", true);
                     Verificado = true;
@@ -247,10 +247,10 @@ namespace FenlaNix.Controller
                     }
                 }
 
-                if (tipo == TalsaTo.StaticConfig.JobType.ENVIODTE)
+                if (tipo == TalsaTo.StaticConfig.JobType.EnvioDTE)
                 {
                     WriteLog("Validando Factura Electronica", true);
-                    Verificado = TalsaTo.Tools.DTETools.IsValidEnvioDTE(xml_raw, false, ref Error);
+                    Verificado = TalsaTo.Tools.DTETools.IsValidEnvioDTE(xml_raw, false, out Error);
                     if (Verificado)
                     {
                         envioDTE = TalsaTo.Tools.DTETools.ConvertToEnvioDTE(xml_raw);
@@ -296,13 +296,13 @@ namespace FenlaNix.Controller
                             String siValFormateado = siVal;
                             TalsaTo.StaticConfig.JobType toduin = TalsaTo.Tools.DTETools.verificaXML(siVal);
 
-                            if (toduin == TalsaTo.StaticConfig.JobType.lanmeVexDTE)
+                            if (toduin == TalsaTo.StaticConfig.JobType.LanmeVexDoc)
                             {
                                 siValFormateado = FormatearContenidoXml(siVal);
                                 toduin = TalsaTo.Tools.DTETools.verificaXML(siValFormateado);
                             }
 
-                            if (toduin == TalsaTo.StaticConfig.JobType.BOLETA)
+                            if (toduin == TalsaTo.StaticConfig.JobType.Boleta)
                             {
                                 WriteLog("Procesando Boleta", true);
                                 System.Console.WriteLine("Inicio proceso Boleta: " + DateTime.Now.ToString("hh:mm:ss fffff"));
@@ -379,9 +379,10 @@ namespace FenlaNix.Controller
                                         {
                                             Directory.CreateDirectory(pathConProceso);
                                         }
-                                        // The processed file for a boleta is the serialized
-                                        // _fenleniaDoc wrapper, not the signed boleta built above.
-                                        string xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString<lanmeVex_Documento>(_fenleniaDoc, true, true);
+                                        // The processed file for a boleta that came in a wrapper
+                                        // of this call is that _fenleniaDoc wrapper; for a bare
+                                        // boleta, the signed boleta built above.
+                                        string xmlPostProceso = fenleniaDocumento.Contains(_fenleniaDoc) ? TalsaTo.Tools.DTETools.ConvertToString<lanmeVex_Documento>(_fenleniaDoc, true, true) : TalsaTo.Tools.DTETools.ConvertToString(boletaFirmada, false, true);
                                         File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosFirmadosPath[id]), xmlPostProceso, CodificacionESP);
                                         // Forces a collection and waits for finalizers before the
                                         // source file is deleted. Every branch repeats this pair
@@ -490,7 +491,7 @@ namespace FenlaNix.Controller
                                             Directory.CreateDirectory(pathConProceso);
                                         }
 
-                                        String xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(dteSigned, true, true);
+                                        String xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(dteSigned, false, true);
 
                                         // The signed DTE replaces the original under the same file
                                         // name in the processed folder and overwrites any file
@@ -515,7 +516,7 @@ namespace FenlaNix.Controller
                                     itemsValidadosPath.RemoveAt(id);
                                 }
                             }
-                            else if (toduin == TalsaTo.StaticConfig.JobType.ENVIODTE) {
+                            else if (toduin == TalsaTo.StaticConfig.JobType.EnvioDTE) {
                                 System.Console.WriteLine("Inicio proceso EnvioDTE: " + DateTime.Now.ToString("hh:mm:ss fffff"));
                                 WriteLog("Procesando EnvioDTE", true);
                                 // The envelope printed and written here is the object parsed
@@ -537,13 +538,13 @@ namespace FenlaNix.Controller
                                 if (!Directory.Exists(pathConProceso)) {
                                     Directory.CreateDirectory(pathConProceso);
                                 }
-                                string xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(envioDTE, true, true);
+                                string xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(envioDTE, false, true);
                                 File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosFirmadosPath[id]), xmlPostProceso, CodificacionESP);
                                 GC.Collect();
                                 GC.WaitForPendingFinalizers();
                                 File.Delete(itemsValidadosFirmadosPath[id]);
                             }
-                            else if (toduin == TalsaTo.StaticConfig.JobType.Exportacion)
+                            else if (toduin == TalsaTo.StaticConfig.JobType.Exportaciones)
                             {
                                 System.Console.WriteLine("Inicio proceso DTE: " + DateTime.Now.ToString("hh:mm:ss fffff"));
                                 AUTORIZACION autorizacionCaf = null;
@@ -607,7 +608,7 @@ namespace FenlaNix.Controller
                                         {
                                             Directory.CreateDirectory(pathConProceso);
                                         }
-                                        String xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(dteSigned, true, true);
+                                        String xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(dteSigned, false, true);
                                         File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosFirmadosPath[id]), xmlPostProceso, CodificacionESP);
                                         GC.Collect();
                                         GC.WaitForPendingFinalizers();
@@ -658,7 +659,7 @@ namespace FenlaNix.Controller
                                 GC.WaitForPendingFinalizers();
                                 File.Delete(itemsValidadosFirmadosPath[id]);
                             }
-                            else if (toduin == TalsaTo.StaticConfig.JobType.CONSUMOFOLIOS)
+                            else if (toduin == TalsaTo.StaticConfig.JobType.ConsumoFolios)
                             {
                                 pathConProceso = String.Format("{0}", _Path + ProcessFolder);
                                 if (!Directory.Exists(pathConProceso))
@@ -699,10 +700,10 @@ namespace FenlaNix.Controller
                         // unformatted, so they arrive as lanmeVexDTE, which is why that type is
                         // listed.
                         TalsaTo.StaticConfig.JobType toduin = TalsaTo.Tools.DTETools.verificaXML(siFirmado);
-                        if (toduin == TalsaTo.StaticConfig.JobType.DTE || toduin == TalsaTo.StaticConfig.JobType.BOLETA ||
+                        if (toduin == TalsaTo.StaticConfig.JobType.DTE || toduin == TalsaTo.StaticConfig.JobType.Boleta ||
                             toduin == TalsaTo.StaticConfig.JobType.Token ||
-                            toduin == TalsaTo.StaticConfig.JobType.lanmeVexRCOF || toduin == TalsaTo.StaticConfig.JobType.CONSUMOFOLIOS ||
-                            toduin == TalsaTo.StaticConfig.JobType.lanmeVexDTE)
+                            toduin == TalsaTo.StaticConfig.JobType.lanmeVexRCOF || toduin == TalsaTo.StaticConfig.JobType.ConsumoFolios ||
+                            toduin == TalsaTo.StaticConfig.JobType.LanmeVexDoc)
                         {
                             pathConProceso = String.Format("{0}", _Path + ProcessFolder);
                             if (!Directory.Exists(pathConProceso))
