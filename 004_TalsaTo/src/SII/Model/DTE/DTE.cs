@@ -1,3 +1,4 @@
+// SII schema DTE_v10 (with SiiTypes_v10), generated once with Mono xsd from ../shared/sii-xsd/DTE_v10.xsd; enums are 006's.
 using System;
 using System.Xml.Serialization;
 
@@ -17,7 +18,7 @@ namespace TalsaTo.SII.Model.DTE
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class Documento
     {
         public DocumentoEncabezado Encabezado { get; set; }
@@ -28,7 +29,7 @@ namespace TalsaTo.SII.Model.DTE
         [XmlElement("DscRcgGlobal")]
         public DocumentoDscRcgGlobal[] DscRcgGlobal { get; set; }
         [XmlElement("Referencia")]
-        public DocumentoReferencia[] Referencia { get; set; }
+        public System.Collections.Generic.List<DocumentoReferencia> Referencia { get; set; }
         [XmlElement("Comisiones")]
         public DocumentoComisiones[] Comisiones { get; set; }
         public DocumentoTED TED { get; set; }
@@ -38,7 +39,7 @@ namespace TalsaTo.SII.Model.DTE
         public string ID { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class Exportaciones
     {
         public ExportacionesEncabezado Encabezado { get; set; }
@@ -56,7 +57,7 @@ namespace TalsaTo.SII.Model.DTE
         public string ID { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoComisiones
     {
         [XmlElement(DataType="positiveInteger")]
@@ -74,7 +75,7 @@ namespace TalsaTo.SII.Model.DTE
         public string ValComIVA { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalle
     {
         [XmlElement(DataType="positiveInteger")]
@@ -132,7 +133,7 @@ namespace TalsaTo.SII.Model.DTE
         public string MontoItem { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDscRcgGlobal
     {
         [XmlElement(DataType="positiveInteger")]
@@ -149,7 +150,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool IndExeDRSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezado
     {
         public DocumentoEncabezadoIdDoc IdDoc { get; set; }
@@ -162,7 +163,7 @@ namespace TalsaTo.SII.Model.DTE
         public DocumentoEncabezadoOtraMoneda OtraMoneda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoReferencia
     {
         [XmlElement(DataType="positiveInteger")]
@@ -181,7 +182,7 @@ namespace TalsaTo.SII.Model.DTE
         public string RazonRef { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoSubTotInfo
     {
         [XmlElement(DataType="positiveInteger")]
@@ -208,7 +209,7 @@ namespace TalsaTo.SII.Model.DTE
         public string[] LineasDeta { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTED
     {
         public DocumentoTEDDD DD { get; set; }
@@ -217,7 +218,7 @@ namespace TalsaTo.SII.Model.DTE
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalle
     {
         [XmlElement(DataType="positiveInteger")]
@@ -271,7 +272,7 @@ namespace TalsaTo.SII.Model.DTE
         public decimal MontoItem { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDscRcgGlobal
     {
         [XmlElement(DataType="positiveInteger")]
@@ -288,7 +289,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool IndExeDRSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezado
     {
         public ExportacionesEncabezadoIdDoc IdDoc { get; set; }
@@ -299,7 +300,7 @@ namespace TalsaTo.SII.Model.DTE
         public ExportacionesEncabezadoOtraMoneda OtraMoneda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesReferencia
     {
         [XmlElement(DataType="positiveInteger")]
@@ -319,7 +320,7 @@ namespace TalsaTo.SII.Model.DTE
         public string RazonRef { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesSubTotInfo
     {
         [XmlElement(DataType="positiveInteger")]
@@ -346,7 +347,7 @@ namespace TalsaTo.SII.Model.DTE
         public string[] LineasDeta { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTED
     {
         public ExportacionesTEDDD DD { get; set; }
@@ -355,14 +356,14 @@ namespace TalsaTo.SII.Model.DTE
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleCdgItem
     {
         public string TpoCodigo { get; set; }
         public string VlrCodigo { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleOtrMnda
     {
         public decimal PrcOtrMon { get; set; }
@@ -381,7 +382,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool MontoItemOtrMndaSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleRetenedor
     {
         public DocumentoDetalleRetenedorIndAgente IndAgente { get; set; }
@@ -393,28 +394,28 @@ namespace TalsaTo.SII.Model.DTE
         public string PrcConsFinal { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleSubDscto
     {
         public DineroPorcentajeType TipoDscto { get; set; }
         public decimal ValorDscto { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleSubRecargo
     {
         public DineroPorcentajeType TipoRecargo { get; set; }
         public decimal ValorRecargo { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoDetalleSubcantidad
     {
         public decimal SubQty { get; set; }
         public string SubCod { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoEmisor
     {
         public string RUTEmisor { get; set; }
@@ -436,7 +437,7 @@ namespace TalsaTo.SII.Model.DTE
         public string IdAdicEmisor { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoIdDoc
     {
         public DTEType TipoDTE { get; set; }
@@ -508,7 +509,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool FchVencSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoOtraMoneda
     {
         public TipMonType TpoMoneda { get; set; }
@@ -538,7 +539,7 @@ namespace TalsaTo.SII.Model.DTE
         public decimal MntTotOtrMnda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoReceptor
     {
         public string RUTRecep { get; set; }
@@ -556,7 +557,7 @@ namespace TalsaTo.SII.Model.DTE
         public string CiudadPostal { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTotales
     {
         [XmlElement(DataType="nonNegativeInteger")]
@@ -597,7 +598,7 @@ namespace TalsaTo.SII.Model.DTE
         public string VlrPagar { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTransporte
     {
         public string Patente { get; set; }
@@ -609,7 +610,7 @@ namespace TalsaTo.SII.Model.DTE
         public DocumentoEncabezadoTransporteAduana Aduana { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDD
     {
         public string RE { get; set; }
@@ -626,7 +627,7 @@ namespace TalsaTo.SII.Model.DTE
         public DateTime TSTED { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDFRMT
     {
         [XmlAttribute]
@@ -635,14 +636,14 @@ namespace TalsaTo.SII.Model.DTE
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalleCdgItem
     {
         public string TpoCodigo { get; set; }
         public string VlrCodigo { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalleOtrMnda
     {
         public decimal PrcOtrMon { get; set; }
@@ -659,21 +660,21 @@ namespace TalsaTo.SII.Model.DTE
         public decimal MontoItemOtrMnda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalleSubDscto
     {
         public ExportacionesDetalleSubDsctoTipoDscto TipoDscto { get; set; }
         public decimal ValorDscto { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalleSubRecargo
     {
         public ExportacionesDetalleSubRecargoTipoRecargo TipoRecargo { get; set; }
         public decimal ValorRecargo { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesDetalleSubcantidad
     {
         public decimal SubQty { get; set; }
@@ -681,7 +682,7 @@ namespace TalsaTo.SII.Model.DTE
         public string TipCodSubQty { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoEmisor
     {
         public string RUTEmisor { get; set; }
@@ -703,7 +704,7 @@ namespace TalsaTo.SII.Model.DTE
         public string IdAdicEmisor { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoIdDoc
     {
         public EXPType TipoDTE { get; set; }
@@ -758,7 +759,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool FchVencSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoOtraMoneda
     {
         public TipMonType TpoMoneda { get; set; }
@@ -771,7 +772,7 @@ namespace TalsaTo.SII.Model.DTE
         public decimal MntTotOtrMnda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoReceptor
     {
         public string RUTRecep { get; set; }
@@ -789,7 +790,7 @@ namespace TalsaTo.SII.Model.DTE
         public string CiudadPostal { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoTotales
     {
         public TipMonType TpoMoneda { get; set; }
@@ -797,7 +798,7 @@ namespace TalsaTo.SII.Model.DTE
         public decimal MntTotal { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoTransporte
     {
         public string Patente { get; set; }
@@ -809,7 +810,7 @@ namespace TalsaTo.SII.Model.DTE
         public ExportacionesEncabezadoTransporteAduana Aduana { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDD
     {
         public string RE { get; set; }
@@ -826,7 +827,7 @@ namespace TalsaTo.SII.Model.DTE
         public DateTime TSTED { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDFRMT
     {
         [XmlAttribute]
@@ -835,7 +836,7 @@ namespace TalsaTo.SII.Model.DTE
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoEmisorGuiaExport
     {
         public DocumentoEncabezadoEmisorGuiaExportCdgTraslado CdgTraslado { get; set; }
@@ -849,7 +850,7 @@ namespace TalsaTo.SII.Model.DTE
         public bool FchAutSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoIdDocMntPagos
     {
         [XmlElement(DataType="date")]
@@ -891,7 +892,7 @@ namespace TalsaTo.SII.Model.DTE
         Item4,
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoOtraMonedaImpRetOtrMnda
     {
         public ImpAdicDTEType TipoImpOtrMnda { get; set; }
@@ -901,14 +902,14 @@ namespace TalsaTo.SII.Model.DTE
         public decimal VlrImpOtrMnda { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoReceptorExtranjero
     {
         public string NumId { get; set; }
         public string Nacionalidad { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTotalesComisiones
     {
         [XmlElement(DataType="nonNegativeInteger")]
@@ -919,7 +920,7 @@ namespace TalsaTo.SII.Model.DTE
         public string ValComIVA { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTotalesImptoReten
     {
         public ImpAdicDTEType TipoImp { get; set; }
@@ -930,7 +931,7 @@ namespace TalsaTo.SII.Model.DTE
         public string MontoImp { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTransporteAduana
     {
         [XmlElement(DataType="positiveInteger")]
@@ -986,14 +987,14 @@ namespace TalsaTo.SII.Model.DTE
         public string CodPaisDestin { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTransporteChofer
     {
         public string RUTChofer { get; set; }
         public string NombreChofer { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAF
     {
         public DocumentoTEDDDCAFDA DA { get; set; }
@@ -1002,7 +1003,7 @@ namespace TalsaTo.SII.Model.DTE
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoIdDocMntPagos
     {
         [XmlElement(DataType="date")]
@@ -1012,7 +1013,7 @@ namespace TalsaTo.SII.Model.DTE
         public string GlosaPagos { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoReceptorExtranjero
     {
         public string NumId { get; set; }
@@ -1020,7 +1021,7 @@ namespace TalsaTo.SII.Model.DTE
         public string IdAdicRecep { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoTransporteAduana
     {
         [XmlElement(DataType="positiveInteger")]
@@ -1076,14 +1077,14 @@ namespace TalsaTo.SII.Model.DTE
         public string CodPaisDestin { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoTransporteChofer
     {
         public string RUTChofer { get; set; }
         public string NombreChofer { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAF
     {
         public ExportacionesTEDDDCAFDA DA { get; set; }
@@ -1092,7 +1093,7 @@ namespace TalsaTo.SII.Model.DTE
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoEncabezadoTransporteAduanaTipoBultos
     {
         [XmlElement(DataType="positiveInteger")]
@@ -1105,7 +1106,7 @@ namespace TalsaTo.SII.Model.DTE
         public string EmisorSello { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAFDA
     {
         public string RE { get; set; }
@@ -1119,7 +1120,7 @@ namespace TalsaTo.SII.Model.DTE
         public long IDK { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAFFRMA
     {
         [XmlAttribute]
@@ -1128,7 +1129,7 @@ namespace TalsaTo.SII.Model.DTE
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesEncabezadoTransporteAduanaTipoBultos
     {
         [XmlElement(DataType="positiveInteger")]
@@ -1141,7 +1142,7 @@ namespace TalsaTo.SII.Model.DTE
         public string EmisorSello { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAFDA
     {
         public string RE { get; set; }
@@ -1155,7 +1156,7 @@ namespace TalsaTo.SII.Model.DTE
         public long IDK { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAFFRMA
     {
         [XmlAttribute]
@@ -1164,7 +1165,7 @@ namespace TalsaTo.SII.Model.DTE
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAFDADSAPK
     {
         [XmlElement(DataType="base64Binary")]
@@ -1177,7 +1178,7 @@ namespace TalsaTo.SII.Model.DTE
         public byte[] Y { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAFDARNG
     {
         [XmlElement(DataType="positiveInteger")]
@@ -1186,14 +1187,14 @@ namespace TalsaTo.SII.Model.DTE
         public string H { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class DocumentoTEDDDCAFDARSAPK
     {
         public string M { get; set; }
         public string E { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAFDADSAPK
     {
         [XmlElement(DataType="base64Binary")]
@@ -1206,7 +1207,7 @@ namespace TalsaTo.SII.Model.DTE
         public byte[] Y { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAFDARNG
     {
         [XmlElement(DataType="positiveInteger")]
@@ -1215,7 +1216,7 @@ namespace TalsaTo.SII.Model.DTE
         public string H { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class ExportacionesTEDDDCAFDARSAPK
     {
         public string M { get; set; }

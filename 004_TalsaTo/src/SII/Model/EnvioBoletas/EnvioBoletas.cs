@@ -1,3 +1,4 @@
+// SII schema EnvioBOLETA_v11, generated once with Mono xsd from ../shared/sii-xsd/EnvioBOLETA_v11.xsd; enums are 006's.
 using System;
 using System.Xml.Serialization;
 
@@ -14,7 +15,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class EnvioBOLETASetDTE
     {
         public EnvioBOLETASetDTECaratula Caratula { get; set; }
@@ -25,6 +26,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
     }
 
     [XmlType(Namespace="http://www.sii.cl/SiiDte")]
+    [XmlRoot("BOLETADefType", Namespace="http://www.sii.cl/SiiDte", IsNullable=false)]
     public partial class BOLETADefType
     {
         public BOLETADefTypeDocumento Documento { get; set; }
@@ -34,7 +36,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class EnvioBOLETASetDTECaratula
     {
         public string RutEmisor { get; set; }
@@ -51,7 +53,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public decimal version { get; set; } = ((decimal)(1.0m));
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumento
     {
         public BOLETADefTypeDocumentoEncabezado Encabezado { get; set; }
@@ -69,7 +71,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string ID { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class EnvioBOLETASetDTECaratulaSubTotDTE
     {
         public TalsaTo.SII.Model.DTE.DTEType TpoDTE { get; set; }
@@ -77,7 +79,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string NroDTE { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDetalle
     {
         [XmlElement(DataType="positiveInteger")]
@@ -115,7 +117,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string MontoItem { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDscRcgGlobal
     {
         [XmlElement(DataType="positiveInteger")]
@@ -129,7 +131,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public bool IndExeDRSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezado
     {
         public BOLETADefTypeDocumentoEncabezadoIdDoc IdDoc { get; set; }
@@ -138,7 +140,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public BOLETADefTypeDocumentoEncabezadoTotales Totales { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoReferencia
     {
         [XmlElement(DataType="positiveInteger")]
@@ -151,7 +153,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string CodCaja { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoSubTotInfo
     {
         [XmlElement(DataType="positiveInteger")]
@@ -178,7 +180,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string[] LineasDeta { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTED
     {
         public BOLETADefTypeDocumentoTEDDD DD { get; set; }
@@ -187,14 +189,14 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDetalleCdgItem
     {
         public string TpoCodigo { get; set; }
         public string VlrCodigo { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoDetalleInfoTicket
     {
         [XmlElement(DataType="positiveInteger")]
@@ -219,7 +221,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         Item02,
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoEmisor
     {
         public string RUTEmisor { get; set; }
@@ -232,7 +234,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string CiudadOrigen { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoIdDoc
     {
         public TalsaTo.SII.Model.DTE.DTEType TipoDTE { get; set; }
@@ -258,7 +260,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public bool FchVencSpecified { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoReceptor
     {
         public string RUTRecep { get; set; }
@@ -273,7 +275,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string CiudadPostal { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoEncabezadoTotales
     {
         [XmlElement(DataType="nonNegativeInteger")]
@@ -294,7 +296,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string VlrPagar { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDD
     {
         public string RE { get; set; }
@@ -311,7 +313,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public DateTime TSTED { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDFRMT
     {
         [XmlAttribute]
@@ -320,7 +322,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAF
     {
         public BOLETADefTypeDocumentoTEDDDCAFDA DA { get; set; }
@@ -329,7 +331,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string version { get; set; } = "1.0";
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDA
     {
         public string RE { get; set; }
@@ -343,7 +345,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public long IDK { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFFRMA
     {
         [XmlAttribute]
@@ -352,7 +354,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string Value { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDADSAPK
     {
         [XmlElement(DataType="base64Binary")]
@@ -365,7 +367,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public byte[] Y { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDARNG
     {
         [XmlElement(DataType="positiveInteger")]
@@ -374,7 +376,7 @@ namespace TalsaTo.SII.Model.EnvioBoletas
         public string H { get; set; }
     }
 
-    [XmlType(AnonymousType=true, Namespace="http://www.sii.cl/SiiDte")]
+    [XmlType(AnonymousType=true)]
     public partial class BOLETADefTypeDocumentoTEDDDCAFDARSAPK
     {
         public string M { get; set; }
