@@ -51,6 +51,8 @@ public class FenlaNixTests
         // As FenlaNix.exe.config's connectionManagement: under Mono the storage client's unawaited
         // calls keep their connections until the UI thread is free.
         System.Net.ServicePointManager.DefaultConnectionLimit = 100;
+        foreach (var uri in new[] { Cuenta.BlobEndpoint, Cuenta.TableEndpoint })
+            System.Net.ServicePointManager.FindServicePoint(uri).ConnectionLimit = 100;
     }
 
     // A RUT of its own for each test, so runs do not meet in the storage.
@@ -145,9 +147,12 @@ public class FenlaNixTests
         var listo = new ManualResetEventSlim();
         var hilo = new Thread(() =>
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            // Mono's WindowsFormsSynchronizationContext posts to the thread that first used Windows
+            // Forms in the process, which may be another test's: the forms' awaits come back here instead.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             Anfitrion = new Form();
             IntPtr h = Anfitrion.Handle;
+            SynchronizationContext.SetSynchronizationContext(new ContextoPantalla());
             var reloj = new System.Windows.Forms.Timer { Interval = 100 };
             reloj.Tick += (s, e) =>
             {
@@ -174,6 +179,13 @@ public class FenlaNixTests
         hilo.SetApartmentState(ApartmentState.STA);
         hilo.Start();
         listo.Wait();
+    }
+
+    class ContextoPantalla : SynchronizationContext
+    {
+        public override void Post(SendOrPostCallback d, object state) { Anfitrion.BeginInvoke(d, state); }
+        public override void Send(SendOrPostCallback d, object state) { Anfitrion.Invoke(d, state); }
+        public override SynchronizationContext CreateCopy() { return this; }
     }
 
     /// <summary>

@@ -15,6 +15,7 @@ using Pechkin.Synchronized;
 
 namespace FenlaNix.Controller
 {
+    using TalsaTo = global::TalsaTo;
     public partial class FileMonitor
     {
         /// <summary>

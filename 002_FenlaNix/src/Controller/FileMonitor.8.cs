@@ -9,7 +9,6 @@ using Microsoft.WindowsAzure.Storage.RetryPolicies;
 using TalsaTo.SII.Model.EnvioBoletas;
 using TalsaTo.SII.Model;
 using System.Xml.Serialization;
-using FenlaNix.ctrl;
 using TalsaTo.SII.Model.RespuestaEnvioDTE;
 using System.Linq;
 using System.Drawing;
