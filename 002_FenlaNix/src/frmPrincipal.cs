@@ -55,7 +55,11 @@ namespace FenlaNix
 
         private void fileMonitor_WriteLogEvent(string log, bool newLine)
         {
-            frmLog.LogStatus(log, newLine);
+            // Desde los hilos de FileSystemWatcher, al hilo de la ventana: frmLog puede no tener aún ventana propia.
+            if (InvokeRequired)
+                BeginInvoke(new Action(() => frmLog.LogStatus(log, newLine)));
+            else
+                frmLog.LogStatus(log, newLine);
         }
 
         private void fileMonitor_PrintBoletaCartaEvent(string path)

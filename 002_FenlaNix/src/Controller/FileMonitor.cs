@@ -256,7 +256,8 @@ namespace FenlaNix.Controller
                 WriteLog(String.Format("Carpeta Creada ({0})", Path));
             }
             watcher = new FileSystemWatcher();
-            watcher.Path = Path;
+            // inotify (Mono) watches the path as given: with the system's separators.
+            watcher.Path = Path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
             watcher.NotifyFilter =
                   NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite | NotifyFilters.LastAccess;
@@ -280,7 +281,8 @@ namespace FenlaNix.Controller
                 System.IO.Directory.CreateDirectory(Path);
             }
             watcher = new FileSystemWatcher();
-            watcher.Path = Path;
+            // inotify (Mono) watches the path as given: with the system's separators.
+            watcher.Path = Path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
             watcher.NotifyFilter =
                   NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite | NotifyFilters.LastAccess;
