@@ -32,8 +32,9 @@ namespace Tests
                 "<Detalle><NroLinDet>1</NroLinDet><NmbItem>Servicio</NmbItem><MontoItem>1190</MontoItem></Detalle>");
         }
 
-        // Leaves the file in a watched folder of a new working folder and runs the monitor; returns the working folder.
-        static string Procesar(string carpeta, string nombre, string xml, bool firmaOnline = false)
+        // Leaves the file in a watched folder of a new working folder and runs the monitor (or drops it once
+        // the monitor runs); returns the working folder.
+        static string Procesar(string carpeta, string nombre, string xml, bool firmaOnline = false, bool vigilando = false)
         {
             string dir = Path.Combine(Path.GetTempPath(), "fenlanix-monitor-" + Guid.NewGuid().ToString("N"));
             string cdsig = Path.Combine(dir, "Config", "CDSIG");
@@ -47,7 +48,8 @@ namespace Tests
                 File.WriteAllText(Path.Combine(t, "caf.xml"), DTETools.ConvertToString(caf), Latin1);
             }
             Directory.CreateDirectory(Path.Combine(dir, carpeta));
-            File.WriteAllText(Path.Combine(dir, carpeta, nombre), xml, Latin1);
+            string archivo = Path.Combine(dir, carpeta, nombre);
+            if (!vigilando) File.WriteAllText(archivo, xml, Latin1);
             Settings.Default.RutaTrabajo = dir;
             Settings.Default.RutEmisor = ToolsTests.Rut;
             Settings.Default.FirmaOnline = firmaOnline;
@@ -63,6 +65,9 @@ namespace Tests
             monitor.ProcesXML_Procesado += n => { };
             monitor.ProcesXML_Error += n => { };
             monitor.Iniciar();
+            // Or dropped while the monitor runs: its folder watcher takes it.
+            if (vigilando) File.WriteAllText(archivo, xml, Latin1);
+            for (int i = 0; vigilando && i < 100 && File.Exists(archivo); i++) System.Threading.Thread.Sleep(200);
             monitor.Detener();
             return dir;
         }
@@ -88,7 +93,7 @@ namespace Tests
         [Fact]
         public void DocumentoSeTimbraYFirma()
         {
-            string dir = Procesar("Emitidos", "f33.xml", Doc("<Documento ID=\"T33F7\">{0}</Documento>", 33, 7));
+            string dir = Procesar("Emitidos", "f33.xml", Doc("<Documento ID=\"T33F7\">{0}</Documento>", 33, 7), vigilando: true);
             Firmado(dir, "Emitidos", "f33.xml", Caf33);
         }
 
