@@ -653,7 +653,7 @@ namespace TalsaTo.Tools
             respuestaEnvio.Signature = null;
             respuestaEnvio = await FirmarRespuestaEnvio(respuestaEnvio, respuestaEnvio.Resultado.Caratula.RutResponde);
 
-            string ContenidoXml = DTETools.ConvertToString(respuestaEnvio, true);
+            string ContenidoXml = DTETools.ConvertToString(respuestaEnvio, false);
 
             // Nothing is stored or mailed when the signed XML fails validation, and the method
             // then returns false.
@@ -776,7 +776,7 @@ namespace TalsaTo.Tools
             respuestaDocumentos.Signature = null;
             respuestaDocumentos = await FirmarRespuestaDocumentos(respuestaDocumentos, respuestaDocumentos.Resultado.Caratula.RutResponde);
 
-            string ContenidoXml = DTETools.ConvertToString(respuestaDocumentos, true);
+            string ContenidoXml = DTETools.ConvertToString(respuestaDocumentos, false);
 
             Validacion = DTETools.IsValidRespuestaDTE(ContenidoXml, false, out Salida);
 
@@ -853,7 +853,7 @@ namespace TalsaTo.Tools
             envioRecibos.Signature = null;
             envioRecibos = await FirmarEnvioRecibos(envioRecibos, envioRecibos.SetRecibos.Caratula.RutResponde);
 
-            string ContenidoXml = DTETools.ConvertToString(envioRecibos, true);
+            string ContenidoXml = DTETools.ConvertToString(envioRecibos, false);
 
             Validacion = DTETools.IsValidEnvioRecibos(ContenidoXml, false, out Salida);
 
@@ -1327,7 +1327,7 @@ namespace TalsaTo.Tools
 
             string connString2 = string.Format(StaticConfig._connStringFormat, StaticConfig.StorageAccountConfig.AccountName, StaticConfig.StorageAccountConfig.AccountKey2);
 
-            StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, StaticConfig.JobType.EnvioDTE_AccionDocumento.ToString().ToLower(), null);
+            StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, StaticConfig.JobType.RespuestaDTE.ToString().ToLower(), null);
 
             EnvioDTESetDTECaratula caratulaEnvioDTE = envioDTE.SetDTE.Caratula;
 
@@ -1360,7 +1360,7 @@ namespace TalsaTo.Tools
 
             string connString2 = string.Format(StaticConfig._connStringFormat, StaticConfig.StorageAccountConfig.AccountName, StaticConfig.StorageAccountConfig.AccountKey2);
 
-            StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, StaticConfig.JobType.EnvioDTE_AccionDocumento.ToString().ToLower(), null);
+            StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, null, StaticConfig.JobType.RespuestaDTE.ToString().ToLower(), null);
 
             EnvioDTESetDTECaratula caratulaEnvioDTE = envioDTE.SetDTE.Caratula;
 
