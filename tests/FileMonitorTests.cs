@@ -65,7 +65,9 @@ namespace Tests
             monitor.ProcesXML_Procesado += n => { };
             monitor.ProcesXML_Error += n => { };
             monitor.Iniciar();
-            // Or dropped while the monitor runs: its folder watcher takes it.
+            // Or dropped while the monitor runs, after a collection: its folder watcher takes it.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             if (vigilando) File.WriteAllText(archivo, xml, Latin1);
             for (int i = 0; vigilando && i < 100 && File.Exists(archivo); i++) System.Threading.Thread.Sleep(200);
             monitor.Detener();

@@ -80,6 +80,10 @@ namespace FenlaNix.Controller
 
         private FileSystemWatcher watcher;
 
+        // Every watcher started: none is collected while it watches (Mono's holds itself only weakly)
+        // and Detener stops them all.
+        private List<FileSystemWatcher> watchers = new List<FileSystemWatcher>();
+
         private void WriteLog(string log, bool newLine = true)
         {
             if (WriteLogEvent != null)
@@ -123,7 +127,8 @@ namespace FenlaNix.Controller
                 checkFolders();
 
                 // Each call overwrites the single watcher field, so after these four calls it
-                // holds only the last watcher created, the one on the stamped folder.
+                // holds only the last watcher created, the one on the stamped folder (watchers
+                // holds them all).
                 IniciarWatcher(_Path + "\\ConsumoFolios");
                 IniciarWatcher(_Path + "\\Emitidos");
                 IniciarWatcher(_Path + "\\Boletas");
@@ -256,6 +261,7 @@ namespace FenlaNix.Controller
                 WriteLog(String.Format("Carpeta Creada ({0})", Path));
             }
             watcher = new FileSystemWatcher();
+            watchers.Add(watcher);
             // inotify (Mono) watches the path as given: with the system's separators.
             watcher.Path = Path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
@@ -281,6 +287,7 @@ namespace FenlaNix.Controller
                 System.IO.Directory.CreateDirectory(Path);
             }
             watcher = new FileSystemWatcher();
+            watchers.Add(watcher);
             // inotify (Mono) watches the path as given: with the system's separators.
             watcher.Path = Path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
@@ -296,12 +303,12 @@ namespace FenlaNix.Controller
         }
 
         /// <summary>
-        /// Only the watcher held in the field is stopped, which after Iniciar is the stamped-folder
-        /// watcher; the handler removed is OnChanged, not OnSyncronize.
+        /// Every watcher Iniciar started is stopped; the handler removed is OnChanged, not
+        /// OnSyncronize.
         /// </summary>
         private void DetenerWatcher()
         {
-            if (watcher != null)
+            foreach (var watcher in watchers)
             {
                 watcher.EnableRaisingEvents = false;
                 watcher.Created -= new FileSystemEventHandler(OnChanged);
