@@ -15,7 +15,6 @@ using Pechkin.Synchronized;
 using System.Xml.Serialization;
 using System.Drawing.Imaging;
 using iTextSharp.text.pdf;
-using iTextSharp.text.pdf.qrcode;
 using Select.HtmlToPdf;
 
 namespace FenlaNix.Controller

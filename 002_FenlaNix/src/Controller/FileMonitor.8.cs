@@ -1040,8 +1040,7 @@ namespace FenlaNix.Controller
 
         /// <summary>
         /// Clears the browser's print header and footer and sets all four page margins to zero in
-        /// the current user's page-setup key. If that key does not exist, OpenSubKey returns null
-        /// and the first SetValue throws.
+        /// the current user's page-setup key, which is created when missing (as under Mono).
         /// </summary>
         public void IESetupFooter()
         {
@@ -1052,7 +1051,7 @@ namespace FenlaNix.Controller
             string _KeyHeader = "header";
             Object _HValue = "";
 
-            RegistryKey _PageSetpuKey = Registry.CurrentUser.OpenSubKey(_Regkey, _IsWritable);
+            RegistryKey _PageSetpuKey = Registry.CurrentUser.CreateSubKey(_Regkey);
             Console.Write(_Regkey);
             _PageSetpuKey.SetValue(_KeyName, _Value);
             _PageSetpuKey.SetValue(_KeyHeader, _HValue);

@@ -1,0 +1,25 @@
+#!/usr/bin/env bash
+# What the printing tests need: wkhtmltopdf (HTML to PDF, behind stubs/Pechkin and stubs/SelectPdf),
+# pdftotext (poppler-utils) and a CUPS server with cups-pdf's printer "PDF" as the default, so that a
+# PrintDocument printed under Mono becomes a PDF file in $HOME/PDF (cups-pdf's "Out ${HOME}/PDF").
+# Installs what is missing, starts cupsd if it is not running. Last stdout line: cupsd's PID.
+set -eu
+need=""
+for p in cups printer-driver-cups-pdf wkhtmltopdf poppler-utils; do
+  dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"
+done
+if [ -n "$need" ]; then
+  export DEBIAN_FRONTEND=noninteractive
+  apt-get update -qq >/dev/null && apt-get install -y -qq $need >/dev/null 2>&1
+fi
+pid=$(pgrep -x -o cupsd || true)
+if [ -z "$pid" ]; then
+  /usr/sbin/cupsd -f >/dev/null 2>&1 &
+  pid=$!
+fi
+for i in $(seq 50); do lpstat -r >/dev/null 2>&1 && break; sleep 0.2; done
+if ! lpstat -p PDF >/dev/null 2>&1; then
+  lpadmin -p PDF -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
+fi
+lpadmin -d PDF
+echo "$pid"
