@@ -584,7 +584,7 @@ namespace FenlaNix.Controller
             try
             {
                 Bitmap imagen = GeneraTimbrePDF417BoletaV02(tED);
-                imagen.Save(pathDestino, ImageFormat.Png);
+                imagen.Save(pathDestino.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
                 MemoryStream imageStream = new MemoryStream();
                 imageStream.Position = 0;
                 byte[] imageContent = imageStream.ToArray(); // write to this array.
@@ -632,7 +632,7 @@ namespace FenlaNix.Controller
 
 
             string RutEmisor = tED.DD.RE;
-            string Ruta = RutaDestino;
+            string Ruta = RutaDestino.Replace('\\', Path.DirectorySeparatorChar);
             try
             {
                 iTextSharp.text.pdf.BarcodePDF417 pdf417 = new iTextSharp.text.pdf.BarcodePDF417();
@@ -704,7 +704,7 @@ namespace FenlaNix.Controller
 
 
             string RutEmisor = tED.DD.RE;
-            string Ruta = RutaDestino;
+            string Ruta = RutaDestino.Replace('\\', Path.DirectorySeparatorChar);
             try
             {
                 iTextSharp.text.pdf.BarcodePDF417 pdf417 = new iTextSharp.text.pdf.BarcodePDF417();

@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Net.Mail;
 using FenlaNix.Properties;
-using FenlaNix.Models;
 using lanmeVex.Models.NoSII;
 using TalsaTo.SII.Model.EnvioBoletas;
 using System.Globalization;
@@ -19,6 +18,7 @@ using Select.HtmlToPdf;
 
 namespace FenlaNix.Controller
 {
+    using TalsaTo = global::TalsaTo;
     public partial class FileMonitor
     {
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.IO;
 using System.Drawing.Imaging;
-using TalsaTo.Controller;
 using TalsaTo.SII.Model.DTE;
 using TalsaTo.SII.Model.EnvioBoletas;
 using TalsaTo.Tools;
@@ -15,6 +14,7 @@ using Pechkin.Synchronized;
 
 namespace FenlaNix.Controller
 {
+    using TalsaTo = global::TalsaTo;
     public partial class FileMonitor
     {
         /// <summary>

@@ -17,7 +17,7 @@ namespace FenlaNix.Controller
             try
             {
                 //logo
-                string ImagenPath = _Path + "\\Config\\IMP\\Boletas\\";
+                string ImagenPath = Path.Combine(_Path, "Config", "IMP", "Boletas") + Path.DirectorySeparatorChar;
 
                 string RznSoc = boleta.Documento.Encabezado.Emisor.RznSocEmisor.ToUpper();
                 string RutSoc = "R.U.T.: " + formatRUT(boleta.Documento.Encabezado.Emisor.RUTEmisor.ToUpper());

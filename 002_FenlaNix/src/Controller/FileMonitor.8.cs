@@ -9,13 +9,10 @@ using Microsoft.WindowsAzure.Storage.RetryPolicies;
 using TalsaTo.SII.Model.EnvioBoletas;
 using TalsaTo.SII.Model;
 using System.Xml.Serialization;
-using FenlaNix.ctrl;
-using TalsaTo.SII.Model.RespuestaEnvioDTE;
 using System.Linq;
 using System.Drawing;
 using System.Globalization;
 using System.Drawing.Printing;
-using TalsaTo.SII.Model.InvoiceDTE;
 using TalsaTo.Tools;
 using TalsaTo;
 using TalsaTo.Model;
@@ -38,7 +35,7 @@ namespace FenlaNix.Controller
 
             try
             {
-                String pathFic = this._Path + "\\Config\\IMP\\Boletas\\";
+                String pathFic = Path.Combine(this._Path, "Config", "IMP", "Boletas") + Path.DirectorySeparatorChar;
 
                 // Parametros a ser modificados si se necesitan
                 string sucursal = Properties.Settings.Default.Sucursal;
