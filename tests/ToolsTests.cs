@@ -14,7 +14,9 @@ namespace Tests
 {
     public class ToolsTests
     {
-        const string Rut = "76123456-0", Sii = "xmlns=\"http://www.sii.cl/SiiDte\"";
+        // The company of every document, one per run (the certificate is looked up by it in a shared Azurite).
+        static readonly string Rut = new Random().Next(10000000, 99999999) + "-0", Clave = Rut.Replace("-", "");
+        const string Sii = "xmlns=\"http://www.sii.cl/SiiDte\"";
 
         // The company's certificate (self-signed, made here) kept in Azurite as SGO_DTE.getCertificado reads it.
         static readonly X509Certificate2 Cert = CrearCertificado();
@@ -28,10 +30,10 @@ namespace Tests
             p12.AddPkcs8ShroudedKeyBag(rsa);
             byte[] pfx = p12.GetBytes();
             StaticConfig.UseStorageSetting("UseDevelopmentStorage=true");
-            var wrapper = new StorageAccountWrapper.StorageAccountWrapper(StaticConfig._connStringFormat, StaticConfig._connStringFormat, "761234560", null, "WCFCert");
-            wrapper.UploadBlob("cert/761234560.pfx", pfx, "761234560").Wait();
-            wrapper.UploadTable(new TalsaTo.Model.Table_WCFCertModel { PartitionKey = "761234560", RowKey = "1", BlobName = "cert/761234560.pfx", Password = "clave" }, "WCFCert");
-            for (int i = 0; i < 50 && wrapper.GetEntitieOfWCFCert_by_RowKey("761234560") == null; i++) System.Threading.Thread.Sleep(100);
+            var wrapper = new StorageAccountWrapper.StorageAccountWrapper(StaticConfig._connStringFormat, StaticConfig._connStringFormat, Clave, null, "WCFCert");
+            wrapper.UploadBlob("cert/" + Clave + ".pfx", pfx, Clave).Wait();
+            wrapper.UploadTable(new TalsaTo.Model.Table_WCFCertModel { PartitionKey = Clave, RowKey = "1", BlobName = "cert/" + Clave + ".pfx", Password = "clave" }, "WCFCert");
+            for (int i = 0; i < 50 && wrapper.GetEntitieOfWCFCert_by_RowKey(Clave) == null; i++) System.Threading.Thread.Sleep(100);
             return new X509Certificate2(pfx, "clave", X509KeyStorageFlags.Exportable);
         }
 
@@ -51,7 +53,7 @@ namespace Tests
             return new[] { tag }.Concat(largo).Concat(v).ToArray();
         }
 
-        const string Encabezado = "<Encabezado><IdDoc><TipoDTE>{0}</TipoDTE><Folio>7</Folio><FchEmis>2026-12-01</FchEmis></IdDoc><Emisor><RUTEmisor>" + Rut + "</RUTEmisor>{1}</Emisor><Receptor><RUTRecep>66666666-6</RUTRecep><RznSocRecep>Cliente</RznSocRecep></Receptor><Totales><MntTotal>1190</MntTotal></Totales></Encabezado><Detalle><NroLinDet>1</NroLinDet><NmbItem>Servicio</NmbItem><MontoItem>1190</MontoItem></Detalle>";
+        static readonly string Encabezado = "<Encabezado><IdDoc><TipoDTE>{0}</TipoDTE><Folio>7</Folio><FchEmis>2026-12-01</FchEmis></IdDoc><Emisor><RUTEmisor>" + Rut + "</RUTEmisor>{1}</Emisor><Receptor><RUTRecep>66666666-6</RUTRecep><RznSocRecep>Cliente</RznSocRecep></Receptor><Totales><MntTotal>1190</MntTotal></Totales></Encabezado><Detalle><NroLinDet>1</NroLinDet><NmbItem>Servicio</NmbItem><MontoItem>1190</MontoItem></Detalle>";
 
         static DTE Dte()
         {
@@ -77,6 +79,15 @@ namespace Tests
             Assert.Equal(tipo, DTETools.verificaXML(xml));
         }
 
+        // The bare Documento intake file, as DTETools writes it, against its two schemas (Properties.Resources).
+        [Fact]
+        public void IsValidDocumentoConLosEsquemasDelArchivoDeEntrada()
+        {
+            string salida, documento = DTETools.ConvertToString(Dte().Documento, false, true);
+            Assert.True(DTETools.IsValidDocumento(documento, false, out salida), salida);
+            Assert.False(DTETools.IsValidDocumento(documento.Replace("<RUTEmisor>" + Rut, "<RUTEmisor>76123456"), false, out salida));
+        }
+
         [Fact]
         public void TimbreDDSeVerificaConElCafYNoSiCambia()
         {
@@ -97,6 +108,23 @@ namespace Tests
             Assert.True(await DTETools.Valida(dte));
             dte.Documento.Encabezado.Totales.MntTotal = "1";
             Assert.False(await DTETools.Valida(dte));
+        }
+
+        // The stamped and signed DTE in a signed EnvioDTE: Valida and the SII's schemas (IsValidEnvioDTE) accept it.
+        [Fact]
+        public async Task EnvioDTEConUnDTEFirmadoEsValido()
+        {
+            var caf = Caf(33);
+            var envio = DTETools.ConvertToEnvioDTE("<EnvioDTE version=\"1.0\" " + Sii + "><SetDTE ID=\"SetDoc\"><Caratula version=\"1.0\"><RutEmisor>" + Rut + "</RutEmisor><RutEnvia>11111111-1</RutEnvia><RutReceptor>60803000-K</RutReceptor><FchResol>2026-01-01</FchResol><NroResol>0</NroResol><TmstFirmaEnv>2026-12-01T10:00:00</TmstFirmaEnv><SubTotDTE><TpoDTE>33</TpoDTE><NroDTE>1</NroDTE></SubTotDTE></Caratula></SetDTE></EnvioDTE>");
+            envio.SetDTE.DTE.Add(DTETools.Firmar(Tools.setTimbreDTE(Dte(), caf), Cert, caf));
+            var xml = new XmlDocument { PreserveWhitespace = true };
+            xml.LoadXml(DTETools.ConvertToString(envio, false, true));
+            Tools.firmarDocumentoXml(ref xml, Cert, "#SetDoc");
+            envio = DTETools.ConvertToEnvioDTE(xml.InnerXml);
+            Assert.True(await DTETools.Valida(envio));
+            string salida, texto = DTETools.ConvertToString(envio, false, true);
+            Assert.True(DTETools.IsValidEnvioDTE(texto, false, out salida), salida);
+            Assert.False(DTETools.IsValidEnvioDTE(texto.Replace("<RutEnvia>11111111-1", "<RutEnvia>1"), false, out salida));
         }
 
         [Fact]
@@ -137,6 +165,17 @@ namespace Tests
             Assert.True(await DTETools.Valida(respuesta));
             respuesta.Resultado.Caratula.IdRespuesta = "2";
             Assert.False(await DTETools.Valida(respuesta));
+        }
+
+        // Each Recibo is signed as well as the set: both signatures must survive the round trip.
+        [Fact]
+        public async Task FirmarEnvioRecibosFirmaCadaReciboYElSet()
+        {
+            var envio = await DTETools.Firmar(DTETools.ConvertToEnvioRecibos("<EnvioRecibos version=\"1.0\" " + Sii + "><SetRecibos ID=\"SR1\"><Caratula version=\"1.0\"><RutResponde>" + Rut + "</RutResponde><RutRecibe>66666666-6</RutRecibe><TmstFirmaEnv>2026-12-01T10:00:00</TmstFirmaEnv></Caratula><Recibo version=\"1.0\"><DocumentoRecibo ID=\"RC1\"><TipoDoc>33</TipoDoc><Folio>7</Folio><FchEmis>2026-12-01</FchEmis><RUTEmisor>66666666-6</RUTEmisor><RUTRecep>" + Rut + "</RUTRecep><MntTotal>1190</MntTotal><Recinto>Bodega</Recinto><RutFirma>11111111-1</RutFirma><Declaracion>-</Declaracion><TmstFirmaRecibo>2026-12-01T10:00:00</TmstFirmaRecibo></DocumentoRecibo></Recibo></SetRecibos></EnvioRecibos>"), Cert);
+            var xml = new XmlDocument { PreserveWhitespace = true };
+            xml.LoadXml(DTETools.ConvertToString(envio, false, true));
+            Assert.True(await DTETools.Valida(envio));
+            Assert.True(Tools.VerificaElementoXml(xml, Cert, "Recibo") && Tools.VerificaElementoXml(xml, Cert, "EnvioRecibos"));
         }
 
         [Fact]
