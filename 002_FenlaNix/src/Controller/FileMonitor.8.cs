@@ -468,7 +468,7 @@ namespace FenlaNix.Controller
 
                 }
 
-                if (Dte.Documento.DscRcgGlobal.Count() > 0)
+                if (Dte.Documento.DscRcgGlobal != null && Dte.Documento.DscRcgGlobal.Count() > 0)
                 {
                     // Only the first global entry is considered, and only when it is a discount
                     // given as a percentage. For a net of 10000 and ValorDR 15, the discount is
