@@ -96,7 +96,7 @@ public class PrintTests : IDisposable
 
     static string PdfText(string pdf)
     {
-        var p = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
+        var p = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true, StandardOutputEncoding = System.Text.Encoding.UTF8 });
         string text = p.StandardOutput.ReadToEnd();
         p.WaitForExit();
         return text;
@@ -117,6 +117,24 @@ public class PrintTests : IDisposable
         Assert.Contains("$ 11.900", text);
         // type 33 prints two copies; the file is left by the second, the one marked CEDIBLE
         Assert.Contains("CEDIBLE", text);
+    }
+
+    [Fact]
+    public void BoletaInLetterSizeSwitchesToTheCounterPrinterAndKeepsItsStamp()
+    {
+        // no POS document: the receipt goes to the default printer switched to "Comandera"
+        string carpeta = Carpeta("Carta");
+        Imprimir(new FileMonitor(carpeta), "ImprimirBoletaV02", Boleta());
+
+        string pdf = Path.Combine(carpeta, "Config", "IMP", "Boletas", "76543210-3_T39F77.pdf");
+        string text = PdfText(pdf);
+        Assert.Contains("BOLETA ELECTRÓNICA", text);
+        Assert.Contains("N° 77", text);
+        Assert.Contains("TOTAL: $11.900", text);
+        // the logo and the PDF417 stamp, both read from files the footer names with '\\'
+        var p = Process.Start(new ProcessStartInfo("pdfimages", "-list \"" + pdf + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+        Assert.Equal(2, p.StandardOutput.ReadToEnd().Split('\n').Count(l => l.Contains(" image ")));
+        p.WaitForExit();
     }
 
     [Fact]
@@ -142,29 +160,43 @@ public class PrintTests : IDisposable
         }
     }
 
-    [Fact]
-    public void BoletaTicketPrintsItsLines()
+    /// <summary>Prints, then reads the job cups-pdf leaves in $HOME/PDF (other tests' prints land there too).</summary>
+    static string Ticket(string formato, string metodo, object documento, string marca)
     {
-        string carpeta = Carpeta("80mm");
         string salida = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
         var antes = Directory.Exists(salida) ? Directory.GetFiles(salida) : new string[0];
-        Imprimir(new FileMonitor(carpeta), "ImprimirBoletaV02", Boleta());
-
-        // cups-pdf leaves the job in $HOME/PDF; other tests' prints may land there too
+        Imprimir(new FileMonitor(Carpeta(formato)), metodo, documento);
         string text = null;
         for (int i = 0; i < 100 && text == null; i++)
         {
             Thread.Sleep(300);
             if (Directory.Exists(salida))
                 text = Directory.GetFiles(salida, "*.pdf").Except(antes).Select(PdfText)
-                    .FirstOrDefault(t => t.Contains("BOLETA ELECTRONICA") && t.Contains("CAJA DE TORNILLOS"));
+                    .FirstOrDefault(t => t.Contains(marca) && t.Contains("CAJA DE TORNILLOS"));
         }
         Assert.NotNull(text);
-        // the lines at the ticket's left; under Mono the text lands 100/72 further right than
-        // the code places it (libgdiplus on a printer surface), so the amounts' column is cut off
+        return text;
+    }
+
+    // Under Mono the ticket's text lands 100/72 further right and down than the code places it
+    // (libgdiplus on a printer surface), so the right-hand column of amounts is cut off: the
+    // asserts read the left-hand lines.
+    [Fact]
+    public void BoletaTicketPrintsItsLines()
+    {
+        string text = Ticket("80mm", "ImprimirBoletaV02", Boleta(), "BOLETA ELECTRONICA");
         Assert.Matches(@"BOLETA ELECTRONICA:\s+77", text);
         Assert.Contains("COMERCIAL EJEMPLO", text);
         Assert.Contains("CLIENTE DE PRUEBA SPA", text);
         Assert.Contains("$ 5.950", text);
+    }
+
+    [Fact]
+    public void InvoiceTicketWithoutGlobalDiscountsPrintsToTheStamp()
+    {
+        string text = Ticket("58mm", "ImprimirDTE", Factura(), "TIMBRE ELECTRONICO");
+        Assert.Contains("N°1234", text);
+        Assert.Contains("TOTAL NETO", text);
+        Assert.Contains("TIMBRE ELECTRONICO", text);
     }
 }

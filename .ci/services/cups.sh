@@ -2,6 +2,8 @@
 # What the printing tests need: wkhtmltopdf (HTML to PDF, behind stubs/Pechkin and stubs/SelectPdf),
 # pdftotext (poppler-utils) and a CUPS server with cups-pdf's printer "PDF" as the default, so that a
 # PrintDocument printed under Mono becomes a PDF file in $HOME/PDF (cups-pdf's "Out ${HOME}/PDF").
+# A second cups-pdf queue is named "Comandera", the printer FenlaNix's letter-size receipt switches to
+# when no POS document names one (Mono's PrinterSettings throws on a printer name CUPS does not know).
 # Installs what is missing, starts cupsd if it is not running. Last stdout line: cupsd's PID.
 set -eu
 need=""
@@ -18,8 +20,10 @@ if [ -z "$pid" ]; then
   pid=$!
 fi
 for i in $(seq 50); do lpstat -r >/dev/null 2>&1 && break; sleep 0.2; done
-if ! lpstat -p PDF >/dev/null 2>&1; then
-  lpadmin -p PDF -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd
-fi
-lpadmin -d PDF
+for q in PDF Comandera; do
+  if ! lpstat -p $q >/dev/null 2>&1; then
+    lpadmin -p $q -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd 2>/dev/null
+  fi
+done
+lpadmin -d PDF 2>/dev/null
 echo "$pid"
