@@ -20,8 +20,6 @@ using TalsaTo.SII.Model;
 using System.Security.Cryptography.X509Certificates;
 using lanmeVex.Models.NoSII;
 using TalsaTo.SII.Model.DTE;
-using FenlaNix.Classes;
-using lanmeVex.Models.NoSII.FenleniaMerchant;
 using System.Drawing.Printing;
 using TalsaTo.SII.Model.EnvioBoletas;
 using Humanizer;
@@ -61,7 +59,7 @@ namespace FenlaNix.Controller
                 ContenidoXml = ContenidoXml.Replace("</Boleta>", "</Documento></BOLETADefType>");
 
                 // Verificamos si el documento final que creamos cumple con los requisitos de las reglas del esquema XML
-                x = DTETools.IsValidBoleta(ContenidoXml, false, ref ContEnvioRCOF);
+                x = DTETools.IsValidBoleta(ContenidoXml, false, out ContEnvioRCOF);
             }
 
             else if (ContenidoXml.Contains("<Documento "))
@@ -73,7 +71,7 @@ namespace FenlaNix.Controller
                 ContenidoXml = ContenidoXml.Substring(0, ContenidoXml.IndexOf("</Documento>") + 12);
 
                 // Verificamos si el documento final que creamos cumple con los requisitos de las reglas del esquema XML
-                x = DTETools.IsValidDocumento(ContenidoXml, false, ref ContEnvioRCOF);
+                x = DTETools.IsValidDocumento(ContenidoXml, false, out ContEnvioRCOF);
             }
             else if (ContenidoXml.Contains("<Documento>"))
             {
@@ -89,7 +87,7 @@ namespace FenlaNix.Controller
                 ContenidoXml = ContenidoXml.Replace("<Impresora>Send To OneNote 2016</Impresora>", "");
 
                 // Verificamos si el documento final que creamos cumple con los requisitos de las reglas del esquema XML
-                x = DTETools.IsValidDocumento(ContenidoXml, false, ref ContEnvioRCOF);
+                x = DTETools.IsValidDocumento(ContenidoXml, false, out ContEnvioRCOF);
             }
             else if (ContenidoXml.Contains("<Exportaciones>"))
             {
@@ -100,14 +98,15 @@ namespace FenlaNix.Controller
                 ContenidoXml = ContenidoXml.Substring(0, ContenidoXml.IndexOf("</Exportaciones>") + 16);
 
                 // Verificamos si el documento final que creamos cumple con los requisitos de las reglas del esquema XML
-                x = DTETools.IsValidExportacion(ContenidoXml, false, ref ContEnvioRCOF);
+                x = DTETools.IsValidExportacion(ContenidoXml, false, out ContEnvioRCOF);
             }
             return ContenidoXml;
         }
         public static bool CheckNet()
         {
             int desc;
-            return InternetGetConnectedState(out desc, 0);
+            // wininet.dll exists only on Windows: elsewhere the managed check answers.
+            return Environment.OSVersion.Platform == PlatformID.Win32NT ? InternetGetConnectedState(out desc, 0) : System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable();
         }
         /// <summary>
         /// The certificate password is decrypted from Config\CDSIG\CDCP with the key passed in, and
