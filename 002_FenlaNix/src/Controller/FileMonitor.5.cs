@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Net.Mail;
 using FenlaNix.Properties;
-using FenlaNix.Models;
 using lanmeVex.Models.NoSII;
 using TalsaTo.SII.Model.EnvioBoletas;
 using System.Globalization;
@@ -15,11 +14,11 @@ using Pechkin.Synchronized;
 using System.Xml.Serialization;
 using System.Drawing.Imaging;
 using iTextSharp.text.pdf;
-using iTextSharp.text.pdf.qrcode;
 using Select.HtmlToPdf;
 
 namespace FenlaNix.Controller
 {
+    using TalsaTo = global::TalsaTo;
     public partial class FileMonitor
     {
         /// <summary>
