@@ -7,15 +7,11 @@ using System.Xml;
 using System.Linq;
 using System.Windows.Forms;
 using System.Threading;
-#if IMPRESION
 using iTextSharp.text.pdf;
-#endif
 using System.Drawing;
 using System.Drawing.Imaging;
-#if IMPRESION
 using SelectPdf;
 using PdfDocument = SelectPdf.PdfDocument;
-#endif
 using System.ServiceModel;
 using FenlaNix.TalsaTo.WCF.Upload;
 using FenlaNix.Controller;
@@ -27,16 +23,12 @@ using TalsaTo.SII.Model.DTE;
 using System.Drawing.Printing;
 using TalsaTo.SII.Model.EnvioBoletas;
 using Humanizer;
-#if IMPRESION
 using Pechkin;
-#endif
 using System.Diagnostics;
 using FenlaNix.Properties;
 using StorageAccountWrapper;
 using Encoding = System.Text.Encoding;
-#if IMPRESION
 using Image = iTextSharp.text.Image;
-#endif
 
 namespace FenlaNix.Controller
 {
@@ -428,7 +420,6 @@ namespace FenlaNix.Controller
                 System.IO.File.Copy(sourceFile, destFile, true);
             
         }
-#if IMPRESION
         /// <summary>
         /// CantCopias is not used for tickets: the ticket branch always prints 2 copies. Only type
         /// 33 prints 2 on letter paper, and every other type prints 1.
@@ -592,7 +583,7 @@ namespace FenlaNix.Controller
             try
             {
                 Bitmap imagen = GeneraTimbrePDF417BoletaV02(tED);
-                imagen.Save(pathDestino, ImageFormat.Png);
+                imagen.Save(pathDestino.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
                 MemoryStream imageStream = new MemoryStream();
                 imageStream.Position = 0;
                 byte[] imageContent = imageStream.ToArray(); // write to this array.
@@ -640,7 +631,7 @@ namespace FenlaNix.Controller
 
 
             string RutEmisor = tED.DD.RE;
-            string Ruta = RutaDestino;
+            string Ruta = RutaDestino.Replace('\\', Path.DirectorySeparatorChar);
             try
             {
                 iTextSharp.text.pdf.BarcodePDF417 pdf417 = new iTextSharp.text.pdf.BarcodePDF417();
@@ -712,7 +703,7 @@ namespace FenlaNix.Controller
 
 
             string RutEmisor = tED.DD.RE;
-            string Ruta = RutaDestino;
+            string Ruta = RutaDestino.Replace('\\', Path.DirectorySeparatorChar);
             try
             {
                 iTextSharp.text.pdf.BarcodePDF417 pdf417 = new iTextSharp.text.pdf.BarcodePDF417();
@@ -824,18 +815,6 @@ namespace FenlaNix.Controller
 
 
         }
-#else
-        // Printing is out of this build until the printing issue (11) brings in FileMonitor.5-8,
-        // the HTML-to-PDF converters and the PDF417 stamp; until then the print steps only log.
-        private void ImprimirDTE(global::TalsaTo.SII.Model.DTE.DTE dte, int CantCopias = 1)
-        {
-            WriteLog("Impresión no disponible en esta versión.");
-        }
-        private void ImprimirBoletaV02(global::TalsaTo.SII.Model.EnvioBoletas.BOLETADefType bOLETA, int CantCopias = 1)
-        {
-            WriteLog("Impresión no disponible en esta versión.");
-        }
-#endif
 
       
     }

@@ -9,12 +9,10 @@ using Microsoft.WindowsAzure.Storage.RetryPolicies;
 using TalsaTo.SII.Model.EnvioBoletas;
 using TalsaTo.SII.Model;
 using System.Xml.Serialization;
-using TalsaTo.SII.Model.RespuestaEnvioDTE;
 using System.Linq;
 using System.Drawing;
 using System.Globalization;
 using System.Drawing.Printing;
-using TalsaTo.SII.Model.InvoiceDTE;
 using TalsaTo.Tools;
 using TalsaTo;
 using TalsaTo.Model;
@@ -37,7 +35,7 @@ namespace FenlaNix.Controller
 
             try
             {
-                String pathFic = this._Path + "\\Config\\IMP\\Boletas\\";
+                String pathFic = Path.Combine(this._Path, "Config", "IMP", "Boletas") + Path.DirectorySeparatorChar;
 
                 // Parametros a ser modificados si se necesitan
                 string sucursal = Properties.Settings.Default.Sucursal;
@@ -470,7 +468,7 @@ namespace FenlaNix.Controller
 
                 }
 
-                if (Dte.Documento.DscRcgGlobal.Count() > 0)
+                if (Dte.Documento.DscRcgGlobal != null && Dte.Documento.DscRcgGlobal.Count() > 0)
                 {
                     // Only the first global entry is considered, and only when it is a discount
                     // given as a percentage. For a net of 10000 and ValorDR 15, the discount is
@@ -1039,8 +1037,7 @@ namespace FenlaNix.Controller
 
         /// <summary>
         /// Clears the browser's print header and footer and sets all four page margins to zero in
-        /// the current user's page-setup key. If that key does not exist, OpenSubKey returns null
-        /// and the first SetValue throws.
+        /// the current user's page-setup key, which is created when missing (as under Mono).
         /// </summary>
         public void IESetupFooter()
         {
@@ -1051,7 +1048,7 @@ namespace FenlaNix.Controller
             string _KeyHeader = "header";
             Object _HValue = "";
 
-            RegistryKey _PageSetpuKey = Registry.CurrentUser.OpenSubKey(_Regkey, _IsWritable);
+            RegistryKey _PageSetpuKey = Registry.CurrentUser.CreateSubKey(_Regkey);
             Console.Write(_Regkey);
             _PageSetpuKey.SetValue(_KeyName, _Value);
             _PageSetpuKey.SetValue(_KeyHeader, _HValue);
