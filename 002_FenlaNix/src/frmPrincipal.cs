@@ -63,9 +63,10 @@ namespace FenlaNix
                 frmLog.LogStatus(log, newLine);
         }
 
-        private void fileMonitor_PrintBoletaCartaEvent(string path)
+        // printBTE80mm entrega el HTML de la boleta llenado con sus datos.
+        private void fileMonitor_PrintBoletaCartaEvent(string html)
         {
-            frmLog.LogStatus("Impresión: " + path);
+            frmLog.LogStatus("Impresión: " + html);
         }
 
         private void fileMonitor_Status_Change(string status)
