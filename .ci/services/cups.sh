@@ -14,15 +14,16 @@ if [ -n "$need" ]; then
   export DEBIAN_FRONTEND=noninteractive
   apt-get update -qq >/dev/null && apt-get install -y -qq $need >/dev/null 2>&1
 fi
+running() { lpstat -r 2>/dev/null | grep -q "scheduler is running"; }
 # A cupsd already running is used as it is and not reported (not ours to stop): the last line is then empty.
 pid=""
-if ! pgrep -x cupsd >/dev/null; then
+if ! running; then
   /usr/sbin/cupsd -f >/dev/null 2>&1 &
   pid=$!
+  for i in $(seq 50); do running && break; sleep 0.2; done
 else
   echo "cups: cupsd already running; using it" >&2
 fi
-for i in $(seq 50); do lpstat -r 2>/dev/null | grep -q "scheduler is running" && break; sleep 0.2; done
 for q in PDF Comandera; do
   if ! lpstat -p $q >/dev/null 2>&1; then
     lpadmin -p $q -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd 2>/dev/null
