@@ -95,8 +95,13 @@ namespace Tests
         [Fact]
         public void DocumentoSeTimbraYFirma()
         {
+            // The issuer's resolution, which the printed documents carry, comes from its Actores row.
+            var actores = Microsoft.WindowsAzure.Storage.CloudStorageAccount.DevelopmentStorageAccount.CreateCloudTableClient().GetTableReference(TalsaTo.StaticConfig.Tables.Actores.ToString());
+            actores.CreateIfNotExists();
+            actores.Execute(Microsoft.WindowsAzure.Storage.Table.TableOperation.InsertOrReplace(new TalsaTo.Model.Table_ActoresModel { PartitionKey = "talsato-cl", RowKey = ToolsTests.Rut, IDEmpresa = ToolsTests.Rut, FechaResolucion = "2020-01-01", NumeroResolucion = 80, NombreSucursalSII = "Centro" }));
             string dir = Procesar("Emitidos", "f33.xml", Doc("<Documento ID=\"T33F7\">{0}</Documento>", 33, 7), vigilando: true);
             Firmado(dir, "Emitidos", "f33.xml", Caf33);
+            Assert.Equal("80", Settings.Default.NroResolucion);
         }
 
         [Fact]

@@ -185,7 +185,6 @@ namespace TalsaTo
             CorreoIntercambioDTE,
             Caf,
             BlobStorage,
-            lanmeVex_t_Actores,
             WCFProcesoDTE, WCFBlobAuditoria, Evolblob,
         }
 

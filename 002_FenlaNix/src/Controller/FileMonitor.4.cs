@@ -264,7 +264,7 @@ namespace FenlaNix.Controller
             {
                 string conf = string.Format(global::TalsaTo.StaticConfig._connStringFormat, global::TalsaTo.StaticConfig._accountName, global::TalsaTo.StaticConfig._accountKey1);
                 string conf2 = string.Format(global::TalsaTo.StaticConfig._connStringFormat, global::TalsaTo.StaticConfig._accountName, global::TalsaTo.StaticConfig._accountKey2);
-                StorageAccountWrapper.StorageAccountWrapper objtool = new StorageAccountWrapper.StorageAccountWrapper(conf, conf2, null, null, global::TalsaTo.StaticConfig.Tables.lanmeVex_t_Actores.ToString());
+                StorageAccountWrapper.StorageAccountWrapper objtool = new StorageAccountWrapper.StorageAccountWrapper(conf, conf2, null, null, global::TalsaTo.StaticConfig.Tables.Actores.ToString());
                
                 _response = objtool.GetEntitieOfActores_by_IDEmpresa(IDEmpresa);
                 return _response;
