@@ -16,8 +16,11 @@ namespace Tests
     // (the stand-in stubs/UploadService, started here on StaticConfig's Localhost address).
     public class UploadTests
     {
+        static string log;
+
         static string Sincronizar(bool servicio)
         {
+            log = "";
             string dir = Path.Combine(Path.GetTempPath(), "fenlanix-upload-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "Timbrados"));
             var dte = DTETools.Firmar(TalsaTo.Tools.Tools.setTimbreDTE(ToolsTests.Dte(), ToolsTests.Caf(33)), ToolsTests.Cert, ToolsTests.Caf(33));
@@ -34,7 +37,7 @@ namespace Tests
                     Assert.Contains("listening", stub.StandardOutput.ReadLine());
                 StaticConfig.DeployMode = StaticConfig.ModeTypeEnum.Localhost;
                 var monitor = new FileMonitor(dir);
-                monitor.WriteLogEvent += (log, linea) => { };
+                monitor.WriteLogEvent += (linea, nueva) => log += linea + Environment.NewLine;
                 monitor.Iniciar();
                 monitor.Detener();
             }
@@ -52,7 +55,7 @@ namespace Tests
         public void UnDteTimbradoSeSubeYSeArchivaPorFecha()
         {
             string dir = Sincronizar(true);
-            Assert.False(File.Exists(Path.Combine(dir, "Timbrados", "f33.xml")));
+            Assert.False(File.Exists(Path.Combine(dir, "Timbrados", "f33.xml")), log);
             Assert.True(File.Exists(Path.Combine(dir, "Timbrados", "2026", "12", "1", "33", "7", "f33.xml")));
             var blob = CloudStorageAccount.DevelopmentStorageAccount.CreateCloudBlobClient().GetContainerReference("upload").GetBlockBlobReference(ToolsTests.Rut + "_T33F7.xml");
             Assert.Contains("<Folio>7</Folio>", blob.DownloadText());
