@@ -2,14 +2,10 @@
 // Only the members FenlaNix's FileMonitor.GenerarPDF calls: GlobalConfig (paper size, margins),
 // ObjectConfig (backgrounds, local files) and SynchronizedPechkin.Convert(ObjectConfig, html) -> PDF
 // bytes. Like the library, it renders with wkhtmltopdf, here Debian's command-line wkhtmltopdf run
-// as a process on a temporary copy of the HTML.
+// as a process on a temporary copy of the HTML (the hand-off of the SelectPdf stand-in, stubs/SelectPdf).
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Drawing.Printing;
-using System.IO;
-using System.Text;
-using System.Text.RegularExpressions;
 
 namespace Pechkin
 {
@@ -55,47 +51,6 @@ namespace Pechkin
             return this;
         }
     }
-
-    internal static class WkHtmlToPdf
-    {
-        /// <summary>
-        /// Runs wkhtmltopdf on the HTML and returns the PDF. Local files named with Windows
-        /// separators (src="C:\...\x.png" or "/work\Config\...") are pointed at with '/' so the
-        /// process finds them on this machine.
-        /// </summary>
-        internal static byte[] Run(IEnumerable<string> args, string html)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "pechkin-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            try
-            {
-                string input = Path.Combine(dir, "in.html"), output = Path.Combine(dir, "out.pdf");
-                html = Regex.Replace(html, "(src\\s*=\\s*\")([^\"]*)\"", m => m.Groups[2].Value.StartsWith("data:")
-                    ? m.Value : m.Groups[1].Value + m.Groups[2].Value.Replace('\\', '/') + "\"");
-                File.WriteAllText(input, html, new UTF8Encoding(false));
-                var sb = new StringBuilder("--quiet --encoding utf-8");
-                foreach (string a in args) sb.Append(" \"").Append(a).Append('"');
-                sb.Append(" \"").Append(input).Append("\" \"").Append(output).Append('"');
-                var psi = new ProcessStartInfo("wkhtmltopdf", sb.ToString())
-                {
-                    UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true, CreateNoWindow = true
-                };
-                using (Process p = Process.Start(psi))
-                {
-                    p.StandardOutput.ReadToEnd();
-                    string err = p.StandardError.ReadToEnd();
-                    p.WaitForExit();
-                    if (!File.Exists(output))
-                        throw new InvalidOperationException("wkhtmltopdf: " + err);
-                }
-                return File.ReadAllBytes(output);
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-            }
-        }
-    }
 }
 
 namespace Pechkin.Synchronized
@@ -116,7 +71,7 @@ namespace Pechkin.Synchronized
             var args = new List<string>(_config.Args);
             args.AddRange(doc.Args);
             lock (Sync)
-                return WkHtmlToPdf.Run(args, html);
+                return Select.HtmlToPdf.WkHtmlToPdf.Run(args, html);
         }
     }
 }
