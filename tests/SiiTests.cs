@@ -297,10 +297,6 @@ namespace Tests
                 Esperar("WCFBoleta", () => (w.GetEntitiesOfWCFBoleta_by_FechaEmision(Emisor, "Folio", "39F" + b.Item1, null, "WCFBoleta") ?? new List<TalsaTo.Model.Table_WCFBoletaModel>()).Count > 0,
                     () => w.UploadTable(new TalsaTo.Model.Table_WCFBoletaModel(StaticConfig.TipoTx.BE, Guid.NewGuid().ToString(), Emisor, "39F" + b.Item1, "1", Emisor + "/" + blob, b.Item2, 1190, b.Item1) { TipoTx = "Boleta" }, "WCFBoleta"));
             }
-            // The job also leaves a copy in its developer's folder, C:\Users\Usuario\...: Mono (MONO_IOMAP in .ci/test) writes it
-            // under the current folder.
-            System.IO.Directory.CreateDirectory("C:/Users/Usuario/Documents/TalsaTo archivos test/Archivos Envio SII/ConsumoFolios");
-
             string rcof = await SetBoletas.ObtenerBoletasPorFecha(Emisor, DateTime.Today, DateTime.Today, null, true);
             var resumen = DTETools.ConvertToConsumoFolios(rcof).DocumentoConsumoFolios[0].Resumen.Single(r => r.TipoDocumento == "39");
             Assert.Equal("2", resumen.FoliosEmitidos);

@@ -110,6 +110,21 @@ namespace Tests
             Assert.False(await DTETools.Valida(dte));
         }
 
+        // IsValidDTE: a signed DTE passes only when the schema holds too (no GiroEmis: false, with the schema's message).
+        [Fact]
+        public void IsValidDTEPideEsquemaYFirma()
+        {
+            var caf = Caf(33);
+            var dte = Dte();
+            string salida, ruta = System.IO.Path.GetTempFileName();
+            DTETools.Serializar(DTETools.Firmar(Tools.setTimbreDTE(dte, caf), Cert, caf), ruta);
+            Assert.True(DTETools.IsValidDTE(ruta, out salida), salida);
+            dte.Documento.Encabezado.Emisor.GiroEmis = null;
+            DTETools.Serializar(DTETools.Firmar(Tools.setTimbreDTE(dte, caf), Cert, caf), ruta);
+            Assert.False(DTETools.IsValidDTE(ruta, out salida));
+            Assert.Contains("GiroEmis", salida);
+        }
+
         // The stamped and signed DTE in a signed EnvioDTE: Valida and the SII's schemas (IsValidEnvioDTE) accept it.
         [Fact]
         public async Task EnvioDTEConUnDTEFirmadoEsValido()
@@ -125,6 +140,9 @@ namespace Tests
             string salida, texto = DTETools.ConvertToString(envio, false, true);
             Assert.True(DTETools.IsValidEnvioDTE(texto, false, out salida), salida);
             Assert.False(DTETools.IsValidEnvioDTE(texto.Replace("<RutEnvia>11111111-1", "<RutEnvia>1"), false, out salida));
+            string ruta = System.IO.Path.GetTempFileName();
+            DTETools.Serializar(envio, ruta);
+            Assert.True(DTETools.IsValidEnvioDTE(ruta, out salida), salida);
         }
 
         [Fact]
@@ -182,9 +200,17 @@ namespace Tests
         public async Task IECVyLBEFirmanUnLibroQueSeVerifica()
         {
             string caratula = "<RutEmisorLibro>" + Rut + "</RutEmisorLibro><RutEnvia>11111111-1</RutEnvia><PeriodoTributario>2026-12</PeriodoTributario><FchResol>2026-01-01</FchResol><NroResol>0</NroResol>";
-            var iecv = await IECVTools.Firmar(IECVTools.ConvertToLibroCompraVenta("<LibroCompraVenta version=\"1.0\" " + Sii + "><EnvioLibro ID=\"EnvioLibroID\"><Caratula>" + caratula + "<TipoOperacion>VENTA</TipoOperacion><TipoLibro>MENSUAL</TipoLibro><TipoEnvio>TOTAL</TipoEnvio></Caratula><TmstFirma>2026-12-01T10:00:00</TmstFirma></EnvioLibro></LibroCompraVenta>"), Cert);
+            var libro = IECVTools.ConvertToLibroCompraVenta("<LibroCompraVenta version=\"1.0\" " + Sii + "><EnvioLibro ID=\"EnvioLibroID\"><Caratula>" + caratula + "<TipoOperacion>VENTA</TipoOperacion><TipoLibro>MENSUAL</TipoLibro><TipoEnvio>TOTAL</TipoEnvio></Caratula><ResumenPeriodo><TotalesPeriodo><TpoDoc>33</TpoDoc><TotDoc>1</TotDoc><TotMntExe>0</TotMntExe><TotMntNeto>1000</TotMntNeto><TotMntIVA>190</TotMntIVA><TotMntTotal>1190</TotMntTotal></TotalesPeriodo></ResumenPeriodo><Detalle><TpoDoc>33</TpoDoc><NroDoc>7</NroDoc></Detalle><TmstFirma>2026-12-01T10:00:00</TmstFirma></EnvioLibro></LibroCompraVenta>");
+            var iecv = await IECVTools.Firmar(libro, Cert);
             Assert.NotNull(iecv.Signature);
             Assert.True(await IECVTools.Valida(iecv));
+            // The bare EnvioLibro is signed as its LibroCompraVenta; the file passes the schemas and the signature check.
+            string salida, ruta = System.IO.Path.GetTempFileName(), texto = IECVTools.ConvertToString(await IECVTools.Firmar(libro.EnvioLibro, Cert), false, true);
+            System.IO.File.WriteAllText(ruta, texto);
+            Assert.True(IECVTools.IsValidLibroCompraVenta(ruta, out salida), salida);
+            System.IO.File.WriteAllText(ruta, texto.Replace("<NroDoc>7</NroDoc>", ""));
+            Assert.False(IECVTools.IsValidLibroCompraVenta(ruta, out salida));
+            Assert.Contains("NroDoc", salida);
             var lbe = await LBETools.Firmar(DTETools.ConvertToLibroBoletas("<LibroBoleta version=\"1.0\" " + Sii + "><EnvioLibro ID=\"EnvioLibro\"><Caratula>" + caratula + "<TipoLibro>ESPECIAL</TipoLibro><TipoEnvio>TOTAL</TipoEnvio><FolioNotificacion>1</FolioNotificacion></Caratula><TmstFirma>2026-12-01T10:00:00</TmstFirma></EnvioLibro></LibroBoleta>"), Cert);
             Assert.NotNull(lbe.Signature);
             Assert.True(await DTETools.Valida(lbe));

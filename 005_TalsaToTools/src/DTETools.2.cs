@@ -924,7 +924,7 @@ namespace TalsaTo.Tools
                 xmlString = encodingISO.GetString(ms.ToArray());
 
                 //Eliminar declaracion xml
-                xmlString = xmlString.Replace("<?xml version=\"1.0\" encoding=\"iso-8859-1\"?>\r\n", "");
+                xmlString = Regex.Replace(xmlString, "<\\?xml version=\"1.0\" encoding=\"iso-8859-1\"\\?>\r?\n", "");
 
                 //Definir namespase
                 xmlString = xmlString.Replace("<DTE version=\"1.0\">", "<DTE version=\"1.0\" xmlns=\"http://www.sii.cl/SiiDte\">");
@@ -987,7 +987,7 @@ namespace TalsaTo.Tools
                 xmlString = encodingISO.GetString(ms.ToArray());
 
                 //Eliminar declaracion xml
-                xmlString = xmlString.Replace("<?xml version=\"1.0\" encoding=\"iso-8859-1\"?>\r\n", "");
+                xmlString = Regex.Replace(xmlString, "<\\?xml version=\"1.0\" encoding=\"iso-8859-1\"\\?>\r?\n", "");
 
                 //Definir namespase
                 xmlString = xmlString.Replace("<DTE version=\"1.0\">", "<DTE version=\"1.0\" xmlns=\"http://www.sii.cl/SiiDte\">");

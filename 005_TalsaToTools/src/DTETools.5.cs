@@ -901,9 +901,8 @@ namespace TalsaTo.Tools
                     // afterwards.
                     var task = Task.Run(async () => await Valida(ConvertToDTE(xml, out result)));
                     task.Wait();
-                    // isValid is replaced by the result of Valida, so from here on the returned
-                    // value reflects that check rather than the schema events.
-                    isValid = task.Result;
+                    // The DTE is valid only when both the schema and the signature hold.
+                    isValid &= task.Result;
                 }
 
                 Reader.Close();
@@ -1051,7 +1050,7 @@ namespace TalsaTo.Tools
         }
         /// <summary>
         /// Path-only overload. It validates the batch against the schemas, then passes the captured
-        /// XML to Valida, whose result becomes the return value.
+        /// XML to Valida; the batch is valid only when both hold.
         /// </summary>
         public static bool IsValidEnvioDTE(string xmlFilePath, out string OutString)
         {
@@ -1116,7 +1115,7 @@ namespace TalsaTo.Tools
                 }
 
                 if (xml != "")
-                    isValid = Valida(ConvertToEnvioDTE(xml)).Result;
+                    isValid &= Valida(ConvertToEnvioDTE(xml)).Result;
 
                 // The return inside try still runs the finally block, which closes the reader
                 // again and sets OutString.

@@ -128,7 +128,7 @@ namespace TalsaTo.Tools
                 s = codificacion.GetString(stream.ToArray());
 
                 // Por default se trasforma a UTF-8 antes de cargarlo al xmlDocument necesitamos no tener la etiqueta.
-                s = s.Replace("<?xml version=\"1.0\" encoding=\"iso-8859-1\"?>\r\n", "");
+                s = Regex.Replace(s, "<\\?xml version=\"1.0\" encoding=\"iso-8859-1\"\\?>\r?\n", "");
 
                 // The default namespace is added by text replacement because no namespace is
                 // registered with the serializer for this type; the replacement only fires for
@@ -196,7 +196,7 @@ namespace TalsaTo.Tools
                 s = codificacion.GetString(stream.ToArray());
 
                 // Por default se trasforma a UTF-8 antes de cargarlo al xmlDocument necesitamos no tener la etiqueta.
-                s = s.Replace("<?xml version=\"1.0\" encoding=\"iso-8859-1\"?>\r\n", "");
+                s = Regex.Replace(s, "<\\?xml version=\"1.0\" encoding=\"iso-8859-1\"\\?>\r?\n", "");
 
                 if (!conservarEspacios)
                 {
@@ -284,7 +284,7 @@ namespace TalsaTo.Tools
             XmlDocument xml = new XmlDocument();
 
             LibroCompraVenta envioDTETemp = null;
-            string sIECVTemp = ConvertToString(iecvEnvioLibro, false, true);
+            string sIECVTemp = ConvertToString(new LibroCompraVenta { EnvioLibro = iecvEnvioLibro }, false, true);
 
             string URLReference;
 
@@ -379,9 +379,9 @@ namespace TalsaTo.Tools
                     fullLCV += reader.ReadOuterXml();
                 }
 
-                // The signature result overwrites result, so schema failures are masked if the
-                // signature checks out. Blocking on Result runs the async check synchronously.
-                if (fullLCV != "") result = Valida(ConvertToIECVEnvioLibro(fullLCV)).Result;                
+                // The book is valid only when both the schema and the signature hold. Blocking on
+                // Result runs the async check synchronously.
+                if (fullLCV != "") result &= Valida(ConvertToLibroCompraVenta(fullLCV)).Result;                
 
                 reader.Close();
 

@@ -92,7 +92,9 @@ namespace TalsaTo.Tools.Certificacion
             String sConsumoFolios2 = DTETools.ConvertToString(consumoFolios, false, true);
             // The validation result is computed but does not affect the string that is returned.
             bool lValidacion = DTETools.IsValidConsumoFolios(sConsumoFolios2, false, out Resultado);
-            DTETools.Serializar(consumoFolios, @"C:\Users\Usuario\Documents\TalsaTo archivos test\Archivos Envio SII\ConsumoFolios\ConsumoFolios.xml");
+            string carpetaConsumoFolios = @"C:\Users\Usuario\Documents\TalsaTo archivos test\Archivos Envio SII\ConsumoFolios\";
+            Directory.CreateDirectory(carpetaConsumoFolios);
+            DTETools.Serializar(consumoFolios, carpetaConsumoFolios + "ConsumoFolios.xml");
 
             return sConsumoFolios2;
         }
