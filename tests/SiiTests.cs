@@ -303,6 +303,9 @@ namespace Tests
             Assert.Equal("2380", resumen.MntTotal);
             Assert.Equal(folio.ToString(), resumen.RangoUtilizados.Single().Inicial);
             Assert.Equal((folio + 1).ToString(), resumen.RangoUtilizados.Single().Final);
+            Assert.Equal(19m, resumen.TasaIVA);
+            string salida;
+            Assert.True(DTETools.IsValidConsumoFolios(rcof, false, out salida), salida);
             Assert.True(Tools.VerificaDocumentoXml(Cargar(rcof), CertEmisor), "firma del RCOF");
         }
         [Fact]

@@ -12,7 +12,8 @@ if ! ls /usr/lib/postgresql/*/bin/initdb >/dev/null 2>&1; then
 fi
 bin=$(ls -d /usr/lib/postgresql/*/bin | sort -V | tail -1)
 data=${SQL_PG_DATA:-/tmp/sqlstub-pg}
-as_pg() { (cd "$data" && if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi); }
+# PostgreSQL takes only a locale the OS has (es_CL, the programs' LANG, is not installed).
+as_pg() { (cd "$data" && export LANG=C.UTF-8 && if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi); }
 # a fresh cluster each start: stop one this script left behind, then wipe it
 [ -d "$data/db" ] && as_pg "$bin/pg_ctl" -D "$data/db" -m fast stop >/dev/null 2>&1 || true
 rm -rf "$data" && mkdir -p "$data"
