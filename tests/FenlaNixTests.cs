@@ -101,7 +101,7 @@ public class FenlaNixTests
     }
 
     // What the company's offline download finds in storage: its certificate (stored as a serialized
-    // byte[]), a CAF for types 33 and 39, and the ticket logo.
+    // byte[]), a CAF for types 33 and 39, the ticket logo and a print design.
     static void Sembrar(string rut)
     {
         string clave = rut.Replace("-", "");
@@ -116,6 +116,7 @@ public class FenlaNixTests
                 BlobName = "CAF/" + tipo + "/caf" + tipo + ".xml", FechaAutorizacion = new DateTime(2024, 1, 1), FechaVencimiento = new DateTime(2024, 6, 29), Estado = true });
         }
         Blob(rut, "logo-boleta.png", new byte[] { 137, 80, 78, 71 });
+        Blob(rut, "DesignDEV/Carta.html", System.Text.Encoding.UTF8.GetBytes("<html>Propio</html>"));
     }
 
     static void Ajustes(string carpeta, string rut)
@@ -262,7 +263,7 @@ public class FenlaNixTests
     }
 
     // The offline download brings the certificate (CDC), its password encrypted with the RUT (CDCP),
-    // the CAFs and the logo; the folder monitor then loads that certificate.
+    // the CAFs, the logo and the designs; the folder monitor then loads that certificate.
     [Fact]
     public void ModoOffline_DescargaCertificadoClaveYCaf()
     {
@@ -283,6 +284,7 @@ public class FenlaNixTests
         Assert.Equal(Caf(rut, 33), File.ReadAllText(Path.Combine(carpeta, "Config", "CAF", "T33", "caf33.xml")));
         Assert.True(File.Exists(Path.Combine(carpeta, "Config", "CAF", "T39", "caf39.xml")));
         Assert.True(File.Exists(Path.Combine(carpeta, "Config", "IMP", "Boletas", "logo-boleta.png")));
+        Assert.Equal("<html>Propio</html>", File.ReadAllText(Path.Combine(carpeta, "Config", "IMP", "Design", "Carta.html")));
 
         bool cargado = false;
         var textos = EnPantalla(() => { cargado = new FileMonitor(carpeta).CargarDatosOffline(); return new Form(); }, (f, t) => true);

@@ -33,8 +33,8 @@ namespace Tests
         }
 
         // Leaves the file in a watched folder of a new working folder and runs the monitor (or drops it once
-        // the monitor runs); returns the working folder.
-        static string Procesar(string carpeta, string nombre, string xml, bool firmaOnline = false, bool vigilando = false)
+        // the monitor runs); returns the working folder. An "anterior" file waits in Emitidos, read before Boletas.
+        static string Procesar(string carpeta, string nombre, string xml, bool firmaOnline = false, bool vigilando = false, string anterior = null)
         {
             string dir = Path.Combine(Path.GetTempPath(), "fenlanix-monitor-" + Guid.NewGuid().ToString("N"));
             string cdsig = Path.Combine(dir, "Config", "CDSIG");
@@ -50,6 +50,7 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(dir, carpeta));
             string archivo = Path.Combine(dir, carpeta, nombre);
             if (!vigilando) File.WriteAllText(archivo, xml, Latin1);
+            if (anterior != null) File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "Emitidos")).FullName, "anterior.xml"), anterior, Latin1);
             Settings.Default.RutaTrabajo = dir;
             Settings.Default.RutEmisor = ToolsTests.Rut;
             Settings.Default.FirmaOnline = firmaOnline;
@@ -116,6 +117,28 @@ namespace Tests
         {
             string dir = Procesar("Emitidos", "pos.xml", "<lanmeVex_Documento><lanmeVex><IDVenta>1</IDVenta></lanmeVex>" + Doc("<Documento ID=\"T33F8\">{0}</Documento>", 33, 8) + "</lanmeVex_Documento>");
             Firmado(dir, "Emitidos", "pos.xml", Caf33);
+        }
+
+        // The POS document's printer is its own: a bare factura read after it prints (Carta) on the default printer.
+        [Fact]
+        public void DocumentoTrasUnoDelPOSNoTomaSuImpresora()
+        {
+            PrintTests.Carpeta("Carta");
+            var consola = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            try
+            {
+                Procesar("Boletas", "f33.xml", Doc("<Documento ID=\"T33F9\">{0}</Documento>", 33, 9),
+                    anterior: "<lanmeVex_Documento><lanmeVex><IDVenta>1</IDVenta><ImpresoraNombre>Comandera</ImpresoraNombre></lanmeVex>" + Doc("<Documento ID=\"T33F8\">{0}</Documento>", 33, 8) + "</lanmeVex_Documento>");
+            }
+            finally
+            {
+                Console.SetOut(consola);
+                Settings.Default.Reload();
+            }
+            Assert.Matches(@"T33F8\.pdf\s+PDF enviado a la impresora Comandera", log.ToString());
+            Assert.Matches(@"T33F9\.pdf\s+PDF enviado a la impresora predeterminada", log.ToString());
         }
 
         [Fact]

@@ -62,7 +62,7 @@ public class PrintTests : IDisposable
     }
 
     /// <summary>A working folder with the printing folders and the issuer's logo, as Propiedades leaves it.</summary>
-    static string Carpeta(string formato)
+    internal static string Carpeta(string formato)
     {
         string carpeta = Path.Combine(Path.GetTempPath(), "print-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(carpeta, "Config", "IMP", "Boletas"));

@@ -229,9 +229,9 @@ namespace FenlaNix
                     // still returns true even if every blob failed.
                     try
                     {
-                        // Strips the container prefix, for example "/<RutOwner>/DesignDEV/a.xml"
-                        // becomes "DesignDEV/a.xml".
-                        string blobNameDTE = blob.Uri.AbsolutePath.Replace("/" + RutOwner + "/", "");
+                        // Takes the name after the container, for example "/<RutOwner>/DesignDEV/a.xml"
+                        // (or "/<account>/<RutOwner>/DesignDEV/a.xml") becomes "DesignDEV/a.xml".
+                        string blobNameDTE = blob.Uri.AbsolutePath.Substring(blob.Uri.AbsolutePath.IndexOf("/" + RutOwner + "/") + RutOwner.Length + 2);
                         var blobArchivo = await wrapper.GetBlob(blobNameDTE, RutOwner);
                         Contenido = wrapper.DownloadBlobString(blobArchivo);
                         // Only the last path segment is kept, so blobs with the same file name in

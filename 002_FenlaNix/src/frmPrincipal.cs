@@ -10,7 +10,6 @@ namespace FenlaNix
     {
         private frmLOG frmLog = null;
         private FileMonitor fileMonitor = null;
-        private string rutaMonitor = null;
 
         public frmPrincipal()
         {
@@ -32,8 +31,7 @@ namespace FenlaNix
         // Crea el monitor de la carpeta de trabajo, se suscribe a sus eventos y lo inicia.
         private void IniciarMonitor()
         {
-            rutaMonitor = Settings.Default.RutaTrabajo;
-            fileMonitor = new FileMonitor(rutaMonitor);
+            fileMonitor = new FileMonitor(Settings.Default.RutaTrabajo);
             fileMonitor.formulario = this;
             fileMonitor.WriteLogEvent += fileMonitor_WriteLogEvent;
             fileMonitor.PrintBoletaCartaEvent += fileMonitor_PrintBoletaCartaEvent;
@@ -102,10 +100,10 @@ namespace FenlaNix
         private async void propiedadesToolStripMenuItem_Click(object sender, EventArgs e)
         {
             frmPropiedades frm = new frmPropiedades();
-            // Con otra carpeta de trabajo el monitor se vuelve a crear sobre ella, una vez que
-            // Aceptar termina: el diálogo se cierra antes de que acabe su descarga offline
-            // (cursor de espera hasta el final).
-            if (frm.ShowDialog(this) == DialogResult.OK && Settings.Default.RutaTrabajo != rutaMonitor)
+            // El monitor se vuelve a crear con las propiedades guardadas (carpeta, RUT y lo que su
+            // descarga offline trajo), una vez que Aceptar termina: el diálogo se cierra antes de que
+            // acabe esa descarga (cursor de espera hasta el final).
+            if (frm.ShowDialog(this) == DialogResult.OK)
             {
                 while (!frm.IsDisposed && frm.Cursor == Cursors.WaitCursor)
                     await Task.Delay(200);
@@ -127,8 +125,8 @@ namespace FenlaNix
             ModoOperacion.ProccesMessageEvent += ModoOperacion_ProccesMessageEvent;
             bool resultado = await ModoOperacion.Modo_Offline();
             ModoOperacion.ProccesMessageEvent -= ModoOperacion_ProccesMessageEvent;
-            fileMonitor.ActualizarListaCAF();
-            fileMonitor.CargarDatosOffline();
+            fileMonitor.Detener();
+            IniciarMonitor();
             this.Cursor = Cursors.Default;
             bajarArchivosOfflineToolStripMenuItem.Enabled = true;
             if (resultado)

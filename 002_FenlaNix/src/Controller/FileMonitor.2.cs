@@ -71,7 +71,7 @@ namespace FenlaNix.Controller
                 Thread.Sleep(1500);
                 String xml_raw = readFile(item, 0);
                 // This keeps the text as it was read. The DTE branch stores this copy and not the
-                // formatted one, so the second pass sees it as lanmeVexDTE again and reformats it
+                // formatted one, so the second pass sees it as LanmeVexDoc again and reformats it
                 // at line 264.
                 String xml_raw2 = xml_raw;
                 TalsaTo.StaticConfig.JobType tipo = TalsaTo.Tools.DTETools.verificaXML(xml_raw);
@@ -362,8 +362,8 @@ namespace FenlaNix.Controller
                                         System.Console.WriteLine("Fin proceso Boleta: " + DateTime.Now.ToString("hh:mm:ss fffff"));
                                         WriteLog("Proceso Boleta Finalizada", true);
                                         // Picks the wrapper whose boleta type and folio match the
-                                        // signed boleta. If none matches, _fenleniaDoc keeps whatever
-                                        // value it had before.
+                                        // signed boleta. If none matches, _fenleniaDoc stays null.
+                                        _fenleniaDoc = null;
                                         foreach (lanmeVex_Documento eDoc in fenleniaDocumento)
                                         {
                                             if (eDoc.Boleta != null && eDoc.Boleta.Encabezado.IdDoc.TipoDTE == global::TalsaTo.SII.Model.DTE.DTEType.Item39 &&
@@ -472,6 +472,7 @@ namespace FenlaNix.Controller
                                         string xml = "";
                                         // Matches the wrapper by numeric TipoDTE and folio. The
                                         // xml string built here is not used later in this method.
+                                        _fenleniaDoc = null;
                                         foreach (lanmeVex_Documento eDoc in fenleniaDocumento)
                                         {
                                             if (eDoc.Documento != null && Convert.ToInt32(eDoc.Documento.Encabezado.IdDoc.TipoDTE) == Convert.ToInt32(dteSigned.Documento.Encabezado.IdDoc.TipoDTE) &&
@@ -593,6 +594,7 @@ namespace FenlaNix.Controller
                                         itemsValidadosFirmados.Add(TalsaTo.Tools.DTETools.ConvertToString(dteSigned, true, true));
                                         itemsValidadosFirmadosPath.Add(itemsValidadosPath[id]);
                                         System.Console.WriteLine("Fin proceso DTE: " + DateTime.Now.ToString("hh:mm:ss fffff"));
+                                        _fenleniaDoc = null;
                                         foreach (lanmeVex_Documento eDoc in fenleniaDocumento)
                                         {
                                             if (eDoc.Exportaciones != null && Convert.ToInt32(eDoc.Exportaciones.Encabezado.IdDoc.TipoDTE) == Convert.ToInt32(dteSigned.Exportaciones.Encabezado.IdDoc.TipoDTE) &&
@@ -697,7 +699,7 @@ namespace FenlaNix.Controller
                     foreach (string siFirmado in itemsValidados)
                     {
                         // Classification here is on the stored text. DTE entries were stored
-                        // unformatted, so they arrive as lanmeVexDTE, which is why that type is
+                        // unformatted, so they arrive as LanmeVexDoc, which is why that type is
                         // listed.
                         TalsaTo.StaticConfig.JobType toduin = TalsaTo.Tools.DTETools.verificaXML(siFirmado);
                         if (toduin == TalsaTo.StaticConfig.JobType.DTE || toduin == TalsaTo.StaticConfig.JobType.Boleta ||

@@ -431,7 +431,8 @@ namespace FenlaNix.Controller
 
                                         // Selects the internal document with the same type 39 and
                                         // folio into _fenleniaDoc before printing. If none matches,
-                                        // _fenleniaDoc keeps its previous value.
+                                        // _fenleniaDoc stays null.
+                                        _fenleniaDoc = null;
                                         foreach (var fenleniaDoc in fenleniaDocs)
                                         {
                                             if (fenleniaDoc.Boleta != null && fenleniaDoc.Boleta.Encabezado.IdDoc.TipoDTE == global::TalsaTo.SII.Model.DTE.DTEType.Item39 && fenleniaDoc.Boleta.Encabezado.IdDoc.Folio == BoletaSigned.Documento.Encabezado.IdDoc.Folio)
@@ -508,6 +509,7 @@ namespace FenlaNix.Controller
                                         ArchivoEnvioO.Add(ArchivoEnvioDTE[i]);
                                         Console.WriteLine("Fin proceso DTE: " + DateTime.Now.ToString("hh:mm:ss fffff"));
 
+                                        _fenleniaDoc = null;
                                         foreach (var fenleniaDoc in fenleniaDocs)
                                         {
                                             // The internal document is matched by numeric type and
@@ -574,6 +576,7 @@ namespace FenlaNix.Controller
                                         ArchivoEnvioO.Add(ArchivoEnvioDTE[i]);
                                         Console.WriteLine("Fin proceso DTE: " + DateTime.Now.ToString("hh:mm:ss fffff"));
 
+                                        _fenleniaDoc = null;
                                         foreach (var fenleniaDoc in fenleniaDocs)
                                         {
                                             if (fenleniaDoc.Documento != null && Convert.ToInt32(fenleniaDoc.Documento.Encabezado.IdDoc.TipoDTE) == Convert.ToInt32(documentoSigned.Documento.Encabezado.IdDoc.TipoDTE) && fenleniaDoc.Documento.Encabezado.IdDoc.Folio == documentoSigned.Documento.Encabezado.IdDoc.Folio)

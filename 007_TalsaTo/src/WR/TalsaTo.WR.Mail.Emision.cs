@@ -60,7 +60,7 @@ namespace Emision
         string username = StaticConfig.MailUsername;
         string password = StaticConfig.MailPassword;
 
-        //Correo destinatario para pruebas de modo DEBUG
+        //Correo destinatario para pruebas de modo Desarrollo
         string emailDestino = "pruebas@correo.example";
 
         //Correo que recibe la copia de cada correo informativo emitido en algun paso del proceso Envio DTE / OFC
@@ -547,9 +547,9 @@ namespace Emision
                     // example "076123456-7" becomes "76123456-7". An empty RUT throws here.
                     if (receptorRut.Substring(0, 1).ToString() == "0") receptorRut = receptorRut.Substring(1);
 
-                    // TmstFirma comes from the model as a DateTime (the schema's xs:dateTime), so it needs no
+                    // TmstFirma has a 'T' between date and time. It is swapped for a space before
                     // parsing.
-                    fechaEnvio = Convert.ToDateTime(documento.Documento.TmstFirma).ToString("dd-MM-yyyy");
+                    fechaEnvio = Convert.ToDateTime(documento.Documento.TmstFirma.Replace("T", " ")).ToString("dd-MM-yyyy");
 
                     aTipoDTE = Convert.ToInt32(documento.Documento.Encabezado.IdDoc.TipoDTE).ToString();
                     aFolio = documento.Documento.Encabezado.IdDoc.Folio;

@@ -225,7 +225,7 @@ public enum DocumentoTEDFRMTAlgoritmo {
 
 /// <summary>
 /// The numeric values mirror the XML codes, so a cast from an int such as 33 gives
-/// FacturaElectronica. Unlike the other enums, this one has no anonymous XmlType, so it keeps its
+/// Item33. Unlike the other enums, this one has no anonymous XmlType, so it keeps its
 /// own type name in schemas.
 /// </summary>
 [System.SerializableAttribute()]
