@@ -93,7 +93,8 @@ namespace TalsaTo.Tools.Certificacion
             // The validation result is computed but does not affect the string that is returned.
             bool lValidacion = DTETools.IsValidConsumoFolios(sConsumoFolios2, false, out Resultado);
             string carpetaConsumoFolios = @"C:\Users\Usuario\Documents\TalsaTo archivos test\Archivos Envio SII\ConsumoFolios\";
-            Directory.CreateDirectory(carpetaConsumoFolios);
+            // With the system's separators: under Mono, MONO_IOMAP maps the '\' of a file's path but not those of CreateDirectory.
+            Directory.CreateDirectory(carpetaConsumoFolios.Replace('\\', Path.DirectorySeparatorChar));
             DTETools.Serializar(consumoFolios, carpetaConsumoFolios + "ConsumoFolios.xml");
 
             return sConsumoFolios2;
