@@ -20,9 +20,12 @@ public class DocumentDBTests
 
     // Under Mono, System.Web's HttpRuntime (started by the SOAP clients other tests use) replaces
     // ConfigurationManager's config system with its web one, after which this AppDomain's
-    // appSettings (tests/App.config) read as empty (mono/mono#20205). Run that start once here, then
-    // put a client config system back; HttpRuntime does not replace it again.
-    static DocumentDBTests()
+    // appSettings and WCF client endpoints (tests/App.config) read as empty (mono/mono#20205). Run
+    // that start once here, then put a client config system back; HttpRuntime does not replace it
+    // again. xunit runs the classes in any order, so each class that reads tests/App.config calls this.
+    static DocumentDBTests() { UsarAppConfig(); }
+
+    internal static void UsarAppConfig()
     {
         RuntimeHelpers.RunClassConstructor(Type.GetType("System.Web.HttpRuntime, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a").TypeHandle);
         FieldInfo system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);

@@ -58,7 +58,7 @@ namespace Tests
 
         static byte[] Pfx(string rut, DateTime desde, DateTime hasta)
         {
-            var rsa = new RSACryptoServiceProvider(1024);
+            var rsa = ToolsTests.Llave();
             var b = new Mono.Security.X509.X509CertificateBuilder(3) { SerialNumber = Guid.NewGuid().ToByteArray(), NotBefore = desde, NotAfter = hasta, SubjectPublicKey = rsa, Hash = "SHA1" };
             b.IssuerName = b.SubjectName = "CN=Prueba " + rut + ", SERIALNUMBER=" + rut;
             var p12 = new Mono.Security.X509.PKCS12 { Password = "clave" };

@@ -21,9 +21,18 @@ namespace Tests
         // The company's certificate (self-signed, made here) kept in Azurite as SGO_DTE.getCertificado reads it.
         internal static readonly X509Certificate2 Cert = CrearCertificado();
 
-        static X509Certificate2 CrearCertificado()
+        // A key none of whose numbers starts with a zero byte: Mono.Security writes such a number into
+        // the PFX with that zero, and Mono's import then drops the key (the certificate comes without it).
+        internal static RSACryptoServiceProvider Llave()
         {
             var rsa = new RSACryptoServiceProvider(1024);
+            var p = rsa.ExportParameters(true);
+            return new[] { p.D, p.DP, p.DQ, p.InverseQ }.Any(v => v[0] == 0) ? Llave() : rsa;
+        }
+
+        static X509Certificate2 CrearCertificado()
+        {
+            var rsa = Llave();
             var b = new Mono.Security.X509.X509CertificateBuilder(3) { SerialNumber = new byte[] { 1 }, IssuerName = "CN=Test", SubjectName = "CN=Test", NotBefore = DateTime.Now.AddDays(-1), NotAfter = DateTime.Now.AddYears(1), SubjectPublicKey = rsa, Hash = "SHA1" };
             var p12 = new Mono.Security.X509.PKCS12 { Password = "clave" };
             p12.AddCertificate(new Mono.Security.X509.X509Certificate(b.Sign(rsa)));

@@ -18,6 +18,9 @@ namespace Tests
     {
         static string log;
 
+        // UploadClient reads its endpoint from tests/App.config.
+        static UploadTests() { DocumentDBTests.UsarAppConfig(); }
+
         static string Sincronizar(bool servicio)
         {
             log = "";
