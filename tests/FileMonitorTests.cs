@@ -33,8 +33,9 @@ namespace Tests
         }
 
         // Leaves the file in a watched folder of a new working folder and runs the monitor (or drops it once
-        // the monitor runs); returns the working folder. An "anterior" file waits in Emitidos, read before Boletas.
-        static string Procesar(string carpeta, string nombre, string xml, bool firmaOnline = false, bool vigilando = false, string anterior = null)
+        // the monitor runs); returns the working folder. An "anterior" file waits in Emitidos, read before Boletas;
+        // a "previo" one in the same folder, written before it.
+        static string Procesar(string carpeta, string nombre, string xml, bool firmaOnline = false, bool vigilando = false, string anterior = null, string previo = null)
         {
             string dir = Path.Combine(Path.GetTempPath(), "fenlanix-monitor-" + Guid.NewGuid().ToString("N"));
             string cdsig = Path.Combine(dir, "Config", "CDSIG");
@@ -49,6 +50,7 @@ namespace Tests
             }
             Directory.CreateDirectory(Path.Combine(dir, carpeta));
             string archivo = Path.Combine(dir, carpeta, nombre);
+            if (previo != null) File.WriteAllText(Path.Combine(dir, carpeta, "previo.xml"), previo, Latin1);
             if (!vigilando) File.WriteAllText(archivo, xml, Latin1);
             if (anterior != null) File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "Emitidos")).FullName, "anterior.xml"), anterior, Latin1);
             Settings.Default.RutaTrabajo = dir;
@@ -190,6 +192,15 @@ namespace Tests
             string libro = "<LibroCompraVenta" + Sii + " version=\"1.0\"><EnvioLibro ID=\"L1\"><Caratula><RutEmisorLibro>" + ToolsTests.Rut + "</RutEmisorLibro><PeriodoTributario>2026-11</PeriodoTributario><TipoOperacion>VENTA</TipoOperacion></Caratula></EnvioLibro></LibroCompraVenta>";
             string dir = Procesar("Batch", "libro.xml", libro, true);
             Assert.Equal(libro, Timbrado(dir, "libro.xml"));
+        }
+
+        // Signed here, a batch whose CAF file comes first: the boleta after it is filed.
+        [Fact]
+        public void LoteConCafPrimeroArchivaLaBoleta()
+        {
+            string dir = Procesar("Batch", "b39.xml", Doc("<BOLETADefType" + Sii + "><Documento ID=\"B39F8\">{0}</Documento></BOLETADefType>", 39, 8), previo: DTETools.ConvertToString(Caf33));
+            Assert.True(File.Exists(Path.Combine(dir, "Timbrados", "b39.xml")));
+            Assert.False(File.Exists(Path.Combine(dir, "Batch", "b39.xml")));
         }
 
         [Fact]

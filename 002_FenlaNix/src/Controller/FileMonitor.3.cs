@@ -451,10 +451,10 @@ namespace FenlaNix.Controller
 
                                         // The unsigned input content is what gets filed here, not
                                         // the signed XML.
-                                        File.WriteAllText(string.Format("{0}\\{1}", pathResult, Path.GetFileName(ArchivoEnvioO[i])), archivo, encoding);
+                                        File.WriteAllText(string.Format("{0}\\{1}", pathResult, Path.GetFileName(ArchivoEnvioDTE[i])), archivo, encoding);
                                         GC.Collect();
                                         GC.WaitForPendingFinalizers();
-                                        File.Delete(ArchivoEnvioO[i]);
+                                        File.Delete(ArchivoEnvioDTE[i]);
                                     }
                                     else
                                     {
@@ -462,7 +462,7 @@ namespace FenlaNix.Controller
                                         // keeps the message for the error log.
                                         Error = string.Format("No se encontraron CAF para el Folio {0}", Convert.ToInt32(Boleta.Documento.Encabezado.IdDoc.Folio));
                                         ArchivoError.Add(ArchivoEnvioDTE[i]);
-                                        ArchivoEnvioDTE.RemoveAt(i);
+                                        ArchivoEnvioDTE.RemoveAt(i--);
                                     }
 
                                 }
@@ -470,7 +470,7 @@ namespace FenlaNix.Controller
                                 {
                                     Error = string.Format("No se pudo cargar el certificado de {0}", Boleta.Documento.Encabezado.Emisor.RUTEmisor);
                                     ArchivoError.Add(ArchivoEnvioDTE[i]);
-                                    ArchivoEnvioDTE.RemoveAt(i);
+                                    ArchivoEnvioDTE.RemoveAt(i--);
                                 }                                
                             }
                             else if (tipoDoc == JobType.DTE)
@@ -530,14 +530,14 @@ namespace FenlaNix.Controller
                                     {
                                         Error = string.Format("No se encontraron CAF para el Folio {0}", Convert.ToInt32(documentoDTE.Documento.Encabezado.IdDoc.Folio));
                                         ArchivoError.Add(ArchivoEnvioDTE[i]);
-                                        ArchivoEnvioDTE.RemoveAt(i);
+                                        ArchivoEnvioDTE.RemoveAt(i--);
                                     }
                                 }
                                 else
                                 {
                                     Error = string.Format("No se pudo cargar el certificado para {0}", documentoDTE.Documento.Encabezado.Emisor.RUTEmisor);
                                     ArchivoError.Add(ArchivoEnvioDTE[i]);
-                                    ArchivoEnvioDTE.RemoveAt(i);
+                                    ArchivoEnvioDTE.RemoveAt(i--);
                                 }
                             }
                             else if (tipoDoc == JobType.Exportaciones)
@@ -579,7 +579,7 @@ namespace FenlaNix.Controller
                                         _fenleniaDoc = null;
                                         foreach (var fenleniaDoc in fenleniaDocs)
                                         {
-                                            if (fenleniaDoc.Documento != null && Convert.ToInt32(fenleniaDoc.Documento.Encabezado.IdDoc.TipoDTE) == Convert.ToInt32(documentoSigned.Documento.Encabezado.IdDoc.TipoDTE) && fenleniaDoc.Documento.Encabezado.IdDoc.Folio == documentoSigned.Documento.Encabezado.IdDoc.Folio)
+                                            if (fenleniaDoc.Documento != null && Convert.ToInt32(fenleniaDoc.Documento.Encabezado.IdDoc.TipoDTE) == Convert.ToInt32((documentoSigned.Exportaciones.Encabezado.IdDoc.TipoDTE).ToString().Replace("Item","")) && Convert.ToInt32(fenleniaDoc.Documento.Encabezado.IdDoc.Folio) == Convert.ToInt32(documentoSigned.Exportaciones.Encabezado.IdDoc.Folio))
                                             {
                                                 _fenleniaDoc = fenleniaDoc;
                                                 break;
@@ -596,23 +596,23 @@ namespace FenlaNix.Controller
                                         // The signed exportation XML replaces the source content
                                         // in ProcessFolder.
                                         String contenido = DTETools.ConvertToString(documentoSigned, false, true);
-                                        File.WriteAllText(string.Format("{0}\\{1}", pathResult, Path.GetFileName(ArchivoEnvioO[i])), contenido, encoding);
+                                        File.WriteAllText(string.Format("{0}\\{1}", pathResult, Path.GetFileName(ArchivoEnvioDTE[i])), contenido, encoding);
                                         GC.Collect();
                                         GC.WaitForPendingFinalizers();
-                                        File.Delete(ArchivoEnvioO[i]);
+                                        File.Delete(ArchivoEnvioDTE[i]);
                                     }
                                     else
                                     {
                                         Error = string.Format("No se encontraron CAF para el Folio {0}", Convert.ToInt32(documentoDTE.Exportaciones.Encabezado.IdDoc.Folio));
                                         ArchivoError.Add(ArchivoEnvioDTE[i]);
-                                        ArchivoEnvioDTE.RemoveAt(i);
+                                        ArchivoEnvioDTE.RemoveAt(i--);
                                     }
                                 }
                                 else
                                 {
                                     Error = string.Format("No se pudo cargar el certificado para {0}", documentoDTE.Exportaciones.Encabezado.Emisor.RUTEmisor);
                                     ArchivoError.Add(ArchivoEnvioDTE[i]);
-                                    ArchivoEnvioDTE.RemoveAt(i);
+                                    ArchivoEnvioDTE.RemoveAt(i--);
                                 }
                             }
                             else if (tipoDoc == JobType.CAF)
@@ -670,8 +670,17 @@ namespace FenlaNix.Controller
                                 {
                                     string error = "";
                                     documento = DTETools.ConvertToDTE(ArchivoEnvioBoleta[j], out error);
-                                    DateTime fechaDoc = Convert.ToDateTime(documento.Documento.Encabezado.IdDoc.FchEmis);
-                                    pathResult = string.Format("{0}{1}\\{2}\\{3}\\{4}\\{5}\\{6}", _Path, ProcessFolder, fechaDoc.Year, fechaDoc.Month, fechaDoc.Day, (Int32)documento.Documento.Encabezado.IdDoc.TipoDTE, documento.Documento.Encabezado.IdDoc.Folio);
+                                    DateTime fechaDoc;
+                                    if (documento.Documento != null)
+                                    {
+                                        fechaDoc = Convert.ToDateTime(documento.Documento.Encabezado.IdDoc.FchEmis);
+                                        pathResult = string.Format("{0}{1}\\{2}\\{3}\\{4}\\{5}\\{6}", _Path, ProcessFolder, fechaDoc.Year, fechaDoc.Month, fechaDoc.Day, (Int32)documento.Documento.Encabezado.IdDoc.TipoDTE, documento.Documento.Encabezado.IdDoc.Folio);
+                                    }
+                                    else
+                                    {
+                                        fechaDoc = Convert.ToDateTime(documento.Exportaciones.Encabezado.IdDoc.FchEmis);
+                                        pathResult = string.Format("{0}{1}\\{2}\\{3}\\{4}\\{5}\\{6}", _Path, ProcessFolder, fechaDoc.Year, fechaDoc.Month, fechaDoc.Day, Convert.ToInt32((documento.Exportaciones.Encabezado.IdDoc.TipoDTE).ToString().Replace("Item","")), documento.Exportaciones.Encabezado.IdDoc.Folio);
+                                    }
                                     if (!Directory.Exists(pathResult))
                                     {
                                         Directory.CreateDirectory(pathResult);
@@ -697,6 +706,8 @@ namespace FenlaNix.Controller
                     catch (Exception ex)
                     {
                         string error = ex.Message;
+                        WriteLog(error, true);
+                        return false;
                     }
                     
                     return true;
