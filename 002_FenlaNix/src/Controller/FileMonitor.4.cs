@@ -146,9 +146,9 @@ namespace FenlaNix.Controller
 
                 // The range check includes both ends. For example, D=1 and H=100 accept folios 1
                 // through 100.
-                if (folio >= Convert.ToInt32(ObjAutorizacion.CAF.DA.RNG.D) && folio <= Convert.ToInt32(ObjAutorizacion.CAF.DA.RNG.H)) { break; }
+                if (folio >= Convert.ToInt32(ObjAutorizacion.CAF.DA.RNG.D) && folio <= Convert.ToInt32(ObjAutorizacion.CAF.DA.RNG.H)) { return ObjAutorizacion; }
             }
-            return ObjAutorizacion;
+            return null;
         }
         private global::TalsaTo.SII.Model.AUTORIZACION ObtenerAutorizacionCAFLocal(global::TalsaTo.SII.Model.DTE.EXPType tipoDoc, int folio)
         {
@@ -169,10 +169,9 @@ namespace FenlaNix.Controller
                 ContCAF = File.ReadAllText(FilePath, iso);
                 ObjAutorizacion = DTETools.ConvertToCafAutorizacion(ContCAF);
 
-                // If no range matches, the last file read is returned here too, not null.
-                if (folio >= Convert.ToInt32(ObjAutorizacion.CAF.DA.RNG.D) && folio <= Convert.ToInt32(ObjAutorizacion.CAF.DA.RNG.H)) { break; }
+                if (folio >= Convert.ToInt32(ObjAutorizacion.CAF.DA.RNG.D) && folio <= Convert.ToInt32(ObjAutorizacion.CAF.DA.RNG.H)) { return ObjAutorizacion; }
             }
-            return ObjAutorizacion;
+            return null;
         }
         /// <summary>
         /// Loads every CAF under Config\CAF, including subfolders, from oldest to newest. Files
