@@ -85,7 +85,7 @@ namespace FenlaNix.Controller
                     // "1.500".
                     itemVenta = itemVenta.Replace("@detalle.QtyItem", a.QtyItem.ToString("N0", CultureInfo.CreateSpecificCulture("es-CL")));
                     itemVenta = itemVenta.Replace("@detalle.UnmdItem", a.UnmdItem);
-                    itemVenta = itemVenta.Replace("@detalle.Dscto", a.DscItem);
+                    itemVenta = itemVenta.Replace("@detalle.Dscto", a.DescuentoMonto);
                     itemVenta = itemVenta.Replace("@detalle.PrcItem", "$" + a.PrcItem.ToString("N0", CultureInfo.CreateSpecificCulture("es-CL")));
                     itemVenta = itemVenta.Replace("@detalle.MontoItem", "$" + Convert.ToInt64(a.MontoItem).ToString("N0", CultureInfo.CreateSpecificCulture("es-CL")));
 
