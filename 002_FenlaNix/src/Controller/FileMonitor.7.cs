@@ -151,7 +151,8 @@ namespace FenlaNix.Controller
                 SolidBrush drawBrush = new SolidBrush(Color.Black);
 
                 // Dibuja el logo.
-                g.DrawImage(Image.FromFile(ImagenPath + "logo-boleta.png"), posLogo, yAxis, 190, 80);
+                using (Image logo = Image.FromFile(ImagenPath + "logo-boleta.png"))
+                    g.DrawImage(logo, posLogo, yAxis, 190, 80);
                 yAxis += 80;
 
                 int numCharacters = RznSoc.Length;
@@ -274,7 +275,7 @@ namespace FenlaNix.Controller
                         // Tips from every payment are summed. The running total is kept as an
                         // es-CL formatted string, so it stays "0" when no payment carries a tip,
                         // and the check below relies on that.
-                        PropinaTotal = (Convert.ToDecimal(PropinaTotal) + pago.Propina).ToString("N0", CultureInfo.CreateSpecificCulture("es-CL"));
+                        PropinaTotal = (Convert.ToDecimal(PropinaTotal, CultureInfo.CreateSpecificCulture("es-CL")) + pago.Propina).ToString("N0", CultureInfo.CreateSpecificCulture("es-CL"));
                     }
                 // A zero exempt amount formats as "0", which has length 1, so the "Total Exento"
                 // line is left out.
