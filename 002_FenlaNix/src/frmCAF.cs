@@ -117,9 +117,10 @@ namespace FenlaNix
                     }
                     catch (Exception ex)
                     {
-                        // A file that fails to read, parse or upload is skipped without notice,
-                        // and the loop goes on.
+                        // A file that fails to read, parse or upload is reported with its name and
+                        // error, skipped, and the loop goes on.
                         string Mensaje = ex.Message;
+                        MessageBox.Show("No se pudo subir el archivo " + nombreArchivoCAF + ": " + Mensaje, "Subir Archivos", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
                     }
                 }
 
