@@ -249,6 +249,15 @@ public class FenlaNixTests
         Assert.Equal(carpeta, Settings.Default.RutaTrabajo);
         Assert.True(Directory.Exists(Path.Combine(carpeta, "Config", "CAF", "T33")));
         Assert.True(Directory.Exists(Path.Combine(carpeta, "Timbrados")));
+        // Leaving the RUT box with the saved RUT keeps Config.
+        EnPantalla(() =>
+        {
+            var frm = new frmPropiedades();
+            frm.Show();
+            frm.GetType().GetMethod("MtbRutEmisor_Leave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { null, EventArgs.Empty });
+            return frm;
+        }, (f, t) => true);
+        Assert.True(Directory.Exists(Path.Combine(carpeta, "Config", "CAF", "T33")));
     }
 
     [Fact]

@@ -20,6 +20,8 @@ using DTEType = TalsaTo.SII.Model.DTE.DTEType;
 namespace FenlaNix {
     public partial class frmPropiedades : Form {
         /*//inicio instancia clase local*/
+        private StaticConfig.ModeTypeEnum modoDeployOriginal;
+
         public frmPropiedades() {
             InitializeComponent();
         }
@@ -65,6 +67,7 @@ namespace FenlaNix {
                 .Select(x => x.ToString())
                 .ToArray()
                 );
+            modoDeployOriginal = StaticConfig.DeployMode;
             cmbEntornoTrabajo.Text = StaticConfig.DeployMode.ToString();
             // A stored value missing from the list leaves no selection, and GuardaSettings then
             // throws on SelectedItem.ToString().
@@ -276,6 +279,7 @@ namespace FenlaNix {
         /*//inicio Botones*/
         private void btnCancelar_Click(object sender, EventArgs e) {
             // Callers see No, not Cancel, when the dialog is dismissed.
+            StaticConfig.DeployMode = modoDeployOriginal;
             this.DialogResult = DialogResult.No;
 
             Close();
@@ -445,8 +449,9 @@ namespace FenlaNix {
         private void MtbRutEmisor_Leave(object sender, EventArgs e) {
             if (MtbRutEmisor.Text.Length < 10)
                 MtbRutEmisor.Text = " " + MtbRutEmisor.Text;
-            // Runs on every focus loss of the RUT box, whether or not the value changed.
-            LimpiarConfiguracion();
+            // Runs on focus loss of the RUT box only when the value differs from the saved one.
+            if (MtbRutEmisor.Text.Trim() != Settings.Default.RutEmisor.Trim())
+                LimpiarConfiguracion();
         }
 
         private void LimpiarConfiguracion() {
