@@ -37,6 +37,9 @@ namespace TalsaTo.DocumentDB
         //The DocumentDB client instance.
         private static DocumentClient client;
 
+        // Held while a public call owns the shared client field.
+        private static readonly object clientLock = new object();
+
         /// <summary>
         /// Statuses are stored by name through ToString(), such as "Aceptado", not by their
         /// numbers. Renaming a member changes what gets written to the database.
@@ -63,6 +66,7 @@ namespace TalsaTo.DocumentDB
             {
                 // The database and collection are created on first use, so a lookup can also
                 // create them.
+                lock (clientLock)
                 using (client = new DocumentClient(new Uri(endpointUrl), authorizationKey))
                 {
                     //Get a database
@@ -114,6 +118,7 @@ namespace TalsaTo.DocumentDB
 
             try
             {
+                lock (clientLock)
                 using (client = new DocumentClient(new Uri(endpointUrl), authorizationKey))
                 {
                     //Get a database
@@ -154,6 +159,7 @@ namespace TalsaTo.DocumentDB
         {
             try
             {
+                lock (clientLock)
                 using (client = new DocumentClient(new Uri(endpointUrl), authorizationKey))
                 {
                     string dte = getDTE_string(databaseId, collectionIdDTE, RutOwner, TpoDoc, Folio).Result;
@@ -183,6 +189,7 @@ namespace TalsaTo.DocumentDB
         {
             try
             {
+                lock (clientLock)
                 using (client = new DocumentClient(new Uri(endpointUrl), authorizationKey))
                 {
                     var t = setDTE_Estado(databaseId, collectionIdDTE, RUTEmisor, TipoDTE, Folio, estado);
@@ -377,6 +384,7 @@ namespace TalsaTo.DocumentDB
         
             try
             {
+                lock (clientLock)
                 using (client = new DocumentClient(new Uri(endpointUrl), authorizationKey))
                 {
                     bool result = getDocuments_Exist(databaseId, collectionIdDTE, RutOwner, TpoDoc, Folio).Result;
