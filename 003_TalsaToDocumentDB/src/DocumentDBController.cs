@@ -25,6 +25,7 @@ namespace TalsaTo.DocumentDB
         private static readonly string databaseId = "talsato";
         private static readonly string collectionIdDTE = "dte";
         private static DocumentClient client;
+        private static readonly object clientLock = new object();
         public SqlParameterCollection sqlPC = null;
 
 
@@ -46,6 +47,7 @@ namespace TalsaTo.DocumentDB
         {
             try
             {
+                lock (clientLock)
                 using (client = new DocumentClient(new Uri(endpointUrl), authorizationKey))
                 {
                     TalsaTo.SII.Model.DTE.Documento[] results = DocumentDBQuery(databaseId, collectionIdDTE, sqlQuery).Result;
@@ -74,6 +76,7 @@ namespace TalsaTo.DocumentDB
             try
             {
                 SqlQuerySpec sqlQueryDocument = new SqlQuerySpec(sqlQueryText, parameterCollection);
+                lock (clientLock)
                 using (client = new DocumentClient(new Uri(endpointUrl), authorizationKey))
                 {
                     TalsaTo.SII.Model.DTE.Documento[] results = DocumentDBQuery(databaseId, collectionIdDTE, sqlQueryDocument).Result;
@@ -101,6 +104,7 @@ namespace TalsaTo.DocumentDB
         {
             try
             {
+                lock (clientLock)
                 using (client = new DocumentClient(new Uri(endpointUrl), authorizationKey))
                 {
                     return DocumentDBQuery_List(databaseId, collectionIdDTE, sqlQuery).Result;
