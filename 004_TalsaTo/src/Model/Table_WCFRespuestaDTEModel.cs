@@ -45,12 +45,12 @@ namespace TalsaTo.Model
             FechaRecepcionCorreo = fechaRecepcionCorreo;
             this.NombreArchivoRecibido = NombreArchivoRecibido;
 
-            // The four Estado flags below always start false here; later steps set them.
+            // The four Estado flags below default to false when not given; later steps set them.
             this.CantidadDTE = CantidadDTE;
-            this.EstadoEnvioRecibos = false;
-            this.EstadoProcesoDTE = false;
-            this.EstadoRecepcionEnvio = false;
-            this.EstadoRespuestaEnvio = false;
+            this.EstadoEnvioRecibos = EstadoEnvioRecibos;
+            this.EstadoProcesoDTE = EstadoProcesoDTE;
+            this.EstadoRecepcionEnvio = EstadoRecepcionEnvio;
+            this.EstadoRespuestaEnvio = EstadoRespuestaEnvio;
         }
 
         #endregion Constructors
