@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 namespace TalsaTo.DocumentDB.Model.DTE {
     /// <summary>
     /// Serialized as an anonymous XML type, so it only appears nested inside its parent element.
-    /// Byte counts cap at 255; a larger value in the XML fails deserialization.
+    /// The document type code is a byte; the counts are ints.
     /// </summary>
     [System.Serializable()]
     [XmlTypeAttribute(AnonymousType = true)]
@@ -13,8 +13,8 @@ namespace TalsaTo.DocumentDB.Model.DTE {
     public class RESULTADO_ENVIOESTADISTICASUBTOTAL {
         
         private byte tIPODOCField;
-        private byte iNFORMADOField;
-        private byte aCEPTAField;
+        private int iNFORMADOField;
+        private int aCEPTAField;
 
         /// <summary>
         /// Plain byte code for the document type, not an enum, so any value from 0 to 255
@@ -29,7 +29,7 @@ namespace TalsaTo.DocumentDB.Model.DTE {
             }
         }
         
-        public byte INFORMADO {
+        public int INFORMADO {
             get {
                 return this.iNFORMADOField;
             }
@@ -38,7 +38,7 @@ namespace TalsaTo.DocumentDB.Model.DTE {
             }
         }
         
-        public byte ACEPTA {
+        public int ACEPTA {
             get {
                 return this.aCEPTAField;
             }

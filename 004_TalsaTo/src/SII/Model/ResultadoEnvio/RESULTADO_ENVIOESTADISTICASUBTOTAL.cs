@@ -14,18 +14,18 @@ namespace TalsaTo.SII.Model.ResultadoEnvio
     {
 
         /// <summary>
-        /// Counts are bytes, so values over 255 fail to deserialize.
+        /// The document type code is a byte; the counts are ints.
         /// </summary>
         private byte tIPODOCField;
 
-        private byte iNFORMADOField;
+        private int iNFORMADOField;
 
-        private byte rECHAZOField;
+        private int rECHAZOField;
 
         public byte TIPODOC { get => tIPODOCField; set => tIPODOCField = value; }
 
-        public byte INFORMADO { get => iNFORMADOField; set => iNFORMADOField = value; }
+        public int INFORMADO { get => iNFORMADOField; set => iNFORMADOField = value; }
 
-        public byte RECHAZO { get => rECHAZOField; set => rECHAZOField = value; }
+        public int RECHAZO { get => rECHAZOField; set => rECHAZOField = value; }
     }
 }
