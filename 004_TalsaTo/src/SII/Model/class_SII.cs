@@ -42,6 +42,10 @@ namespace Core.CustomAttributes
             // dates from about 1901-12-13 to 2038-01-19 can be read.
             var ticks = Convert.ToInt32(reader.Value);
 
+            // int.MinValue is the value WriteJson uses for DateTime.MinValue.
+            if (ticks == int.MinValue)
+                return DateTime.MinValue;
+
             // The result has DateTimeKind.Unspecified and no time-zone shift; 86400 reads as
             // 1970-01-02 00:00:00.
             return new DateTime(1970, 1, 1).AddSeconds(ticks);
