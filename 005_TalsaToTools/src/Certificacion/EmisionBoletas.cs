@@ -81,9 +81,20 @@ namespace TalsaTo.Tools.Certificacion
             String element_name = "";
 
             reader.MoveToContent();
+            int start_depth = reader.Depth;
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
+            }
 
             while (reader.Read())
             {
+                if (reader.NodeType == System.Xml.XmlNodeType.EndElement && reader.Depth == start_depth)
+                {
+                    reader.Read();
+                    break;
+                }
                 if (reader.NodeType == System.Xml.XmlNodeType.Element)
                 {
                     // The root element name clears the current name, so text directly under the
@@ -129,14 +140,14 @@ namespace TalsaTo.Tools.Certificacion
                                 }
                                 else if (t == typeof(DTEType))
                                 {
-                                    // Enum-typed properties are read as ints. For the nullable
-                                    // CodRef the exact type check does not match, so it stays
-                                    // unset.
+                                    // Enum-typed properties are read as ints. The nullable
+                                    // CodRef is matched in its own branch below, where the SII's
+                                    // codes 1 to 3 are its members 0 to 2.
                                     p1.SetValue(this, reader.ReadContentAsInt());
                                 }
-                                else if (t == typeof(DocumentoReferenciaCodRef))
+                                else if (t == typeof(DocumentoReferenciaCodRef?))
                                 {
-                                    p1.SetValue(this, reader.ReadContentAsInt());
+                                    p1.SetValue(this, (DocumentoReferenciaCodRef)(reader.ReadContentAsInt() - 1));
                                 }
                                 break;
                             }
