@@ -171,7 +171,7 @@ namespace FenlaNix
                 RutOwner = RutOwner.Replace(".", "").Replace("-", "");
                 RutOwner = RutOwner.Insert(RutOwner.Length - 1, "-");
                 if (wrapper == null)
-                    wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, RutOwner, null, global::TalsaTo.StaticConfig.Tables.WCFCaf.ToString());
+                    wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, RutOwner.ToLower(), null, global::TalsaTo.StaticConfig.Tables.WCFCaf.ToString());
 
                 // The true argument filters entries on Estado, so only those rows are downloaded.
                 var tableWCFCaf = wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(RutOwner, Convert.ToInt32(TpoDoc), true, "WCFCaf");
@@ -185,7 +185,7 @@ namespace FenlaNix
                         char[] separador = { '/' };
                         aBlobName = blobName.Split(separador);
 
-                        var blobDocumento = await wrapper.GetBlob(blobName, RutOwner);                        
+                        var blobDocumento = await wrapper.GetBlob(blobName, RutOwner.ToLower());                        
                         string ContenidoXml = wrapper.DownloadBlobString(blobDocumento);
                         autorizacion = DTETools.ConvertToCafAutorizacion(ContenidoXml);                        
                         // Blob names need at least three '/'-separated segments, and the third
@@ -214,6 +214,8 @@ namespace FenlaNix
             string connString2 = String.Format(global::TalsaTo.StaticConfig._connStringFormat, global::TalsaTo.StaticConfig._accountName, global::TalsaTo.StaticConfig._accountKey2);
 
             string rutaTrabajo = Settings.Default.RutaTrabajo;
+            // The RUT names the container, and container names are lower case.
+            RutOwner = RutOwner.ToLower();
             StorageAccountWrapper.StorageAccountWrapper wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, RutOwner, null, null);
 
             // This listing is outside the try, so a storage failure here propagates to the caller

@@ -169,7 +169,7 @@ namespace FenlaNix {
                 RutOwner = RutOwner.Replace(".", "").Replace("-", "");
                 RutOwner = RutOwner.Insert(RutOwner.Length-1, "-");
                 if (wrapper == null)
-                    wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, RutOwner, null, StaticConfig.Tables.Caf.ToString());
+                    wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, RutOwner.ToLower(), null, StaticConfig.Tables.Caf.ToString());
                 //Lee el contenido del blob
                 List<Table_WCFCafModel> tableWCFCaf = wrapper.GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(RutOwner, (Convert.ToInt32(TpoDoc)), true, "WCFCaf");
 
@@ -182,7 +182,7 @@ namespace FenlaNix {
                         // gives "caf1.xml". A name with fewer segments throws and ends the loop,
                         // keeping the count of files already written.
                         aBlobName = blobName.Split(separador);
-                        CloudBlockBlob blobDocumento = await wrapper.GetBlob(blobName, RutOwner);
+                        CloudBlockBlob blobDocumento = await wrapper.GetBlob(blobName, RutOwner.ToLower());
                         string ContenidoXml = (string)await wrapper.DownloadBlob(blobDocumento);
 
                         autorizacion = DTETools.ConvertToCafAutorizacion(ContenidoXml);

@@ -86,6 +86,7 @@ namespace TalsaTo.Tools.Certificacion
             {
                 StorageAccountWrapper.StorageAccountWrapper wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, Container.ToLower(), null, null);
                 var blob = await wrapper.UploadBlob(BlobName, FileContent, Container.ToLower(), contentType);
+                lResultado = true;
             }
             catch (Exception ex)
             {
@@ -102,6 +103,7 @@ namespace TalsaTo.Tools.Certificacion
             {
                 StorageAccountWrapper.StorageAccountWrapper wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, Container.ToLower(), null, null);
                 var blob = await wrapper.UploadBlob(BlobName, FileContent, Container.ToLower(), contentType);
+                lResultado = true;
             }
             catch (Exception ex)
             {
@@ -119,7 +121,8 @@ namespace TalsaTo.Tools.Certificacion
             try
             {
                 StorageAccountWrapper.StorageAccountWrapper wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, Container.ToLower(), null, null);
-                var blob = await wrapper.UploadBlob_Imagen(BlobName, FileContent, Container, contentFile);
+                var blob = await wrapper.UploadBlob_Imagen(BlobName, FileContent, Container.ToLower(), contentFile);
+                lResultado = true;
             }
             catch (Exception ex)
             {
@@ -143,6 +146,7 @@ namespace TalsaTo.Tools.Certificacion
                 // PartitionKey, so the rows do not collide.
                 string idTalsaTo = Guid.NewGuid().ToString();
                 StorageAccountWrapper.StorageAccountWrapper wrapper = null;
+                string contenedorWrapper = null;
                 foreach (string txtXml in xml)
                 {
                     string OutString;
@@ -171,11 +175,14 @@ namespace TalsaTo.Tools.Certificacion
                                                                              , DateTime.Now.Minute
                                                                              , DateTime.Now.Second);
                         string blobName = string.Format("{0}{1}", pathBlob, nombreArchivo);
-                        // The container is chosen from the first stored entry's issuer with dots
-                        // removed. Later entries in the same call go to that container even if
-                        // their issuer differs.
-                        if (wrapper == null)
-                            wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, caf.CAF.DA.RE.Replace(".", ""), null, null);
+                        // The container is chosen from each stored entry's issuer with dots
+                        // removed and lower-cased.
+                        string contenedorCAF = caf.CAF.DA.RE.Replace(".", "").ToLower();
+                        if (wrapper == null || contenedorWrapper != contenedorCAF)
+                        {
+                            wrapper = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, contenedorCAF, null, null);
+                            contenedorWrapper = contenedorCAF;
+                        }
                         var blob = await wrapper.UploadBlob(blobName, txtXml);
                         LogWCFCAF(Guid.NewGuid().ToString(), idTalsaTo, caf.CAF, blobName);
                         lResultado = true;
