@@ -29,6 +29,11 @@ namespace TalsaTo.Tools
     /// </summary>
     public static partial class DTETools
     {
+        private static XmlSerializer respuestaDTESerializer;
+        private static XmlSerializer envioRecibosSerializer;
+        private static XmlSerializer resultadoEnvioSerializer;
+        private static XmlSerializer envioBoletaSerializer;
+
         #region Convert to object
 
         /// <summary>
@@ -53,7 +58,7 @@ namespace TalsaTo.Tools
                 // method then falls through to the final return null.
                 att.IsNullable = true;
 
-                var s = new XmlSerializer(typeof(TalsaTo.SII.Model.RespuestaDTE.RespuestaDTE), att);
+                var s = respuestaDTESerializer ?? (respuestaDTESerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.RespuestaDTE.RespuestaDTE), att));
 
                 TalsaTo.SII.Model.RespuestaDTE.RespuestaDTE value;
 
@@ -91,7 +96,7 @@ namespace TalsaTo.Tools
                 att.Namespace = "http://www.sii.cl/SiiDte";
                 att.IsNullable = true;
 
-                var s = new XmlSerializer(typeof(EnvioRecibos), att);
+                var s = envioRecibosSerializer ?? (envioRecibosSerializer = new XmlSerializer(typeof(EnvioRecibos), att));
 
                 EnvioRecibos value;
 
@@ -126,7 +131,7 @@ namespace TalsaTo.Tools
                 att.ElementName = "RESULTADO_ENVIO";
                 att.IsNullable = true;
 
-                var s = new XmlSerializer(typeof(RESULTADO_ENVIO), att);
+                var s = resultadoEnvioSerializer ?? (resultadoEnvioSerializer = new XmlSerializer(typeof(RESULTADO_ENVIO), att));
 
 
                 RESULTADO_ENVIO value;
@@ -159,7 +164,7 @@ namespace TalsaTo.Tools
                 att.Namespace = "http://www.sii.cl/SiiDte";
                 att.IsNullable = true;
 
-                var s = new XmlSerializer(typeof(TalsaTo.SII.Model.EnvioBoletas.EnvioBOLETA), att);
+                var s = envioBoletaSerializer ?? (envioBoletaSerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.EnvioBoletas.EnvioBOLETA), att));
 
                 EnvioBOLETA value;
 

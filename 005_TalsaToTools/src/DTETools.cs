@@ -17,6 +17,24 @@ namespace TalsaTo.Tools
 {
     public static partial class DTETools
     {
+        private static XmlSerializer documentoSerializer;
+        private static XmlSerializer exportacionSerializer;
+        private static XmlSerializer aecDocumentoSerializer;
+        private static XmlSerializer boletaSerializer;
+        private static XmlSerializer aecSerializer;
+        private static XmlSerializer lanmeVexDocumentoSerializer;
+        private static XmlSerializer lanmeVexNoSIISerializer;
+        private static XmlSerializer boletaDocSerializer;
+        private static XmlSerializer dteSerializer;
+        private static XmlSerializer lanmeVexDTESerializer;
+        private static XmlSerializer lanmeVexDocumentoSIISerializer;
+        private static XmlSerializer aecDTEDefTypeSerializer;
+        private static XmlSerializer dteCedidoDefTypeSerializer;
+        private static XmlSerializer cesionDefTypeSerializer;
+        private static XmlSerializer cafAutorizacionSerializer;
+        private static XmlSerializer boletaDefTypeDocumentoTEDDDCAFSerializer;
+        private static XmlSerializer documentoTEDDDCAFSerializer;
+        private static XmlSerializer envioDTESerializer;
         private static bool verbose = false;
 
 
@@ -270,7 +288,7 @@ namespace TalsaTo.Tools
                 XmlRootAttribute xRoot = new XmlRootAttribute();
                 xRoot.ElementName = "Documento";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(TalsaTo.SII.Model.DTE.Documento), xRoot);
+                XmlSerializer serializer = documentoSerializer ?? (documentoSerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.DTE.Documento), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -297,7 +315,7 @@ namespace TalsaTo.Tools
                 XmlRootAttribute xRoot = new XmlRootAttribute();
                 xRoot.ElementName = "Exportaciones";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(TalsaTo.SII.Model.DTE.Exportaciones), xRoot);
+                XmlSerializer serializer = exportacionSerializer ?? (exportacionSerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.DTE.Exportaciones), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -323,7 +341,7 @@ namespace TalsaTo.Tools
                 XmlRootAttribute xRoot = new XmlRootAttribute();
                 xRoot.ElementName = "Documento";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(TalsaTo.SII.Model.AEC.DTEDefTypeDocumento), xRoot);
+                XmlSerializer serializer = aecDocumentoSerializer ?? (aecDocumentoSerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.AEC.DTEDefTypeDocumento), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -356,7 +374,7 @@ namespace TalsaTo.Tools
                 xRoot.ElementName = "BOLETADefType";
                 xRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(BOLETADefType), xRoot);
+                XmlSerializer serializer = boletaSerializer ?? (boletaSerializer = new XmlSerializer(typeof(BOLETADefType), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -385,7 +403,7 @@ namespace TalsaTo.Tools
                 xRoot.ElementName = "AEC";
                 xRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(TalsaTo.SII.Model.AEC.AEC), xRoot);
+                XmlSerializer serializer = aecSerializer ?? (aecSerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.AEC.AEC), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -417,7 +435,7 @@ namespace TalsaTo.Tools
                 XmlRootAttribute xRoot = new XmlRootAttribute();
                 xRoot.ElementName = "lanmeVex_Documento";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(lanmeVex_Documento), xRoot);
+                XmlSerializer serializer = lanmeVexDocumentoSerializer ?? (lanmeVexDocumentoSerializer = new XmlSerializer(typeof(lanmeVex_Documento), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 xml = xml.Replace("<Boleta xmlns=\"http://www.sii.cl/SiiDte\">", "<Boleta>");
@@ -489,7 +507,7 @@ namespace TalsaTo.Tools
                 XmlRootAttribute xRoot = new XmlRootAttribute();
                 xRoot.ElementName = "lanmeVex_NoSII";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(lanmeVex_NoSII), xRoot);
+                XmlSerializer serializer = lanmeVexNoSIISerializer ?? (lanmeVexNoSIISerializer = new XmlSerializer(typeof(lanmeVex_NoSII), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -517,7 +535,7 @@ namespace TalsaTo.Tools
                 XmlRootAttribute xRoot = new XmlRootAttribute();
                 xRoot.ElementName = "BOLETADefTypeDocumento";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(BOLETADefTypeDocumento), xRoot);
+                XmlSerializer serializer = boletaDocSerializer ?? (boletaDocSerializer = new XmlSerializer(typeof(BOLETADefTypeDocumento), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -544,7 +562,7 @@ namespace TalsaTo.Tools
                 xRoot.ElementName = "DTE";
                 xRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(TalsaTo.SII.Model.DTE.DTE), xRoot);
+                XmlSerializer serializer = dteSerializer ?? (dteSerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.DTE.DTE), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -580,7 +598,7 @@ namespace TalsaTo.Tools
                 xRoot.ElementName = "DTE";
                 xRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(lanmeVex.Models.SII.DTE.DTE), xRoot);
+                XmlSerializer serializer = lanmeVexDTESerializer ?? (lanmeVexDTESerializer = new XmlSerializer(typeof(lanmeVex.Models.SII.DTE.DTE), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -609,7 +627,7 @@ namespace TalsaTo.Tools
             {
                 XmlRootAttribute xRoot = new XmlRootAttribute();
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(lanmeVex.Models.SII.DTE.Documento), xRoot);
+                XmlSerializer serializer = lanmeVexDocumentoSIISerializer ?? (lanmeVexDocumentoSIISerializer = new XmlSerializer(typeof(lanmeVex.Models.SII.DTE.Documento), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -640,7 +658,7 @@ namespace TalsaTo.Tools
                 xRoot.ElementName = "DTE";
                 xRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(TalsaTo.SII.Model.AEC.DTEDefType), xRoot);
+                XmlSerializer serializer = aecDTEDefTypeSerializer ?? (aecDTEDefTypeSerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.AEC.DTEDefType), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -671,7 +689,7 @@ namespace TalsaTo.Tools
                 xRoot.ElementName = "DTECedido";
                 xRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(TalsaTo.SII.Model.AEC.DTECedidoDefType), xRoot);
+                XmlSerializer serializer = dteCedidoDefTypeSerializer ?? (dteCedidoDefTypeSerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.AEC.DTECedidoDefType), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -702,7 +720,7 @@ namespace TalsaTo.Tools
                 xRoot.ElementName = "Cesion";
                 xRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(TalsaTo.SII.Model.AEC.CesionDefType), xRoot);
+                XmlSerializer serializer = cesionDefTypeSerializer ?? (cesionDefTypeSerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.AEC.CesionDefType), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -732,7 +750,7 @@ namespace TalsaTo.Tools
                 XmlRootAttribute xRoot = new XmlRootAttribute();
                 xRoot.ElementName = "AUTORIZACION";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(AUTORIZACION), xRoot);
+                XmlSerializer serializer = cafAutorizacionSerializer ?? (cafAutorizacionSerializer = new XmlSerializer(typeof(AUTORIZACION), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -764,7 +782,7 @@ namespace TalsaTo.Tools
                 xRoot.ElementName = "AUTORIZACION";
                 xRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(BOLETADefTypeDocumentoTEDDDCAF), xRoot);
+                XmlSerializer serializer = boletaDefTypeDocumentoTEDDDCAFSerializer ?? (boletaDefTypeDocumentoTEDDDCAFSerializer = new XmlSerializer(typeof(BOLETADefTypeDocumentoTEDDDCAF), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -794,7 +812,7 @@ namespace TalsaTo.Tools
                 xRoot.ElementName = "CAF";
                 xRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(TalsaTo.SII.Model.DTE.DocumentoTEDDDCAF), xRoot);
+                XmlSerializer serializer = documentoTEDDDCAFSerializer ?? (documentoTEDDDCAFSerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.DTE.DocumentoTEDDDCAF), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);
@@ -825,7 +843,7 @@ namespace TalsaTo.Tools
                 xRoot.ElementName = "EnvioDTE";
                 xRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(TalsaTo.SII.Model.EnvioDTE), xRoot);
+                XmlSerializer serializer = envioDTESerializer ?? (envioDTESerializer = new XmlSerializer(typeof(TalsaTo.SII.Model.EnvioDTE), xRoot));
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
                 XmlReader reader = XmlReader.Create(new StringReader(xml), settings);

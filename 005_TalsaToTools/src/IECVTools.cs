@@ -17,6 +17,8 @@ namespace TalsaTo.Tools
 {
     public static class IECVTools
     {
+        private static XmlSerializer envioLibroSerializer;
+        private static XmlSerializer libroCompraVentaSerializer;
 
         #region Convert
 
@@ -33,7 +35,7 @@ namespace TalsaTo.Tools
                 root.ElementName = "EnvioLibro";
                 root.IsNullable = true;
 
-                var ser = new XmlSerializer(typeof(LibroCompraVentaEnvioLibro), root);
+                var ser = envioLibroSerializer ?? (envioLibroSerializer = new XmlSerializer(typeof(LibroCompraVentaEnvioLibro), root));
 
                 LibroCompraVentaEnvioLibro iecv;
 
@@ -69,7 +71,7 @@ namespace TalsaTo.Tools
                 root.Namespace = "http://www.sii.cl/SiiDte";
                 root.IsNullable = true;
 
-                var ser = new XmlSerializer(typeof(LibroCompraVenta), root);
+                var ser = libroCompraVentaSerializer ?? (libroCompraVentaSerializer = new XmlSerializer(typeof(LibroCompraVenta), root));
 
                 LibroCompraVenta iecv;
 

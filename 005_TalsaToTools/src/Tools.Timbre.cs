@@ -95,6 +95,15 @@ namespace TalsaTo.Tools
             return dte;
         }
 
+        static readonly XmlSerializer cafSerializer = new XmlSerializer(typeof(AUTORIZACIONCAF), new XmlRootAttribute("CAF"));
+
+        // One serializer for each TED's CAF type, made once (each new XmlSerializer with a root
+        // attribute loads an assembly that stays).
+        static class CafSii<T>
+        {
+            internal static readonly XmlSerializer Serializer = new XmlSerializer(typeof(T), new XmlRootAttribute("CAF") { Namespace = "http://www.sii.cl/SiiDte" });
+        }
+
         /// <summary>
         /// The CAF as the SII gave it (read without namespace) in the TED's own CAF type (the SII's
         /// namespace): the same elements and values, re-read.
@@ -104,7 +113,7 @@ namespace TalsaTo.Tools
             XDocument xml = new XDocument();
             using (XmlWriter writer = xml.CreateWriter())
             {
-                new XmlSerializer(typeof(AUTORIZACIONCAF), new XmlRootAttribute("CAF")).Serialize(writer, caf);
+                cafSerializer.Serialize(writer, caf);
             }
             XNamespace sii = "http://www.sii.cl/SiiDte";
             foreach (XElement elemento in xml.Descendants())
@@ -112,7 +121,7 @@ namespace TalsaTo.Tools
                 elemento.Attributes().Where(a => a.IsNamespaceDeclaration).Remove();
                 elemento.Name = sii + elemento.Name.LocalName;
             }
-            return (T)new XmlSerializer(typeof(T), new XmlRootAttribute("CAF") { Namespace = sii.NamespaceName }).Deserialize(xml.CreateReader());
+            return (T)CafSii<T>.Serializer.Deserialize(xml.CreateReader());
         }
 
         /// <summary>

@@ -55,9 +55,10 @@ namespace TalsaTo.SII.Controller
             return respuesta.Element("return") ?? new XElement("return");
         }
 
+        static readonly XmlSerializer serializer = new XmlSerializer(typeof(respuestaTo), new XmlRootAttribute("return") { Namespace = "" });
+
         static respuestaTo Leer(XElement retorno)
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(respuestaTo), new XmlRootAttribute("return") { Namespace = "" });
             using (var reader = retorno.CreateReader())
                 return (respuestaTo)serializer.Deserialize(reader);
         }
