@@ -227,7 +227,7 @@ namespace TalsaTo.Tools
                 {
                     Regex regexBetweenTags = new Regex(@">\s*<");
                     removedEmpty = regexBetweenTags.Replace(result, @"><");
-                    removedEmpty = removedEmpty.Replace("\r\n", "");
+                    result = removedEmpty.Replace("\r\n", "");
                 }
 
 
@@ -285,7 +285,7 @@ namespace TalsaTo.Tools
                 {
                     Regex regexBetweenTags = new Regex(@">\s*<");
                     removedEmpty = regexBetweenTags.Replace(result, @"><");
-                    removedEmpty = removedEmpty.Replace("\r\n", "");
+                    result = removedEmpty.Replace("\r\n", "");
                 }
 
             }
@@ -814,10 +814,14 @@ namespace TalsaTo.Tools
 
             }
 
-            catch (Exception)
-            { }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+                __Result += "ERROR: " + e.Message + Environment.NewLine;
+                __Return = false;
+            }
 
-            // Failures while loading the schemas are swallowed above. The document is then read
+            // Failures while loading the schemas are recorded above as errors. The document is then read
             // with whatever settings were configured before the failure.
             XmlReader xmlReader = null;
 
@@ -843,11 +847,14 @@ namespace TalsaTo.Tools
                 // retry leave the method.
                 if (e.Message.Contains("codificación"))
                 {
+                    // Before the retry the result is reset to valid with no messages, unless the schemas failed to load.
+                    if (settings.ValidationType == ValidationType.Schema)
+                    {
+                        __Result = "";
+                        __Return = true;
+                    }
                     xmlReader = XmlReader.Create(new StreamReader(xmlFilePath, Encoding.GetEncoding("ISO-8859-9")), settings);
                     while (xmlReader.Read()) ;
-                    // After a successful retry the result is reset to valid with no messages.
-                    __Result = "";
-                    __Return = true;
 
                 }
 
@@ -946,8 +953,12 @@ namespace TalsaTo.Tools
 
             }
 
-            catch (Exception)
-            { }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+                __Result += "ERROR: " + e.Message + Environment.NewLine;
+                __Return = false;
+            }
 
             XmlReader xmlReader = null;
 
@@ -1060,8 +1071,12 @@ namespace TalsaTo.Tools
 
             }
 
-            catch (Exception)
-            { }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+                __Result += "ERROR: " + e.Message + Environment.NewLine;
+                __Return = false;
+            }
 
             XmlReader xmlReader = null;
 
@@ -1170,8 +1185,12 @@ namespace TalsaTo.Tools
 
             }
 
-            catch (Exception)
-            { }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+                __Result += "ERROR: " + e.Message + Environment.NewLine;
+                __Return = false;
+            }
 
             XmlReader xmlReader = null;
 

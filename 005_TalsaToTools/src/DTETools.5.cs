@@ -44,8 +44,8 @@ namespace TalsaTo.Tools
                 settings.Schemas.Add(cTargetNamespace, schemaFileName);
                 settings.Schemas.Add(cTargetNamespace, schemaFileName_recibos);
                 // Compile resolves includes and imports between the added schemas up front. An
-                // exception thrown here, or by a schema file that cannot be loaded, is discarded
-                // by the empty catch below, and reading still runs with whatever was configured.
+                // exception thrown here, or by a schema file that cannot be loaded, is recorded as
+                // an error by the catch below, and reading still runs with whatever was configured.
                 settings.Schemas.Compile();
                 settings.ValidationType = System.Xml.ValidationType.Schema;
                 // The anonymous handler captures cResult and isValid, so messages raised during
@@ -70,7 +70,12 @@ namespace TalsaTo.Tools
                     }
                 };
             }
-            catch (Exception cException) { }
+            catch (Exception Ex)
+            {
+                System.Console.WriteLine(Ex.Message);
+                cResult = cResult + "ERROR: " + Ex.Message + System.Environment.NewLine;
+                isValid = false;
+            }
 
             System.Xml.XmlReader Reader = null;
      
@@ -137,7 +142,7 @@ namespace TalsaTo.Tools
         public static bool IsValidAEC(string xmlFilePath, bool isPathFile, out string OutString)
         {
             // Given explicitly, this namespace must equal the targetNamespace of each schema added
-            // under it, or Add throws. Such an exception is swallowed by the catch below.
+            // under it, or Add throws. Such an exception is recorded as an error by the catch below.
             string cTargetNamespace = @"http://www.sii.cl/SiiDte";
             string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
             string schemaFileName = Path.Combine(Path.GetDirectoryName(a), @"xsd\AEC_v10.xsd");
@@ -179,7 +184,12 @@ namespace TalsaTo.Tools
                     }
                 };
             }
-            catch (Exception ex) { string s=ex.Message; }
+            catch (Exception Ex)
+            {
+                System.Console.WriteLine(Ex.Message);
+                cResult = cResult + "ERROR: " + Ex.Message + System.Environment.NewLine;
+                isValid = false;
+            }
 
             System.Xml.XmlReader Reader = null;
 
@@ -278,7 +288,12 @@ namespace TalsaTo.Tools
                     }
                 };
             }
-            catch (Exception ex) { string s = ex.Message; }
+            catch (Exception Ex)
+            {
+                System.Console.WriteLine(Ex.Message);
+                cResult = cResult + "ERROR: " + Ex.Message + System.Environment.NewLine;
+                isValid = false;
+            }
 
             System.Xml.XmlReader Reader = null;
 
@@ -377,7 +392,12 @@ namespace TalsaTo.Tools
                     }
                 };
             }
-            catch (Exception ex) { string s = ex.Message; }
+            catch (Exception Ex)
+            {
+                System.Console.WriteLine(Ex.Message);
+                cResult = cResult + "ERROR: " + Ex.Message + System.Environment.NewLine;
+                isValid = false;
+            }
 
             System.Xml.XmlReader Reader = null;
 
@@ -472,7 +492,12 @@ namespace TalsaTo.Tools
                     }
                 };
             }
-            catch (Exception ex) { string s = ex.Message; }
+            catch (Exception Ex)
+            {
+                System.Console.WriteLine(Ex.Message);
+                cResult = cResult + "ERROR: " + Ex.Message + System.Environment.NewLine;
+                isValid = false;
+            }
 
             System.Xml.XmlReader Reader = null;
 
@@ -573,7 +598,12 @@ namespace TalsaTo.Tools
                     }
                 };
             }
-            catch (Exception) { }
+            catch (Exception Ex)
+            {
+                System.Console.WriteLine(Ex.Message);
+                cResult = cResult + "ERROR: " + Ex.Message + System.Environment.NewLine;
+                isValid = false;
+            }
 
             System.Xml.XmlReader Reader = null;
 
@@ -674,7 +704,12 @@ namespace TalsaTo.Tools
                     }
                 };
             }
-            catch (Exception) { }
+            catch (Exception Ex)
+            {
+                System.Console.WriteLine(Ex.Message);
+                cResult = cResult + "ERROR: " + Ex.Message + System.Environment.NewLine;
+                isValid = false;
+            }
 
             System.Xml.XmlReader Reader = null;
 
@@ -768,7 +803,12 @@ namespace TalsaTo.Tools
                     }
                 };
             }
-            catch (Exception) { }
+            catch (Exception Ex)
+            {
+                System.Console.WriteLine(Ex.Message);
+                cResult = cResult + "ERROR: " + Ex.Message + System.Environment.NewLine;
+                isValid = false;
+            }
 
             System.Xml.XmlReader Reader = null;
 
@@ -869,7 +909,12 @@ namespace TalsaTo.Tools
                     }
                 };
             }
-            catch (Exception) { }
+            catch (Exception Ex)
+            {
+                System.Console.WriteLine(Ex.Message);
+                cResult = cResult + "ERROR: " + Ex.Message + System.Environment.NewLine;
+                isValid = false;
+            }
 
             // Verifica que el Xml de la DTE cumple con el Schema.
             try
@@ -989,7 +1034,12 @@ namespace TalsaTo.Tools
                     }
                 };
             }
-            catch (Exception) { }
+            catch (Exception Ex)
+            {
+                System.Console.WriteLine(Ex.Message);
+                cResult = cResult + "ERROR: " + Ex.Message + System.Environment.NewLine;
+                isValid = false;
+            }
 
 
 
@@ -1094,7 +1144,12 @@ namespace TalsaTo.Tools
                     }
                 };
             }
-            catch (Exception) { }
+            catch (Exception Ex)
+            {
+                System.Console.WriteLine(Ex.Message);
+                cResult = cResult + "ERROR: " + Ex.Message + System.Environment.NewLine;
+                isValid = false;
+            }
 
 
 
