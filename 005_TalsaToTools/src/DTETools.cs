@@ -779,7 +779,7 @@ namespace TalsaTo.Tools
             try
             {
                 XmlRootAttribute xRoot = new XmlRootAttribute();
-                xRoot.ElementName = "AUTORIZACION";
+                xRoot.ElementName = "CAF";
                 xRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xRoot.IsNullable = true;
                 XmlSerializer serializer = boletaDefTypeDocumentoTEDDDCAFSerializer ?? (boletaDefTypeDocumentoTEDDDCAFSerializer = new XmlSerializer(typeof(BOLETADefTypeDocumentoTEDDDCAF), xRoot));
