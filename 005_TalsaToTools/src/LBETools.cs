@@ -47,7 +47,7 @@ namespace TalsaTo.Tools
 
             }
 
-            // Null if loading the XML or converting it back to a LibroBoleta throws.
+            // Null if loading, signing or converting the XML back to a LibroBoleta throws.
             return libroBoletasTemp;
         }
 
@@ -101,8 +101,8 @@ namespace TalsaTo.Tools
                 CustomSignature.SignedXml signedXml = new CustomSignature.SignedXml(xmldocument);
                 RSA rsaKey = null;
                 signedXml.SigningKey = rsaKey;
-                // Without an RSA private key the cast below throws and the document is left
-                // without a signature.
+                // Without an RSA private key the cast below throws, and the exception goes to the
+                // caller.
                 signedXml.SigningKey = certificado.PrivateKey;
                 CustomSignature.Signature XMLSignature = signedXml.Signature;
                 CustomSignature.Reference Reference = new CustomSignature.Reference();
@@ -124,6 +124,7 @@ namespace TalsaTo.Tools
             }
             catch (Exception e)
             {
+                throw;
             }
         }
 
