@@ -139,7 +139,7 @@ namespace TalsaTo.Tools
             Encoding encoding = Encoding.GetEncoding("ISO-8859-1");
             String objString = String.Empty;
             objString = SerializeToString<T>(InstanciaObj, conservarEspacios, conservarIdentacion);
-            File.WriteAllText(destPath, objString, encoding);
+            File.WriteAllText(destPath, "<?xml version=\"1.0\" encoding=\"iso-8859-1\"?>\r\n" + objString, encoding);
         }
 
 
