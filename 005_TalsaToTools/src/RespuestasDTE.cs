@@ -670,7 +670,7 @@ namespace TalsaTo.Tools
 
                 string connString2 = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey2);
 
-                StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, respuestaEnvio.Resultado.Caratula.RutResponde, null, StaticConfig.Tables.WCFProcesoDTE.ToString());
+                StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, respuestaEnvio.Resultado.Caratula.RutResponde.ToLower(), null, StaticConfig.Tables.WCFProcesoDTE.ToString());
 
                 DateTime fechaEmision = DateTime.Now;
 
@@ -681,7 +681,7 @@ namespace TalsaTo.Tools
 
                 // The blob goes into the container named after the responder RUT, with the content
                 // type giving ISO-8859-1.
-                var blob = await wrpRespuestasDTE.UploadBlob(blobName, ContenidoXml, respuestaEnvio.Resultado.Caratula.RutResponde, "text/xml; encoding='ISO-8859-1'");
+                var blob = await wrpRespuestasDTE.UploadBlob(blobName, ContenidoXml, respuestaEnvio.Resultado.Caratula.RutResponde.ToLower(), "text/xml; encoding='ISO-8859-1'");
 
                 // Actualizar Tabla
                 Table_WCFRespuestaDTEModel EntidadRespuesta = wrpRespuestasDTE.GetEntitieWCFRespuestaDTE_by_Rowkey(RowKey, documentID, respuestaEnvio.Resultado.Caratula.RutResponde, containerName);
@@ -789,7 +789,7 @@ namespace TalsaTo.Tools
                 string connString2 = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey2);
 
                 string containerName = "WCFRespuestaDTE";
-                StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, respuestaDocumentos.Resultado.Caratula.RutResponde, null, StaticConfig.Tables.WCFProcesoDTE.ToString());
+                StorageAccountWrapper.StorageAccountWrapper wrpRespuestasDTE = new StorageAccountWrapper.StorageAccountWrapper(connString, connString2, respuestaDocumentos.Resultado.Caratula.RutResponde.ToLower(), null, StaticConfig.Tables.WCFProcesoDTE.ToString());
 
                 DateTime fechaEmision = DateTime.Now;
 
@@ -797,7 +797,7 @@ namespace TalsaTo.Tools
                 string pathBlob = string.Format("{0}/{1}/{2}/{3}/{4}/{5}/", "ENVIADOS", fechaEmision.Year.ToString(), fechaEmision.Month.ToString(), fechaEmision.Day.ToString(), "RESPDOCENVIO", respuestaDocumentos.Resultado.Caratula.IdRespuesta);
                 string blobName = string.Format("{0}RESPDOCENVIO_{1}.xml", pathBlob, respuestaDocumentos.Resultado.Caratula.IdRespuesta);
 
-                var blob = await wrpRespuestasDTE.UploadBlob(blobName, ContenidoXml, respuestaDocumentos.Resultado.Caratula.RutResponde, "text/xml; encoding='ISO-8859-1'");
+                var blob = await wrpRespuestasDTE.UploadBlob(blobName, ContenidoXml, respuestaDocumentos.Resultado.Caratula.RutResponde.ToLower(), "text/xml; encoding='ISO-8859-1'");
 
                 // Actualizar Tabla
                 Table_WCFRespuestaDTEModel EntidadRespuesta = wrpRespuestasDTE.GetEntitieWCFRespuestaDTE_by_PartitionKey_Rowkey(PartitionKey, RowKey, containerName);
