@@ -14,6 +14,9 @@ namespace TalsaTo.WR.Mail.Emision
     /// </summary>
     public class Utils
     {
+        private static XmlSerializer envioDTESerializer;
+        private static XmlSerializer respuestaDTESerializer;
+        private static XmlSerializer envioRecibosSerializer;
         /// <summary>
         /// Returns Unknow for any unlisted root, for malformed XML and for any other failure, so
         /// callers must handle Unknow rather than catch exceptions.
@@ -110,7 +113,7 @@ namespace TalsaTo.WR.Mail.Emision
                 // throws.
                 xmlRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xmlRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(EnvioDTE), xmlRoot);
+                XmlSerializer serializer = envioDTESerializer ?? (envioDTESerializer = new XmlSerializer(typeof(EnvioDTE), xmlRoot));
                 EnvioDTE _envioDTE;
                 var settings = new XmlReaderSettings();
                 // Fragment conformance lets the reader accept text without a single document
@@ -142,7 +145,7 @@ namespace TalsaTo.WR.Mail.Emision
                 xmlRoot.ElementName = "RespuestaDTE";
                 xmlRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xmlRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(RespuestaDTE), xmlRoot);
+                XmlSerializer serializer = respuestaDTESerializer ?? (respuestaDTESerializer = new XmlSerializer(typeof(RespuestaDTE), xmlRoot));
                 RespuestaDTE _respuestaDTE;
                 var settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
@@ -174,7 +177,7 @@ namespace TalsaTo.WR.Mail.Emision
                 xmlRoot.ElementName = "EnvioRecibos";
                 xmlRoot.Namespace = "http://www.sii.cl/SiiDte";
                 xmlRoot.IsNullable = true;
-                XmlSerializer serializer = new XmlSerializer(typeof(EnvioRecibos), xmlRoot);
+                XmlSerializer serializer = envioRecibosSerializer ?? (envioRecibosSerializer = new XmlSerializer(typeof(EnvioRecibos), xmlRoot));
                 EnvioRecibos _envioDTE;
                 var settings = new XmlReaderSettings();
                 settings.ConformanceLevel = ConformanceLevel.Fragment;
