@@ -15,7 +15,7 @@ namespace StorageAccountWrapper
         /// Deletes every entity in the PartitionKey of the given entity, not just the entity
         /// itself. Because this is async void, callers cannot await it, and a fault after the first
         /// await does not reach them. A single batch only accepts operations on one partition, up
-        /// to 100 per batch, so larger partitions fail at ExecuteBatchAsync.
+        /// to 100 per batch, so larger partitions are sent in several batches.
         /// </summary>
         public async void DeleteTable(TableEntity entity, string containerName = null, int intentos = 1)
         {
@@ -38,6 +38,11 @@ namespace StorageAccountWrapper
                 foreach (TableEntity ent in table.ExecuteQuery(rangeQuery))
                 {
                     tb.Add(TableOperation.Delete(ent));
+                    if (tb.Count == 100)
+                    {
+                        await table.ExecuteBatchAsync(tb);
+                        tb = new TableBatchOperation();
+                    }
                 }
                 // An empty batch is not sent. When the partition has no rows, nothing is executed.
                 if (tb.Count > 0)
