@@ -568,7 +568,7 @@ namespace StorageAccountWrapper
                     // culture. The result has no time zone kind, so the library decides how it
                     // maps to UTC.
                     var filterDateInicial1 = TableQuery.GenerateFilterConditionForDate(TipoDato, QueryComparisons.GreaterThanOrEqual, Convert.ToDateTime(val));
-                    var filterDateFinal2 = TableQuery.GenerateFilterConditionForDate(TipoDato, QueryComparisons.LessThanOrEqual, Convert.ToDateTime(val1));
+                    var filterDateFinal2 = TableQuery.GenerateFilterConditionForDate(TipoDato, QueryComparisons.LessThan, Convert.ToDateTime(val1).AddDays(1));
 
                     var filterDates3 = TableQuery.CombineFilters(filterDateInicial1, TableOperators.And, filterDateFinal2);
 
