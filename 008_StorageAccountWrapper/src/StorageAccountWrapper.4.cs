@@ -13,6 +13,26 @@ namespace StorageAccountWrapper
 {
     public partial class StorageAccountWrapper
     {
+        // Retry count kept per thread, so with _maxIntentos = 3 an operation runs at most three
+        // times before porDefecto is returned.
+        [ThreadStatic]
+        private static int _intentosReintento;
+
+        private T Reintentar<T>(Func<T> llamada, T porDefecto)
+        {
+            if (_intentosReintento + 1 >= _maxIntentos)
+                return porDefecto;
+            _intentosReintento++;
+            try
+            {
+                return llamada();
+            }
+            finally
+            {
+                _intentosReintento--;
+            }
+        }
+
         #region GetEntitieOf
 
         public Table_Login GetEntitieOfLogin_by_UsuarioContrasena(string usuario, string password, string containerName = null)
@@ -195,7 +215,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFCert_by_RowKey(rowKey, containerName);
+                return Reintentar(() => GetEntitieOfWCFCert_by_RowKey(rowKey, containerName), null);
             }
         }
 
@@ -242,7 +262,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Folio(IDEmpresa, TipoDTE, Folio, containerName);
+                return Reintentar(() => GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Folio(IDEmpresa, TipoDTE, Folio, containerName), null);
             }
         }
 
@@ -282,7 +302,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(IDEmpresa, TipoDTE, Estado, containerName);
+                return Reintentar(() => GetEntitieOfWCFCaf_by_IDEmpresa_TipoDTE_Estado(IDEmpresa, TipoDTE, Estado, containerName), null);
             }
         }
 
@@ -310,7 +330,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFUpload_by_IDEmpresa_Cant(IDEmpresa, TipoTx, containerName);
+                return Reintentar(() => GetEntitieOfWCFUpload_by_IDEmpresa_Cant(IDEmpresa, TipoTx, containerName), 0);
             }
         }
 
@@ -347,7 +367,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFUpload_by_IDEmpresa_All(IDEmpresa, TipoTx, containerName);
+                return Reintentar(() => GetEntitieOfWCFUpload_by_IDEmpresa_All(IDEmpresa, TipoTx, containerName), null);
             }
         }
 
@@ -391,7 +411,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFUpload_by_IDEmpresa(IDEmpresa, TipoTx, containerName);
+                return Reintentar(() => GetEntitieOfWCFUpload_by_IDEmpresa(IDEmpresa, TipoTx, containerName), null);
             }
         }
 
@@ -419,8 +439,8 @@ namespace StorageAccountWrapper
                 {
                     string strFechaRto = Convert.ToDateTime(Filtro, CultureInfo.GetCultureInfo("en-US").DateTimeFormat).ToString("yyyy-MM-dd");
                     string strFechaRtoFin = Convert.ToDateTime(EndFiltro, CultureInfo.GetCultureInfo("en-US").DateTimeFormat).ToString("yyyy-MM-dd");
-                    string filterFechaMayor = TableQuery.GenerateFilterConditionForDate("Timestamp", "ge", Convert.ToDateTime(strFechaRto));
-                    string filterFechaMenor = TableQuery.GenerateFilterConditionForDate("Timestamp", "le", Convert.ToDateTime(strFechaRtoFin));
+                    string filterFechaMayor = TableQuery.GenerateFilterConditionForDate("Timestamp", "ge", DateTime.SpecifyKind(Convert.ToDateTime(strFechaRto), DateTimeKind.Utc));
+                    string filterFechaMenor = TableQuery.GenerateFilterConditionForDate("Timestamp", "le", DateTime.SpecifyKind(Convert.ToDateTime(strFechaRtoFin), DateTimeKind.Utc).AddDays(1).AddSeconds(-1));
                     string filtro2 = TableQuery.CombineFilters(filterFechaMayor.Replace("T03", "T00"), "and", filterFechaMenor.Replace("T03:00:00", "T23:59:59"));
 
                     filterFinal = TableQuery.CombineFilters(filterFinal, "and", filtro2);
@@ -445,7 +465,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFUpload_by_Filtro(IDEmpresa, TipoF, Filtro, EndFiltro, containerName);
+                return Reintentar(() => GetEntitieOfWCFUpload_by_Filtro(IDEmpresa, TipoF, Filtro, EndFiltro, containerName), null);
             }
         }
 
@@ -482,7 +502,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFUpload(IDEmpresa, TpoDoc, Folio, containerName);
+                return Reintentar(() => GetEntitieOfWCFUpload(IDEmpresa, TpoDoc, Folio, containerName), null);
             }
         }
         #endregion
@@ -521,7 +541,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOfWCFUpload_by_IDEmpresa_DocumentoID(IDEmpresa, DocumentoIDInicial, DocumentoIDFinal, containerName);
+                return Reintentar(() => GetEntitiesOfWCFUpload_by_IDEmpresa_DocumentoID(IDEmpresa, DocumentoIDInicial, DocumentoIDFinal, containerName), null);
             }
         }
 
