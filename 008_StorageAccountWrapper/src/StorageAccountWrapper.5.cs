@@ -60,7 +60,7 @@ namespace StorageAccountWrapper
                 // the caller.
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFBoleta_by_IDEmpresa_All(IDEmpresa, containerName);
+                return Reintentar(() => GetEntitieOfWCFBoleta_by_IDEmpresa_All(IDEmpresa, containerName), null);
             }
         }
 
@@ -104,7 +104,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFBoleta_by_IDEmpresa(IDEmpresa, containerName);
+                return Reintentar(() => GetEntitieOfWCFBoleta_by_IDEmpresa(IDEmpresa, containerName), null);
             }
         }
 
@@ -152,11 +152,11 @@ namespace StorageAccountWrapper
                  string dateFilter1 = TableQuery.GenerateFilterConditionForDate("FechaEmision",
                                                                                 QueryComparisons.GreaterThanOrEqual,
                                                                                d1);
-                 // d2 is midnight at the start of fechaFin. A row issued later that same day is
-                 // above this bound and is excluded.
+                 // d2 is midnight at the start of fechaFin, so the bound is the next midnight and
+                 // rows issued at any time on that day are included.
                  string dateFilter2 = TableQuery.GenerateFilterConditionForDate("FechaEmision",
-                                                                               QueryComparisons.LessThanOrEqual,
-                                                                               d2);
+                                                                               QueryComparisons.LessThan,
+                                                                               d2.AddDays(1));
                 string dateFilter = TableQuery.CombineFilters(dateFilter1, TableOperators.And, dateFilter2);
                 string Filter = TableQuery.CombineFilters(
                     ESPartiKey,
@@ -172,10 +172,9 @@ namespace StorageAccountWrapper
                 if (list.Count > 0)
                 {
                     // The point of sale is matched by substring on the stored XML, for example
-                    // "<IDPOS>7</IDPOS>". A row whose XmlOpcional is null throws
-                    // NullReferenceException, which the StorageException handler does not catch.
+                    // "<IDPOS>7</IDPOS>". A row whose XmlOpcional is null does not match.
                     // When nothing matches, the result here is an empty list, not null.
-                    list = list.Where(x => x.XmlOpcional.Contains(String.Format("<IDPOS>{0}</IDPOS>", idPOS))).ToList();
+                    list = list.Where(x => x.XmlOpcional != null && x.XmlOpcional.Contains(String.Format("<IDPOS>{0}</IDPOS>", idPOS))).ToList();
                     return list;
                 }
                 else
@@ -186,7 +185,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFBoleta_by_IDEmpresa(IDEmpresa, fechaIni, fechaFin, idPOS, containerName);
+                return Reintentar(() => GetEntitieOfWCFBoleta_by_IDEmpresa(IDEmpresa, fechaIni, fechaFin, idPOS, containerName), null);
             }
         }
 
@@ -216,17 +215,16 @@ namespace StorageAccountWrapper
                                                                       IDEmpresa
                                                                      );
                 
-                // GenerateFilterConditionForDate writes the bound as a UTC ISO string. If local
-                // midnight converts to 04:00 UTC, it appears as "T04:00:00".
+                // GenerateFilterConditionForDate writes the bound as a UTC ISO string. The date is
+                // marked as UTC, so it appears as "T00:00:00" on any machine.
                 string RowKey1 = TableQuery.GenerateFilterConditionForDate(
                                                                             "FechaEmision",
                                                                              QueryComparisons.GreaterThanOrEqual,
-                                                                             NewDate
+                                                                             DateTime.SpecifyKind(NewDate, DateTimeKind.Utc)
                                                                           );
 
-                // The replace moves the bound from 04:00 UTC to 00:00 UTC, so the query matches
-                // dates stored as midnight UTC. When the machine's offset yields a different hour,
-                // the text does not match and the UTC-converted bound is used unchanged.
+                // The bound is already 00:00 UTC, so the query matches dates stored as midnight
+                // UTC and the replace finds nothing to change.
                 string Filter = TableQuery.CombineFilters(
                                                             partitionKey,
                                                             TableOperators.And,
@@ -247,7 +245,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfBoletaEmitidas_by_IDEmpresa_AllDay(IDEmpresa, containerName);
+                return Reintentar(() => GetEntitieOfBoletaEmitidas_by_IDEmpresa_AllDay(IDEmpresa, containerName), null);
             }
         }
 
@@ -281,7 +279,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfBoletaEmitida_by_IDEmpresa_Cant(IDEmpresa, containerName);
+                return Reintentar(() => GetEntitieOfBoletaEmitida_by_IDEmpresa_Cant(IDEmpresa, containerName), 0);
             }
         }
 
@@ -318,7 +316,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfContribuyentes_by_PartitionKey_And_RowKey(PartitionKey, RowKey, containerName);
+                return Reintentar(() => GetEntitieOfContribuyentes_by_PartitionKey_And_RowKey(PartitionKey, RowKey, containerName), null);
             }
         }
 
@@ -351,7 +349,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOfFiltroWorker_by_PartitionKey_And_NombreWorker(PartitionKey, NombreWorker, containerName);
+                return Reintentar(() => GetEntitiesOfFiltroWorker_by_PartitionKey_And_NombreWorker(PartitionKey, NombreWorker, containerName), null);
             }
         }
 
@@ -390,10 +388,11 @@ namespace StorageAccountWrapper
                     string fechaFormIni = Convert.ToDateTime(Filtro, culture).ToString("yyyy-MM-dd");
                     string fechaFormFin = Convert.ToDateTime(EndFiltro, culture).ToString("yyyy-MM-dd");
 
-                    string datetFilter1 = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.GreaterThanOrEqual, Convert.ToDateTime(fechaFormIni));
-                    string datetFilter2 = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.LessThanOrEqual, Convert.ToDateTime(fechaFormFin));
-                    // Both bounds get the same 04:00-to-00:00 UTC rewrite as the daily query. The
-                    // end bound therefore remains midnight at the start of the last day.
+                    string datetFilter1 = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.GreaterThanOrEqual, DateTime.SpecifyKind(Convert.ToDateTime(fechaFormIni), DateTimeKind.Utc));
+                    string datetFilter2 = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.LessThanOrEqual, DateTime.SpecifyKind(Convert.ToDateTime(fechaFormFin).AddDays(1).AddSeconds(-1), DateTimeKind.Utc));
+                    // As in the daily query, both dates are marked as UTC, so the bounds are 00:00
+                    // UTC of the first day and 23:59:59 UTC of the last on any machine, and the
+                    // replaces match nothing.
                     string dateFilter = TableQuery.CombineFilters(datetFilter1.Replace("T04","T00"), TableOperators.And, datetFilter2.Replace("T04", "T00"));
 
                     Filter = TableQuery.CombineFilters(partitionKey, TableOperators.And, dateFilter);
@@ -413,7 +412,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfBoletaEmitida_by_Filtro(IDEmpresa, TipoF, Filtro, EndFiltro, containerName);
+                return Reintentar(() => GetEntitieOfBoletaEmitida_by_Filtro(IDEmpresa, TipoF, Filtro, EndFiltro, containerName), null);
             }
         }
 
@@ -441,14 +440,14 @@ namespace StorageAccountWrapper
                 
                 string datetFilter1 = TableQuery.GenerateFilterConditionForDate("FechaEmision", 
                                                                                 QueryComparisons.GreaterThanOrEqual, 
-                                                                                Convert.ToDateTime(fechaFormIni));
+                                                                                DateTime.SpecifyKind(Convert.ToDateTime(fechaFormIni), DateTimeKind.Utc));
 
                 string datetFilter2 = TableQuery.GenerateFilterConditionForDate("FechaEmision",
                                                                                 QueryComparisons.LessThanOrEqual,
-                                                                                Convert.ToDateTime(fechaFormFin));
+                                                                                DateTime.SpecifyKind(Convert.ToDateTime(fechaFormFin).AddDays(1).AddSeconds(-1), DateTimeKind.Utc));
 
-                // The same hour rewrite as in GetEntitieOfBoletaEmitida_by_Filtro is applied, so
-                // stored midnight-UTC dates fall on the bounds.
+                // The bounds are marked as UTC as in GetEntitieOfBoletaEmitida_by_Filtro, so the
+                // whole last day is included and the replaces match nothing.
                 string dateFilter = TableQuery.CombineFilters(datetFilter1.Replace("T04", "T00"), 
                                                               TableOperators.And,
                                                               datetFilter2.Replace("T04", "T00"));
@@ -470,7 +469,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfBoletaEmitida_by_Fecha(IDEmpresa, fechaIni, fechaFin, containerName);
+                return Reintentar(() => GetEntitieOfBoletaEmitida_by_Fecha(IDEmpresa, fechaIni, fechaFin, containerName), null);
             }
         }
 
@@ -506,7 +505,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfBoletaEmitida_by_PartitionKey_RowKey(PartitionKey, RowKey, containerName);
+                return Reintentar(() => GetEntitieOfBoletaEmitida_by_PartitionKey_RowKey(PartitionKey, RowKey, containerName), null);
             }
         }
             
@@ -540,13 +539,12 @@ namespace StorageAccountWrapper
                     string fechaFormIni = Convert.ToDateTime(Filtro, culture).ToString("yyyy-MM-dd");
                     string fechaFormFin = Convert.ToDateTime(EndFiltro, culture).ToString("yyyy-MM-dd");
 
-                    string datetFilter1 = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.GreaterThanOrEqual, Convert.ToDateTime(fechaFormIni));
-                    string datetFilter2 = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.LessThanOrEqual, Convert.ToDateTime(fechaFormFin));
-                    // Here the start bound's 03 UTC hour becomes 00, and the end bound's
-                    // "T03:00:00" becomes "T23:59:59", so the whole last day is included. For
-                    // example, an end of 2022-11-18 03:00 UTC becomes 2022-11-18 23:59:59 UTC. If
-                    // the conversion yields another hour, the replace matches nothing and the
-                    // bound keeps its converted time.
+                    string datetFilter1 = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.GreaterThanOrEqual, DateTime.SpecifyKind(Convert.ToDateTime(fechaFormIni), DateTimeKind.Utc));
+                    string datetFilter2 = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.LessThanOrEqual, DateTime.SpecifyKind(Convert.ToDateTime(fechaFormFin).AddDays(1).AddSeconds(-1), DateTimeKind.Utc));
+                    // Both dates are marked as UTC, so the start bound is 00:00 UTC and the end
+                    // bound is 23:59:59 UTC of the last day on any machine, and the whole last day
+                    // is included. For example, an end of 2022-11-18 becomes 2022-11-18 23:59:59
+                    // UTC. The replaces then match nothing.
                     string dateFilter = TableQuery.CombineFilters(datetFilter1.Replace("T03", "T00"), TableOperators.And, datetFilter2.Replace("T03:00:00", "T23:59:59"));
                     Filter = TableQuery.CombineFilters(Filter, TableOperators.And, dateFilter);
                 }
@@ -567,7 +565,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFBoleta_by_Filtro(IDEmpresa, TipoF, Filtro, EndFiltro, containerName);
+                return Reintentar(() => GetEntitieOfWCFBoleta_by_Filtro(IDEmpresa, TipoF, Filtro, EndFiltro, containerName), null);
             }
         }
     }
