@@ -57,9 +57,9 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                // Retries on the other storage account with the same arguments. There is no retry
-                // limit, so this recursion continues for as long as every account keeps failing.
-                return GetEntitiesOfWCFBoleta_by_FechaEmision(IDEmpresa, FechaEmision, containerName);
+                // Retries on the other storage account with the same arguments, up to _maxIntentos
+                // attempts in all, after which null is returned.
+                return Reintentar(() => GetEntitiesOfWCFBoleta_by_FechaEmision(IDEmpresa, FechaEmision, containerName), null);
             }
         }
 
@@ -136,7 +136,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOfWCFBoleta_by_FechaEmision_CAF(IDEmpresa, FechaEmision, blobNameCAF, containerName);
+                return Reintentar(() => GetEntitiesOfWCFBoleta_by_FechaEmision_CAF(IDEmpresa, FechaEmision, blobNameCAF, containerName), null);
             }
         }
 
@@ -174,7 +174,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOfWCFCAD_by_IDEmpresa(IDEmpresa, TpoDoc, containerName);
+                return Reintentar(() => GetEntitiesOfWCFCAD_by_IDEmpresa(IDEmpresa, TpoDoc, containerName), null);
             }
         }
 
@@ -234,8 +234,8 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                // Calls a different lookup on retry. Its result replaces this method's result.
-                return GetEntitieOfWCFBoleta_by_IDEmpresa(IDEmpresa, containerName);
+                // Retries the same lookup on the other storage account.
+                return Reintentar(() => GetEntitiesOfWCFBoleta_by_FechaEmision(IDEmpresa, TipoF, Filtro, EndFiltro, containerName), null);
             }
         }
 
@@ -275,7 +275,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOfWCFCierreVentas_by_PartitionKey_PartialRowKey(PartitionKey, PartialRowKey, containerName);
+                return Reintentar(() => GetEntitiesOfWCFCierreVentas_by_PartitionKey_PartialRowKey(PartitionKey, PartialRowKey, containerName), null);
             }
         }
 
@@ -303,7 +303,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOfWCFCierreVentas_by_IDEmpresa_FechaCierre(IDEmpresa, FechaCierre, containerName);
+                return Reintentar(() => GetEntitiesOfWCFCierreVentas_by_IDEmpresa_FechaCierre(IDEmpresa, FechaCierre, containerName), null);
             }
         }
 
@@ -332,7 +332,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOfWCFCierreVentas_by_Procesado(Procesado, containerName);
+                return Reintentar(() => GetEntitiesOfWCFCierreVentas_by_Procesado(Procesado, containerName), null);
             }
         }
         #endregion
@@ -366,7 +366,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFBoleta_by_DocumentoID(DocumentoID, containerName);
+                return Reintentar(() => GetEntitieOfWCFBoleta_by_DocumentoID(DocumentoID, containerName), null);
             }
         }
 
@@ -395,7 +395,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWREstadoUp_by_RowKey(rowKey, containerName);
+                return Reintentar(() => GetEntitieOfWREstadoUp_by_RowKey(rowKey, containerName), null);
             }
         }
 
@@ -464,7 +464,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOfWREstadoUp_by_RutEmisor_TipoDocto(RutEmisor, TipoDocto,  containerName);
+                return Reintentar(() => GetEntitiesOfWREstadoUp_by_RutEmisor_TipoDocto(RutEmisor, TipoDocto,  containerName), null);
             }
         }
 
@@ -497,7 +497,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOFDTEEmitidos_by_IDEmpresa(RutEmpresa, containerName);
+                return Reintentar(() => GetEntitiesOFDTEEmitidos_by_IDEmpresa(RutEmpresa, containerName), null);
             }
         }
         #endregion
