@@ -48,11 +48,11 @@ namespace StorageAccountWrapper
             {
                 Console.WriteLine(ex.Message);
                 // The account is switched before it is reloaded. The recursive call then runs
-                // against the new account with the same arguments, and this retry has no attempt
-                // limit.
+                // against the new account with the same arguments, up to _maxIntentos attempts
+                // in all, after which null is returned.
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOFDTEEmitidos_by_TipoDTE(RutEmpresa, TipoDTE, containerName);
+                return Reintentar(() => GetEntitiesOFDTEEmitidos_by_TipoDTE(RutEmpresa, TipoDTE, containerName), null);
             }
         }
 
@@ -91,7 +91,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOFDTEEmitidos_by_Fechas(RutEmpresa, FechaInicio, FechaTermino, containerName);
+                return Reintentar(() => GetEntitiesOFDTEEmitidos_by_Fechas(RutEmpresa, FechaInicio, FechaTermino, containerName), null);
             }
         }
 
@@ -123,7 +123,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOFDTEEmitidos_by_Folio(RutEmpresa, Folio, containerName);
+                return Reintentar(() => GetEntitiesOFDTEEmitidos_by_Folio(RutEmpresa, Folio, containerName), null);
             }
         }
 
@@ -155,7 +155,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitiesOFDTEEmitidos_by_Receptor(RutEmpresa, IDReceptor, containerName);
+                return Reintentar(() => GetEntitiesOFDTEEmitidos_by_Receptor(RutEmpresa, IDReceptor, containerName), null);
             }
         }
 
@@ -190,10 +190,9 @@ namespace StorageAccountWrapper
             }
             catch (StorageException ex)
             {
-                // Only this method and the other two taking an attempt count stop after
-                // _maxIntentos tries and return null. The retries in the other methods have no
-                // bound, so a storage failure that persists across every account recurses until
-                // the stack runs out.
+                // This method and the other two taking an attempt count stop after
+                // _maxIntentos tries and return null. The other methods track their retry depth
+                // per thread and stop after the same number of tries.
                 if (intentos < _maxIntentos)
                 {
                     Console.WriteLine(ex.Message);
@@ -278,9 +277,9 @@ namespace StorageAccountWrapper
                 Console.WriteLine(se.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                // Like the other retries here this has no attempt limit. It also drops the
-                // caller's containerName in favour of the cached container.
-                return GetEntitieWCFMailEmision_by_IdEmpresa(id_Empresa, null);
+                // Like the other retries here this is limited to _maxIntentos attempts. It also
+                // drops the caller's containerName in favour of the cached container.
+                return Reintentar(() => GetEntitieWCFMailEmision_by_IdEmpresa(id_Empresa, null), null);
             }
         }
 
@@ -350,7 +349,7 @@ namespace StorageAccountWrapper
                 GetStorageAccount();
                 // The folio parameter is only passed along here; it never takes part in the
                 // filter.
-                return GetEntitieWCFRespuestaDTEs(IDEmpresa, IDEmisor, fechadesde, fechahasta, montodesde, montohasta, folio, containerName);
+                return Reintentar(() => GetEntitieWCFRespuestaDTEs(IDEmpresa, IDEmisor, fechadesde, fechahasta, montodesde, montohasta, folio, containerName), null);
             }
         }
 
@@ -394,7 +393,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(se.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieWCFRespuestaDTEs_by_RowKey(IDEmpresa, RowKey, containerName);
+                return Reintentar(() => GetEntitieWCFRespuestaDTEs_by_RowKey(IDEmpresa, RowKey, containerName), null);
             }
         }
 
@@ -464,7 +463,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(se.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieWCFRespuestaDTE_by_Rowkey(RowKey, DocumentID, IDEmpresa, containerName);
+                return Reintentar(() => GetEntitieWCFRespuestaDTE_by_Rowkey(RowKey, DocumentID, IDEmpresa, containerName), null);
             }
         }
 
@@ -497,7 +496,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(se.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieWCFRespuestaDTE_by_DocumentID(DocumentID, IDEmpresa, containerName);
+                return Reintentar(() => GetEntitieWCFRespuestaDTE_by_DocumentID(DocumentID, IDEmpresa, containerName), null);
             }
         }
 
@@ -536,7 +535,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(se.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieWCFRespuestaDTEs_by_TipoTx(TipoTx, containerName);
+                return Reintentar(() => GetEntitieWCFRespuestaDTEs_by_TipoTx(TipoTx, containerName), null);
             }
         }
 
@@ -578,7 +577,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(se.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieWCFRespuestaDTEs_by_IDEmpresa_All(IDEmpresa, TipoTx, TipoTx2, containerName);
+                return Reintentar(() => GetEntitieWCFRespuestaDTEs_by_IDEmpresa_All(IDEmpresa, TipoTx, TipoTx2, containerName), null);
             }
         }
     }
