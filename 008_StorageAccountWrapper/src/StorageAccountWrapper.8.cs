@@ -35,8 +35,8 @@ namespace StorageAccountWrapper
                 fechaInicio = fechaInicio.AddDays(-14);
 
                 // The start keeps its time of day while the end is cut to midnight of today, so
-                // rows dated later today fall outside the window; both strings are parsed back
-                // with the current culture, so the day/month order of FechaF depends on it.
+                // rows dated later today fall outside the window; the filter takes both bounds as
+                // DateTime values rather than parsing the strings back.
                 var FechaI = fechaInicio.ToString();
                 var FechaF = DateTime.Now.ToString("dd/MM/yyyy");
 
@@ -50,8 +50,8 @@ namespace StorageAccountWrapper
                 string tipos = TableQuery.CombineFilters(tipotx, TableOperators.Or, tipotxF);
                 string idempresa = TableQuery.CombineFilters(idEmp, TableOperators.And, tipos);
 
-                string fecha = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.GreaterThanOrEqual, Convert.ToDateTime(FechaI));
-                string fecha2 = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.LessThanOrEqual, Convert.ToDateTime(FechaF));
+                string fecha = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.GreaterThanOrEqual, fechaInicio);
+                string fecha2 = TableQuery.GenerateFilterConditionForDate("FechaEmision", QueryComparisons.LessThanOrEqual, DateTime.Now.Date);
 
                 string date = TableQuery.CombineFilters(fecha, TableOperators.And, fecha2);
                 idempresa = TableQuery.CombineFilters(idempresa, TableOperators.And, date);
@@ -116,11 +116,9 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                // On a storage error this retries through the capped method, so it gets at most
-                // _maxIntentos - 1 further attempts after switching account; its filter differs,
-                // as that method adds a date window and drops the EstadoProcesoDTE = false
-                // condition.
-                return GetEntitieWCFRespuestaDTEs_by_IDEmpresa(IDEmpresa, TipoTx, TipoTx2, containerName, intentos: 1);
+                // On a storage error this retries the same query, so it gets at most
+                // _maxIntentos - 1 further attempts after switching account, then returns null.
+                return Reintentar(() => GetEntitieWCFRespuestaDTE_Pendientes_by_IDEmpresa(IDEmpresa, TipoTx, TipoTx2, containerName), null);
             }
         }
 
@@ -156,9 +154,8 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                // The retry has no attempt limit, so an error that persists on every account
-                // recurses until the stack is exhausted.
-                return GetEntitieWCFRespuestaDTEs_by_DTEmitidos(IDEmpresa, FechaEmision, MontoTotal, containerName);
+                // The retry is capped at _maxIntentos attempts, after which null is returned.
+                return Reintentar(() => GetEntitieWCFRespuestaDTEs_by_DTEmitidos(IDEmpresa, FechaEmision, MontoTotal, containerName), null);
             }
         }
 
@@ -265,9 +262,8 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                // The retry has no attempt limit, so an error that persists on every account
-                // recurses until the stack is exhausted.
-                return GetEntitieWCFRespuestaDTEs_by_Dato(IDEmpresa, TipoTx, TipoDato, Filtro, EndFiltro, containerName);
+                // The retry is capped at _maxIntentos attempts, after which null is returned.
+                return Reintentar(() => GetEntitieWCFRespuestaDTEs_by_Dato(IDEmpresa, TipoTx, TipoDato, Filtro, EndFiltro, containerName), null);
             }
 
             return null;
@@ -310,9 +306,8 @@ namespace StorageAccountWrapper
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                // The retry has no attempt limit, so an error that persists on every account
-                // recurses until the stack is exhausted.
-                return GetEntitiesOfInfoCorreo(rowKey, containerName);
+                // The retry is capped at _maxIntentos attempts, after which null is returned.
+                return Reintentar(() => GetEntitiesOfInfoCorreo(rowKey, containerName), null);
             }
         }
 
