@@ -129,7 +129,7 @@ namespace StorageAccountWrapper
 
                 BlobContainer.ServiceClient.DefaultRequestOptions = blobRequestOptions;
 
-                BlobContainer.CreateIfNotExistsAsync();
+                BlobContainer.CreateIfNotExists();
 
                 BlobContainer.SetPermissions(
                     new BlobContainerPermissions
@@ -216,7 +216,7 @@ namespace StorageAccountWrapper
 
                 TableContainer.ServiceClient.DefaultRequestOptions = tableRequestOptions;
 
-                TableContainer.CreateIfNotExistsAsync();
+                TableContainer.CreateIfNotExists();
             }
             catch (StorageException sEx)
             {
@@ -512,7 +512,12 @@ namespace StorageAccountWrapper
         /// </summary>
         /// <param name="blob">CloudBlockBlob</param>
         /// <returns>Retorna el blob serializado como object</returns>
-        public async Task<object> DownloadBlob(CloudBlockBlob blob)
+        public Task<object> DownloadBlob(CloudBlockBlob blob)
+        {
+            return DownloadBlob(blob, 1);
+        }
+
+        private async Task<object> DownloadBlob(CloudBlockBlob blob, int intentos)
         {
             try
             {
@@ -530,9 +535,10 @@ namespace StorageAccountWrapper
             catch (StorageException sEx)
             {
                 Console.WriteLine(sEx.Message);
+                if (intentos >= _maxIntentos) throw;
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return DownloadBlob(blob).Result;
+                return await DownloadBlob(blob, intentos + 1);
             }
             catch (Exception) //BinaryFormatter no funciona
             {
@@ -551,6 +557,11 @@ namespace StorageAccountWrapper
         }
 
         public string DownloadBlobString(CloudBlockBlob blob, Encoding encoding = null, bool XmlfileType = false)
+        {
+            return DownloadBlobString(blob, encoding, XmlfileType, 1);
+        }
+
+        private string DownloadBlobString(CloudBlockBlob blob, Encoding encoding, bool XmlfileType, int intentos)
         {
             try
             {
@@ -608,9 +619,10 @@ namespace StorageAccountWrapper
             catch (StorageException sEx)
             {
                 Console.WriteLine(sEx.Message);
+                if (intentos >= _maxIntentos) throw;
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return DownloadBlobString(blob, encoding, XmlfileType);
+                return DownloadBlobString(blob, encoding, XmlfileType, intentos + 1);
             }
         }
 
@@ -619,7 +631,12 @@ namespace StorageAccountWrapper
         /// </summary>
         /// <param name="blob">Entidad CloudBlockBlob</param>
         /// <returns>Retorna el blob como byte[]</returns>
-        public async Task<byte[]> DownloadBlobToByteArray(CloudBlockBlob blob)
+        public Task<byte[]> DownloadBlobToByteArray(CloudBlockBlob blob)
+        {
+            return DownloadBlobToByteArray(blob, 1);
+        }
+
+        private async Task<byte[]> DownloadBlobToByteArray(CloudBlockBlob blob, int intentos)
         {
             try
             {
@@ -636,9 +653,10 @@ namespace StorageAccountWrapper
             catch (StorageException sEx)
             {
                 Console.WriteLine(sEx.Message);
+                if (intentos >= _maxIntentos) throw;
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return DownloadBlobToByteArray(blob).Result;
+                return await DownloadBlobToByteArray(blob, intentos + 1);
             }
         }
 
@@ -683,6 +701,11 @@ namespace StorageAccountWrapper
         /// <param name="message">Mensaje que se enviara en la cola</param>
         public async void UploadQueue(string message, string containerName = null)
         {
+            await UploadQueue(message, containerName, 1);
+        }
+
+        private async Task UploadQueue(string message, string containerName, int intentos)
+        {
             try
             {
                 if (containerName == null && QueueContainer != null) containerName = QueueContainer.Name; else GetQueueContainer(containerName);
@@ -696,7 +719,7 @@ namespace StorageAccountWrapper
                 {
                     Console.WriteLine(sEx.Message);
                     sEx.WriteToEventLog();
-                    UploadQueue(message, containerName);
+                    if (intentos < _maxIntentos) await UploadQueue(message, containerName, intentos + 1);
                 }
                 catch (Exception ex)
                 {
@@ -777,7 +800,12 @@ namespace StorageAccountWrapper
         /// <summary>
         /// Obtiene la cantidad de item's de la cola.
         /// </summary>
-        public async Task<int> GetQueueLength(string containerName = null)
+        public Task<int> GetQueueLength(string containerName = null)
+        {
+            return GetQueueLength(containerName, 1);
+        }
+
+        private async Task<int> GetQueueLength(string containerName, int intentos)
         {
             if (containerName == null && QueueContainer != null) containerName = QueueContainer.Name; else GetQueueContainer(containerName);
 
@@ -800,9 +828,10 @@ namespace StorageAccountWrapper
             catch (StorageException sEx)
             {
                 Console.WriteLine(sEx.Message);
+                if (intentos >= _maxIntentos) throw;
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetQueueLength(containerName).Result;
+                return await GetQueueLength(containerName, intentos + 1);
             }
 
         }
@@ -872,7 +901,7 @@ namespace StorageAccountWrapper
             }
             catch (StorageException sEx)
             {
-                if (sEx?.RequestInformation.ExtendedErrorInformation.ErrorMessage != null)
+                if (sEx?.RequestInformation?.ExtendedErrorInformation?.ErrorMessage != null)
                 {
                     if (sEx.RequestInformation.ExtendedErrorInformation.ErrorCode == "EntityAlreadyExists")
                     {
