@@ -99,7 +99,7 @@ namespace StorageAccountWrapper
                     ServerTimeout = TimeSpan.FromMinutes(10)
                 };
                 BlobContainer.ServiceClient.DefaultRequestOptions = defaultRequestOptions;
-                await BlobContainer.CreateIfNotExistsAsync();
+                BlobContainer.CreateIfNotExists();
             }
             catch (StorageException ex)
             {
@@ -107,7 +107,15 @@ namespace StorageAccountWrapper
                 ex.WriteToEventLog();
                 ChangeStorageAccount();
                 GetStorageAccount();
-                this.GetBlobContainer(containerName);
+                try
+                {
+                    BlobContainer = BlobClient.GetContainerReference(containerName);
+                    BlobContainer.CreateIfNotExists();
+                }
+                catch (Exception ex3)
+                {
+                    ex3.WriteToEventLog();
+                }
             }
             catch (Exception ex2)
             {
@@ -231,7 +239,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetBlob(blobName, containerName).Result;
+                return null;
             }
 
         }
@@ -289,7 +297,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return DownloadBlob(blob).Result;
+                return null;
             }
         }
         public async System.Threading.Tasks.Task<byte[]> DownloadBlobToByteArray(CloudBlockBlob blob)
@@ -308,7 +316,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return DownloadBlobToByteArray(blob).Result;
+                return null;
             }
         }
         public async void DeleteBlob(string blobName, string containerName)
@@ -369,7 +377,7 @@ namespace StorageAccountWrapper
                 {
                     Console.WriteLine(ex.Message);
                     ex.WriteToEventLog();
-                    this.UploadQueue(message, containerName);
+                    this.QueueContainer.AddMessage(new CloudQueueMessage(message));
                 }
                 catch (Exception ex2)
                 {
@@ -506,7 +514,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetQueueLength(containerName).Result;
+                return 0;
             }
 
 
@@ -566,6 +574,11 @@ namespace StorageAccountWrapper
                 foreach (TableEntity ent in table.ExecuteQuery(rangeQuery))
                 {
                     tb.Add(TableOperation.Delete(ent));
+                    if (tb.Count == 100)
+                    {
+                        await table.ExecuteBatchAsync(tb);
+                        tb = new TableBatchOperation();
+                    }
                 }
                 if (tb.Count > 0)
                 {
@@ -656,7 +669,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFUpload_by_RowKey(RowKey, containerName);
+                return null;
             }
         }
         public Table_WRDocumento GetEntitieOfWRDocumento_by_TrackID(string trackID, string containerName = null)
@@ -695,7 +708,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWRDocumento_by_TrackID(trackID, containerName);
+                return null;
             }
         }
         public Table_WRDocumento GetEntitieOfWRDocumento_by_RowKey(string rowKey, string containerName = null)
@@ -734,7 +747,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWRDocumento_by_RowKey(rowKey, containerName);
+                return null;
             }
         }
         public Table_WCFCertModel GetEntitieOfWCFCert_by_RowKey(string rowKey, string containerName = null)
@@ -773,7 +786,7 @@ namespace StorageAccountWrapper
                 Console.WriteLine(ex.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                return GetEntitieOfWCFCert_by_RowKey(rowKey, containerName);
+                return null;
             }
         }
         public List<Table_WREstadoUp> GetRowsByTipoDocto(string TipoDocto, string Estado, string RutEmisor, string containerName)
