@@ -12,7 +12,7 @@ using TalsaTo.SII.Model.DTE;
 using TalsaTo.Tools;
 using Xunit;
 
-// The 003 controllers against the Cosmos DB stand-in stubs/CosmosDB (started by .ci/services/cosmos.sh
+// The TalsaTo.DocumentDB controllers against the Cosmos DB stand-in stubs/CosmosDB (started by .ci/services/cosmos.sh
 // on 127.0.0.1:8081, the address tests/App.config gives each controller).
 public class DocumentDBTests
 {

@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The mail service (007): its mails land as .eml files in the Exchange stand-in's mail-drop folder and
+    /// The mail service (TalsaTo.Mail): its mails land as .eml files in the Exchange stand-in's mail-drop folder and
     /// its WCFMailEmision rows in Azurite (started by .ci/services/azurite.sh).
     /// </summary>
     public class MailTests

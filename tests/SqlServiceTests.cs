@@ -5,7 +5,7 @@ using System.Web.Services.Protocols;
 using TalsaTo.Tools.Brinelin.ws.SQL;
 using Xunit;
 
-// The SQL web-service client (005 Brinelin/ws/SQL) against the stand-in stubs/SqlService
+// The SQL web-service client (TalsaTo.Tools' Brinelin/ws/SQL) against the stand-in stubs/SqlService
 // (started by .ci/services/sql.sh on the URL of the TalsaTo_Tools_Brinelin_ws_SQL_SQL setting).
 public class SqlServiceTests
 {

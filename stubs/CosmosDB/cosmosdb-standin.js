@@ -1,5 +1,5 @@
 // Stand-in for the Azure Cosmos DB (DocumentDB SQL API) gateway, for local runs and tests of
-// 003_TalsaToDocumentDB. Node.js, standard library only, data kept in memory.
+// TalsaTo.DocumentDB. Node.js, standard library only, data kept in memory.
 // It serves what the Microsoft.Azure.DocumentDB.Core client sends for the controllers' calls:
 // the account read, databases and collections (create, read, list, query), partition key ranges,
 // documents (create, read, replace, delete), the gateway query plan and SQL queries with

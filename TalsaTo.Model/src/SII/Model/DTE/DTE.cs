@@ -1,4 +1,4 @@
-// SII schema DTE_v10 (with SiiTypes_v10), generated once with Mono xsd from ../shared/sii-xsd/DTE_v10.xsd; enums are 006's.
+// SII schema DTE_v10 (with SiiTypes_v10), generated once with Mono xsd from ../shared/sii-xsd/DTE_v10.xsd; enums are lanmeVex.Models'.
 using System;
 using System.Xml.Serialization;
 

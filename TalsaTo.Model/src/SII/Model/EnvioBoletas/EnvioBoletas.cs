@@ -1,4 +1,4 @@
-// SII schema EnvioBOLETA_v11, generated once with Mono xsd from ../shared/sii-xsd/EnvioBOLETA_v11.xsd; enums are 006's.
+// SII schema EnvioBOLETA_v11, generated once with Mono xsd from ../shared/sii-xsd/EnvioBOLETA_v11.xsd; enums are lanmeVex.Models'.
 using System;
 using System.Xml.Serialization;
 
