@@ -35,10 +35,7 @@ namespace StorageAccountWrapper
                 fechaInicio = fechaInicio.AddDays(-14);
 
                 // The start keeps its time of day while the end is cut to midnight of today, so
-                // rows dated later today fall outside the window; the filter takes both bounds as
-                // DateTime values rather than parsing the strings back.
-                var FechaI = fechaInicio.ToString();
-                var FechaF = DateTime.Now.ToString("dd/MM/yyyy");
+                // rows dated later today fall outside the window.
 
                 string idEmp = TableQuery.GenerateFilterCondition("IDEmpresa", QueryComparisons.Equal, IDEmpresa);
                 string tipotx = TableQuery.GenerateFilterCondition("TipoTx", QueryComparisons.Equal, TipoTx);
