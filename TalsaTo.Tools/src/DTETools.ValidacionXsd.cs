@@ -22,12 +22,13 @@ namespace TalsaTo.Tools
             // A null namespace makes XmlSchemaSet.Add take the namespace from each schema file's
             // own targetNamespace attribute.
             string cTargetNamespace = null;
-            string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            // Path.Combine with a single argument returns it unchanged, so b is just the directory
-            // holding the executing assembly. The xsd folder must sit beside that assembly.
-            string b = Path.Combine(Path.GetDirectoryName(a));
-            string schemaFileName = Path.Combine(b, @"xsd\EnvioRecibos_v10.xsd");
-            string schemaFileName_recibos = Path.Combine(b, @"xsd\Recibos_v10.xsd");
+            string rutaEnsamblado = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            // Path.Combine with a single argument returns it unchanged, so carpetaEnsamblado is just
+            // the directory holding the executing assembly. The xsd folder must sit beside that
+            // assembly.
+            string carpetaEnsamblado = Path.Combine(Path.GetDirectoryName(rutaEnsamblado));
+            string schemaFileName = Path.Combine(carpetaEnsamblado, @"xsd\EnvioRecibos_v10.xsd");
+            string schemaFileName_recibos = Path.Combine(carpetaEnsamblado, @"xsd\Recibos_v10.xsd");
       
             bool isValid = true;
             string cResult = "";
@@ -144,10 +145,10 @@ namespace TalsaTo.Tools
             // Given explicitly, this namespace must equal the targetNamespace of each schema added
             // under it, or Add throws. Such an exception is recorded as an error by the catch below.
             string cTargetNamespace = @"http://www.sii.cl/SiiDte";
-            string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            string schemaFileName = Path.Combine(Path.GetDirectoryName(a), @"xsd\AEC_v10.xsd");
-            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(a), @"xsd\xmldsignature_v10.xsd");
-            string schemaFileName2 = Path.Combine(Path.GetDirectoryName(a), @"xsd\Recibos_v10.xsd");
+            string rutaEnsamblado = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string schemaFileName = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\AEC_v10.xsd");
+            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\xmldsignature_v10.xsd");
+            string schemaFileName2 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\Recibos_v10.xsd");
 
             bool isValid = true;
             string cResult = "";
@@ -252,9 +253,9 @@ namespace TalsaTo.Tools
         public static bool IsValidBoleta(string xmlFilePath, bool isPathFile, out string OutString)
         {
             string cTargetNamespace = @"http://www.sii.cl/SiiDte";
-            string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            string schemaFileName = Path.Combine(Path.GetDirectoryName(a), @"xsd\EnvioBOLETA_v11.xsd");
-            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(a), @"xsd\xmldsignature_v10.xsd");
+            string rutaEnsamblado = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string schemaFileName = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\EnvioBOLETA_v11.xsd");
+            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\xmldsignature_v10.xsd");
 
             bool isValid = true;
             string cResult = "";
@@ -355,9 +356,9 @@ namespace TalsaTo.Tools
         public static bool IsValidBoletaDoc(string xmlFilePath, bool isPathFile, out string OutString)
         {
             string cTargetNamespace = @"http://www.sii.cl/SiiDte";
-            string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            string schemaFileName = Path.Combine(Path.GetDirectoryName(a), @"xsd\EnvioBOLETA_v11.xsd");
-            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(a), @"xsd\xmldsignature_v10.xsd");
+            string rutaEnsamblado = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string schemaFileName = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\EnvioBOLETA_v11.xsd");
+            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\xmldsignature_v10.xsd");
 
             bool isValid = true;
             string cResult = "";
@@ -456,8 +457,8 @@ namespace TalsaTo.Tools
         public static bool IsValidCAF(string xmlFilePath, bool isPathFile, out string OutString)
         {
             string cTargetNamespace = null;
-            string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            string schemaFileName = Path.Combine(Path.GetDirectoryName(a), @"xsd\EnvioBOLETA_v11.xsd");
+            string rutaEnsamblado = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string schemaFileName = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\EnvioBOLETA_v11.xsd");
          
 
             bool isValid = true;
@@ -557,10 +558,10 @@ namespace TalsaTo.Tools
         public static bool IsValidEnvioBoleta(string xmlFilePath, bool isPathFile, out string OutString)
         {
             string cTargetNamespace = null;
-            string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            string b = Path.Combine(Path.GetDirectoryName(a));
-            string schemaFileName = Path.Combine(b, @"xsd\EnvioBOLETA_v11.xsd");
-            string schemaFileName_sig = Path.Combine(b, @"xsd\xmldsignature_v10.xsd");
+            string rutaEnsamblado = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string carpetaEnsamblado = Path.Combine(Path.GetDirectoryName(rutaEnsamblado));
+            string schemaFileName = Path.Combine(carpetaEnsamblado, @"xsd\EnvioBOLETA_v11.xsd");
+            string schemaFileName_sig = Path.Combine(carpetaEnsamblado, @"xsd\xmldsignature_v10.xsd");
 
             bool isValid = true;
             string cResult = "";
@@ -663,11 +664,11 @@ namespace TalsaTo.Tools
         public static bool IsValidConsumoFolios(string xmlFilePath, bool isPathFile, out string OutString)
         {
             string cTargetNamespace = null;
-            string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            string schemaFileName = Path.Combine(Path.GetDirectoryName(a), @"xsd\ConsumoFolio_v10.xsd");
+            string rutaEnsamblado = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string schemaFileName = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\ConsumoFolio_v10.xsd");
 
-            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(a), @"xsd\SiiTypes_v10.xsd");
-            string schemaFileName2 = Path.Combine(Path.GetDirectoryName(a), @"xsd\xmldsignature_v10.xsd");
+            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\SiiTypes_v10.xsd");
+            string schemaFileName2 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\xmldsignature_v10.xsd");
 
             bool isValid = true;
             string cResult = "";
@@ -769,8 +770,8 @@ namespace TalsaTo.Tools
         public static bool IsValidLibroBoletas(string xmlFilePath, bool isPathFile, out string OutString)
         {
             string cTargetNamespace = null;
-            string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            string schemaFileName = Path.Combine(Path.GetDirectoryName(a), @"xsd\LibroBOLETA_v10.xsd");
+            string rutaEnsamblado = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string schemaFileName = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\LibroBOLETA_v10.xsd");
 
             bool isValid = true;
             string cResult = "";
@@ -869,11 +870,11 @@ namespace TalsaTo.Tools
         public static bool IsValidDTE(string xmlFilePath, out string OutString)
         {
             string cTargetNamespace = @"http://www.sii.cl/SiiDte";
-            string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            string schemaFileName = Path.Combine(Path.GetDirectoryName(a), @"xsd\DTE_v10.xsd");
+            string rutaEnsamblado = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string schemaFileName = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\DTE_v10.xsd");
        
-            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(a), @"xsd\SiiTypes_v10.xsd");
-            string schemaFileName2 = Path.Combine(Path.GetDirectoryName(a), @"xsd\xmldsignature_v10.xsd");
+            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\SiiTypes_v10.xsd");
+            string schemaFileName2 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\xmldsignature_v10.xsd");
 
             bool isValid = true;
             string cResult = "";
@@ -988,13 +989,13 @@ namespace TalsaTo.Tools
         public static bool IsValidEnvioDTE(string xmlFilePath, bool isPathFile, out string OutString)
         {
             string cTargetNamespace = null;
-            string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            string schemaFileName = Path.Combine(Path.GetDirectoryName(a), @"xsd\EnvioDTE_v10.xsd");
+            string rutaEnsamblado = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string schemaFileName = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\EnvioDTE_v10.xsd");
    
-            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(a), @"xsd\SiiDocumentoTypes_v10.xsd");
+            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\SiiDocumentoTypes_v10.xsd");
 
 
-            string schemaFileName2 = Path.Combine(Path.GetDirectoryName(a), @"xsd\xmldsignature_v10.xsd");
+            string schemaFileName2 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\xmldsignature_v10.xsd");
 
             bool isValid = true;
             string cResult = "";
@@ -1105,12 +1106,12 @@ namespace TalsaTo.Tools
         public static bool IsValidEnvioDTE(string xmlFilePath, out string OutString)
         {
             string cTargetNamespace = null;
-            string a = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            string schemaFileName = Path.Combine(Path.GetDirectoryName(a), @"xsd\EnvioDTE_v10.xsd");
-            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(a), @"xsd\SiiDocumentoTypes_v10.xsd");
+            string rutaEnsamblado = System.Reflection.Assembly.GetExecutingAssembly().Location;
+            string schemaFileName = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\EnvioDTE_v10.xsd");
+            string schemaFileName1 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\SiiDocumentoTypes_v10.xsd");
 
 
-            string schemaFileName2 = Path.Combine(Path.GetDirectoryName(a), @"xsd\xmldsignature_v10.xsd");
+            string schemaFileName2 = Path.Combine(Path.GetDirectoryName(rutaEnsamblado), @"xsd\xmldsignature_v10.xsd");
 
             bool isValid = true;
             string cResult = "";

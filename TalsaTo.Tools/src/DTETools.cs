@@ -223,8 +223,8 @@ namespace TalsaTo.Tools
 
             System.Text.Encoding iso = Encoding.GetEncoding("ISO-8859-1");
 
-            string b = ConvertToString(boleta.Documento.TED.DD, false, false);
-            byte[] data = iso.GetBytes(b);
+            string textoDD = ConvertToString(boleta.Documento.TED.DD, false, false);
+            byte[] data = iso.GetBytes(textoDD);
             byte[] signature = Convert.FromBase64String(boleta.Documento.TED.FRMT.Value);
 
             RSACryptoServiceProvider rsaVerifier = new RSACryptoServiceProvider();
@@ -259,8 +259,8 @@ namespace TalsaTo.Tools
 
             System.Text.Encoding iso = Encoding.GetEncoding("ISO-8859-1");
 
-            string b = ConvertToString(dteDoc.TED.DD, false, false);
-            byte[] data = iso.GetBytes(b);
+            string textoDD = ConvertToString(dteDoc.TED.DD, false, false);
+            byte[] data = iso.GetBytes(textoDD);
             byte[] signature = Convert.FromBase64String(dteDoc.TED.FRMT.Value);
 
             RSACryptoServiceProvider rsaVerifier = new RSACryptoServiceProvider();
