@@ -821,8 +821,8 @@ namespace TalsaTo.Tools
                 __Return = false;
             }
 
-            // Failures while loading the schemas are recorded above as errors. The document is then read
-            // with whatever settings were configured before the failure.
+            // Failures while loading the schemas are recorded above as errors. The document is then
+            // read with whatever settings were configured before the failure.
             XmlReader xmlReader = null;
 
             try
@@ -847,7 +847,8 @@ namespace TalsaTo.Tools
                 // retry leave the method.
                 if (e.Message.Contains("codificación"))
                 {
-                    // Before the retry the result is reset to valid with no messages, unless the schemas failed to load.
+                    // Before the retry the result is reset to valid with no messages, unless the
+                    // schemas failed to load.
                     if (settings.ValidationType == ValidationType.Schema)
                     {
                         __Result = "";
