@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading.Tasks;
 using TalsaTo;
+using StorageAccountWrapper;
 using TalsaTo.Model;
 using Xunit;
 using Wrapper = StorageAccountWrapper.StorageAccountWrapper;
@@ -50,6 +51,30 @@ namespace Tests
             Assert.Equal("Gracias por su compra\r\n", wrapper.DownloadBlobString(await wrapper.GetBlob("DesignDEV/Pieboleta.txt", rut)));
             var listed = await wrapper.GetBlobItemList(rut, "DesignDEV/", StaticConfig._accountName, StaticConfig._accountKey1);
             Assert.Equal("/" + rut + "/DesignDEV/Pieboleta.txt", Assert.Single(listed).Uri.AbsolutePath.Replace("/devstoreaccount1", ""));
+        }
+
+        // A blob naming a type other than text or bytes is read as its text, not built as that type.
+        [Fact]
+        public async Task BlobOfAnotherTypeIsNotBuilt()
+        {
+            string rut = NewRut();
+            var wrapper = Open(rut);
+            var blob = await wrapper.UploadBlob("CAF/T39/lista.xml", new System.Collections.Generic.List<int> { 39 }, rut);
+            Assert.IsType<string>(await wrapper.DownloadBlob(blob));
+            string cs = string.Format(StaticConfig._connStringFormat, StaticConfig._accountName, StaticConfig._accountKey1);
+            await Assert.ThrowsAsync<System.Runtime.Serialization.SerializationException>(() => new StorageAccountWrapper.StorageAccountWrapperCustom(cs, cs, rut).DownloadBlob(blob));
+        }
+
+        // Failures that outlast the retries reach the caller.
+        [Fact]
+        public async Task MetadataAndDeleteFailuresReachTheCaller()
+        {
+            string rut = NewRut();
+            var wrapper = Open(rut);
+            var blob = await wrapper.UploadBlob("CAF/T39/caf.xml", "<AUTORIZACION/>", rut);
+            await blob.AddMetaData("estado", "Nuevo");
+            await Assert.ThrowsAsync<ArgumentException>(() => blob.AddMetaData("estado", "Nuevo"));
+            await Assert.ThrowsAsync<Microsoft.WindowsAzure.Storage.StorageException>(() => wrapper.DeleteTable(new Microsoft.WindowsAzure.Storage.Table.TableEntity(rut, "1"), "no-hay"));
         }
 
         [Fact]

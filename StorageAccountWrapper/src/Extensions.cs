@@ -1,20 +1,33 @@
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Blob;
 using System;
+using System.Runtime.Serialization;
+using System.Threading.Tasks;
 namespace StorageAccountWrapper
 {
+    /// <summary>
+    /// The blobs hold text and byte arrays, which BinaryFormatter reads without asking for a type;
+    /// any other type that a blob names is refused instead of built.
+    /// </summary>
+    public sealed class BinderTextoYBytes : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            throw new SerializationException("Tipo no permitido en un blob: " + typeName);
+        }
+    }
+
     public static class Extensions
     {
         /// <summary>
-        /// Being async void, callers cannot await completion or see failures; exceptions after the
-        /// await are caught here and traced.
+        /// Failures are traced and then reach the caller through the returned task.
         /// </summary>
-        public static async void AddMetaData(this CloudBlockBlob blob, string key, string value)
+        public static async Task AddMetaData(this CloudBlockBlob blob, string key, string value)
         {
             try
             {
-                // Add throws when the key is already present, so an existing tag goes to the trace
-                // and nothing is saved; UpdateMetaData overwrites instead.
+                // Add throws when the key is already present, so nothing is saved;
+                // UpdateMetaData overwrites instead.
                 blob.Metadata.Add(key, value);
                 // Sends the whole local Metadata collection, not just this key.
                 await blob.SetMetadataAsync();
@@ -22,9 +35,10 @@ namespace StorageAccountWrapper
             catch (Exception ex)
             {
                 WriteToEventLog(ex, key, value);
+                throw;
             }
         }
-        public static async void UpdateMetaData(this CloudBlockBlob blob, string key, string value)
+        public static async Task UpdateMetaData(this CloudBlockBlob blob, string key, string value)
         {
             try
             {
@@ -34,6 +48,7 @@ namespace StorageAccountWrapper
             catch (Exception ex)
             {
                 WriteToEventLog(ex, key, value);
+                throw;
             }
         }
         public static void WriteToEventLog(this Exception ex,params string[] moreVals)

@@ -55,9 +55,9 @@ namespace StorageAccountWrapper
             {
                 Console.WriteLine(e.Message);
                 // On any StorageException the method switches to another storage account, reloads
-                // it and runs the same query again with the same arguments. It keeps repeating for
-                // as long as storage keeps failing. Other exception types are not caught and reach
-                // the caller.
+                // it and runs the same query again with the same arguments, up to _maxIntentos
+                // attempts in all, after which null is returned. Other exception types are not
+                // caught and reach the caller.
                 ChangeStorageAccount();
                 GetStorageAccount();
                 return Reintentar(() => GetEntitieOfWCFBoleta_by_IDEmpresa_All(IDEmpresa, containerName), null);

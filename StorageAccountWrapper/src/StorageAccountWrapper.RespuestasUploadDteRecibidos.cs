@@ -5,6 +5,7 @@ using Microsoft.WindowsAzure.Storage.Table;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using TalsaTo.Model;
 
 namespace StorageAccountWrapper
@@ -13,11 +14,11 @@ namespace StorageAccountWrapper
     {
         /// <summary>
         /// Deletes every entity in the PartitionKey of the given entity, not just the entity
-        /// itself. Because this is async void, callers cannot await it, and a fault after the first
-        /// await does not reach them. A single batch only accepts operations on one partition, up
+        /// itself. A storage error that outlasts the retries reaches the caller through the returned
+        /// task. A single batch only accepts operations on one partition, up
         /// to 100 per batch, so larger partitions are sent in several batches.
         /// </summary>
-        public async void DeleteTable(TableEntity entity, string containerName = null, int intentos = 1)
+        public async Task DeleteTable(TableEntity entity, string containerName = null, int intentos = 1)
         {
             // Init table Container
             if (containerName == null && TableContainer != null)
@@ -53,15 +54,15 @@ namespace StorageAccountWrapper
             catch (StorageException e)
             {
                 // The retry runs on another storage account. The recursion stops once intentos
-                // reaches _maxIntentos, and after that the error is silently dropped.
+                // reaches _maxIntentos, and after that the error is thrown.
                 if (intentos < _maxIntentos)
                 {
                     Console.WriteLine(e.Message);
                     ChangeStorageAccount();
                     GetStorageAccount();
-                    // This recursive call is not awaited, so the retry runs fire-and-forget.
-                    DeleteTable(entity, containerName, intentos + 1);
+                    await DeleteTable(entity, containerName, intentos + 1);
                 }
+                else throw;
             }
         }
 

@@ -341,7 +341,7 @@ namespace StorageAccountWrapper
        
         }
 
-        public async void UpdateEntitieWCFRespuestaDTEs_by_Datos(TableEntity tableEntity, string containerName = null)
+        public async void UpdateEntitieWCFRespuestaDTEs_by_Datos(TableEntity tableEntity, string containerName = null, int intentos = 1)
         {
             if (containerName == null && TableContainer != null)
                 containerName = TableContainer.Name;
@@ -360,17 +360,17 @@ namespace StorageAccountWrapper
             }
             catch (StorageException e)
             {
+                if (intentos >= _maxIntentos) return;
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                // The retry is neither awaited nor capped, so a failure that keeps recurring
-                // starts attempt after attempt, each on a freshly switched account, and the caller
-                // never learns the outcome.
-                UpdateEntitieWCFRespuestaDTEs_by_Datos(tableEntity, containerName);
+                // The retry is not awaited, so the caller never learns the outcome; after
+                // _maxIntentos failed attempts the error is dropped.
+                UpdateEntitieWCFRespuestaDTEs_by_Datos(tableEntity, containerName, intentos + 1);
             }
         }
 
-        public async void UpdateEntitieTable_Login_by_Datos(TableEntity tableEntity, string containerName = null)
+        public async void UpdateEntitieTable_Login_by_Datos(TableEntity tableEntity, string containerName = null, int intentos = 1)
         {
             if (containerName == null && TableContainer != null)
                 containerName = TableContainer.Name;
@@ -385,12 +385,13 @@ namespace StorageAccountWrapper
             }
             catch (StorageException e)
             {
+                if (intentos >= _maxIntentos) return;
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                // The retry is neither awaited nor capped, so a failure that keeps recurring keeps
-                // switching account and retrying, and the caller never learns the outcome.
-                UpdateEntitieTable_Login_by_Datos(tableEntity, containerName);
+                // The retry is not awaited, so the caller never learns the outcome; after
+                // _maxIntentos failed attempts the error is dropped.
+                UpdateEntitieTable_Login_by_Datos(tableEntity, containerName, intentos + 1);
             }
         }
 

@@ -167,7 +167,7 @@ namespace StorageAccountWrapper
         /// Obtiene el containero especificado
         /// </summary>
         /// <param name="queueContainerName">"Nombre del contenedor"</param>
-        private async void GetQueueContainer(string queueContainerName)
+        private async void GetQueueContainer(string queueContainerName, int reIntentos = 0)
         {
             try
             {
@@ -186,11 +186,12 @@ namespace StorageAccountWrapper
             }
             catch (StorageException ex)
             {
+                if (reIntentos >= _maxIntentos) return;
                 Console.WriteLine(ex.Message);
                 ex.WriteToEventLog();
                 ChangeStorageAccount();
                 GetStorageAccount();
-                GetQueueContainer(queueContainerName);
+                GetQueueContainer(queueContainerName, reIntentos + 1);
             }
             catch (Exception ex)
             {
@@ -202,7 +203,7 @@ namespace StorageAccountWrapper
         /// Obtiene el containero especificado
         /// </summary>
         /// <param name="ContainerName">"Nombre del contenedor"</param>
-        private void GetTableContainer(string ContainerName)
+        private void GetTableContainer(string ContainerName, int reIntentos = 0)
         {
             try
             {
@@ -220,11 +221,12 @@ namespace StorageAccountWrapper
             }
             catch (StorageException sEx)
             {
+                if (reIntentos >= _maxIntentos) return;
                 Console.WriteLine(sEx.Message);
                 sEx.WriteToEventLog();
                 ChangeStorageAccount();
                 GetStorageAccount();
-                GetTableContainer(ContainerName);
+                GetTableContainer(ContainerName, reIntentos + 1);
             }
             catch (Exception ex)
             {
@@ -522,7 +524,7 @@ namespace StorageAccountWrapper
             try
             {
                 object blobObject;
-                IFormatter formatter = new BinaryFormatter();
+                IFormatter formatter = new BinaryFormatter { Binder = new BinderTextoYBytes() };
                 using (MemoryStream stream = new MemoryStream())
                 {
                     await blob.DownloadToStreamAsync(stream);

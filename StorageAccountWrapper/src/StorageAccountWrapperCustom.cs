@@ -31,6 +31,7 @@ namespace StorageAccountWrapper
         CloudTable TableContainer { get; set; }
         string PrimaryConnection { get; set; }
         string SecondaryConnection { get; set; }
+        private int _maxIntentos = 3; //Intentos totales: 3
 
 
         /// <summary>
@@ -122,7 +123,7 @@ namespace StorageAccountWrapper
                 ex2.WriteToEventLog();
             }
         }
-        async void GetQueueContainer(string queueContainerName)
+        async void GetQueueContainer(string queueContainerName, int intentos = 1)
         {
             try
             {
@@ -140,16 +141,17 @@ namespace StorageAccountWrapper
             {
                 Console.WriteLine(ex.Message);
                 ex.WriteToEventLog();
+                if (intentos >= _maxIntentos) return;
                 ChangeStorageAccount();
                 GetStorageAccount();
-                this.GetQueueContainer(queueContainerName);
+                this.GetQueueContainer(queueContainerName, intentos + 1);
             }
             catch (Exception ex2)
             {
                 ex2.WriteToEventLog();
             }
         }
-        async void GetTableContainer(string tableContainerName)
+        async void GetTableContainer(string tableContainerName, int intentos = 1)
         {
             try
             {
@@ -167,9 +169,10 @@ namespace StorageAccountWrapper
             {
                 Console.WriteLine(ex.Message);
                 ex.WriteToEventLog();
+                if (intentos >= _maxIntentos) return;
                 ChangeStorageAccount();
                 GetStorageAccount();
-                this.GetTableContainer(tableContainerName);
+                this.GetTableContainer(tableContainerName, intentos + 1);
             }
             catch (Exception ex2)
             {
@@ -281,7 +284,7 @@ namespace StorageAccountWrapper
 
             try
             {
-                BinaryFormatter formatter = new BinaryFormatter();
+                BinaryFormatter formatter = new BinaryFormatter { Binder = new BinderTextoYBytes() };
                 Object blobObject;
                 using (var stream = new MemoryStream())
                 {
@@ -520,7 +523,7 @@ namespace StorageAccountWrapper
 
 
         }
-        public async void UploadTable(TableEntity entity, string containerName = null)
+        public async void UploadTable(TableEntity entity, string containerName = null, int intentos = 1)
         {
             if (containerName != null)
             {
@@ -543,13 +546,14 @@ namespace StorageAccountWrapper
             catch (StorageException ex)
             {
                 Console.WriteLine(ex.Message);
+                if (intentos >= _maxIntentos) return;
                 ChangeStorageAccount();
                 GetStorageAccount();
-                this.UploadTable(entity, containerName);
+                this.UploadTable(entity, containerName, intentos + 1);
 
             }
         }
-        public async void DeleteTable(TableEntity entity, string containerName = null)
+        public async void DeleteTable(TableEntity entity, string containerName = null, int intentos = 1)
         {
             if (containerName != null)
             {
@@ -588,9 +592,10 @@ namespace StorageAccountWrapper
             catch (StorageException ex)
             {
                 Console.WriteLine(ex.Message);
+                if (intentos >= _maxIntentos) return;
                 ChangeStorageAccount();
                 GetStorageAccount();
-                this.DeleteTable(entity, containerName);
+                this.DeleteTable(entity, containerName, intentos + 1);
 
             }
         }
