@@ -191,11 +191,15 @@ public class PrintTests : IDisposable
         Assert.Contains("$ 5.950", text);
     }
 
+    // A one-row item description stands on its own line, above the price row.
     [Fact]
     public void InvoiceTicketWithoutGlobalDiscountsPrintsToTheStamp()
     {
-        string text = Ticket("58mm", "ImprimirDTE", Factura(), "TIMBRE ELECTRONICO");
+        DTE dte = Factura();
+        dte.Documento.Detalle[0].DscItem = "ACERO INOXIDABLE";
+        string text = Ticket("58mm", "ImprimirDTE", dte, "TIMBRE ELECTRONICO");
         Assert.Contains("N°1234", text);
+        Assert.Matches(@"\n\s*ACERO INOXIDABLE\s*\n\s*\$ 5\.000", text);
         Assert.Contains("TOTAL NETO", text);
         Assert.Contains("TIMBRE ELECTRONICO", text);
     }

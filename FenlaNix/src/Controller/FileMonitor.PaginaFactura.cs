@@ -119,7 +119,8 @@ namespace FenlaNix.Controller
                 Y = Y + 30;
 
                 // Imagen logo
-                graphics.DrawImage(Image.FromFile(pathFic + "logo-boleta.png"), 85, Y, 130, 50);
+                using (Image logo = Image.FromFile(pathFic + "logo-boleta.png"))
+                    graphics.DrawImage(logo, 85, Y, 130, 50);
                 Y = Y + 70;
 
                 // EMPRESA
@@ -391,10 +392,11 @@ namespace FenlaNix.Controller
                         salto_descripcion = LargoDescripcion(largoDscItem);
                     }
 
-                    // A one-row description does not advance Y, so the price row is drawn over it.
+                    // A one-row description advances Y as the last row of a longer one does.
                     if (salto_descripcion > 0 && salto_descripcion <= 1)
                     {
                         graphics.DrawString(det.DscItem, subFont_g, drawBrush, 10, Y);
+                        Y = Y + 15;
                     } else
                     {
                         if (salto_descripcion >= 2)
@@ -557,8 +559,9 @@ namespace FenlaNix.Controller
 
                 Y = Y + 50;
                 // Draws the stamp from a Pdf417.png file in the config folder, so that image must
-                // be written before printing; a missing file throws.
-                graphics.DrawImage(Image.FromFile(pathFic + "Pdf417.png"), 5, Y, 280, 120);
+                // be written before printing; a missing file throws. The file is released once drawn.
+                using (Image timbre = Image.FromFile(pathFic + "Pdf417.png"))
+                    graphics.DrawImage(timbre, 5, Y, 280, 120);
                 Y = Y + 122;
                 graphics.DrawString("TIMBRE ELECTRONICO", prDate_txt_f, drawBrush, 90, Y);
                 Y = Y + 10;

@@ -288,8 +288,8 @@ namespace FenlaNix.Controller
                     {
                         int id = 0;
                         // id follows the position in itemsValidados and is used to index
-                        // itemsValidadosPath and itemsValidadosFirmadosPath. Lookups by id assume
-                        // those lists stay aligned with itemsValidados. Every branch must end at
+                        // itemsValidadosPath. A rejected item's path is removed and id steps back,
+                        // so the list stays aligned with itemsValidados. Every branch must end at
                         // the id++ below or increment id itself, as the CAF branch does.
                         foreach (string siVal in itemsValidados)
                         {
@@ -383,13 +383,13 @@ namespace FenlaNix.Controller
                                         // of this call is that _fenleniaDoc wrapper; for a bare
                                         // boleta, the signed boleta built above.
                                         string xmlPostProceso = fenleniaDocumento.Contains(_fenleniaDoc) ? TalsaTo.Tools.DTETools.ConvertToString<lanmeVex_Documento>(_fenleniaDoc, true, true) : TalsaTo.Tools.DTETools.ConvertToString(boletaFirmada, false, true);
-                                        File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosFirmadosPath[id]), xmlPostProceso, CodificacionESP);
+                                        File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosPath[id]), xmlPostProceso, CodificacionESP);
                                         // Forces a collection and waits for finalizers before the
                                         // source file is deleted. Every branch repeats this pair
                                         // before File.Delete.
                                         GC.Collect();
                                         GC.WaitForPendingFinalizers();
-                                        File.Delete(itemsValidadosFirmadosPath[id]);
+                                        File.Delete(itemsValidadosPath[id]);
                                     }
                                     else
                                     {
@@ -401,7 +401,7 @@ namespace FenlaNix.Controller
                                         // processed when nothing validated (see the check at line
                                         // 250).
                                         itemsError.Add(itemsValidadosPath[id]);
-                                        itemsValidadosPath.RemoveAt(id);
+                                        itemsValidadosPath.RemoveAt(id--);
                                         WriteLog(Error, true);
                                     }
                                 }
@@ -409,7 +409,7 @@ namespace FenlaNix.Controller
                                 {
                                     Error = string.Format("No se pudo cargar el certificado de {0}", boleta.Documento.Encabezado.Emisor.RUTEmisor);
                                     itemsError.Add(itemsValidadosPath[id]);
-                                    itemsValidadosPath.RemoveAt(id);
+                                    itemsValidadosPath.RemoveAt(id--);
                                     WriteLog(Error, true);
                                 }
 
@@ -497,16 +497,16 @@ namespace FenlaNix.Controller
                                         // The signed DTE replaces the original under the same file
                                         // name in the processed folder and overwrites any file
                                         // already there. The source file is then deleted.
-                                        File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosFirmadosPath[id]), xmlPostProceso, CodificacionESP);
+                                        File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosPath[id]), xmlPostProceso, CodificacionESP);
                                         GC.Collect();
                                         GC.WaitForPendingFinalizers();
-                                        File.Delete(itemsValidadosFirmadosPath[id]);
+                                        File.Delete(itemsValidadosPath[id]);
                                     }
                                     else
                                     {
                                         Error = string.Format("No se encontraron CAF para el Folio {0}", Convert.ToInt32(dte.Documento.Encabezado.IdDoc.Folio));
                                         itemsError.Add(itemsValidadosPath[id]);
-                                        itemsValidadosPath.RemoveAt(id);
+                                        itemsValidadosPath.RemoveAt(id--);
                                         WriteLog(Error, true);
                                     }
                                 }
@@ -514,15 +514,15 @@ namespace FenlaNix.Controller
                                 {
                                     Error = string.Format("No se pudo cargar el certificado para {0}", dte.Documento.Encabezado.Emisor.RUTEmisor);
                                     itemsError.Add(itemsValidadosPath[id]);
-                                    itemsValidadosPath.RemoveAt(id);
+                                    itemsValidadosPath.RemoveAt(id--);
                                 }
                             }
                             else if (toduin == TalsaTo.StaticConfig.JobType.EnvioDTE) {
                                 System.Console.WriteLine("Inicio proceso EnvioDTE: " + DateTime.Now.ToString("hh:mm:ss fffff"));
                                 WriteLog("Procesando EnvioDTE", true);
-                                // The envelope printed and written here is the object parsed
-                                // during the first pass. siVal is not parsed again, and rutEmisor
-                                // is not used.
+                                // Each envelope is parsed again from its own text; rutEmisor is
+                                // not used.
+                                envioDTE = TalsaTo.Tools.DTETools.ConvertToEnvioDTE(siValFormateado);
                                 string rutEmisor = envioDTE.SetDTE.Caratula.RutEmisor;
                                     
                                 itemsValidadosFirmados.Add(TalsaTo.Tools.DTETools.ConvertToString(envioDTE, true, true));
@@ -540,10 +540,10 @@ namespace FenlaNix.Controller
                                     Directory.CreateDirectory(pathConProceso);
                                 }
                                 string xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(envioDTE, false, true);
-                                File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosFirmadosPath[id]), xmlPostProceso, CodificacionESP);
+                                File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosPath[id]), xmlPostProceso, CodificacionESP);
                                 GC.Collect();
                                 GC.WaitForPendingFinalizers();
-                                File.Delete(itemsValidadosFirmadosPath[id]);
+                                File.Delete(itemsValidadosPath[id]);
                             }
                             else if (toduin == TalsaTo.StaticConfig.JobType.Exportaciones)
                             {
@@ -611,10 +611,10 @@ namespace FenlaNix.Controller
                                             Directory.CreateDirectory(pathConProceso);
                                         }
                                         String xmlPostProceso = TalsaTo.Tools.DTETools.ConvertToString(dteSigned, false, true);
-                                        File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosFirmadosPath[id]), xmlPostProceso, CodificacionESP);
+                                        File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosPath[id]), xmlPostProceso, CodificacionESP);
                                         GC.Collect();
                                         GC.WaitForPendingFinalizers();
-                                        File.Delete(itemsValidadosFirmadosPath[id]);
+                                        File.Delete(itemsValidadosPath[id]);
 
                                     }
                                     else
@@ -624,14 +624,14 @@ namespace FenlaNix.Controller
                                         Error = String.Format("No se encontraron CAF para el Folio {0}", Convert.ToInt32(dte.Exportaciones.Encabezado.IdDoc.Folio));
                                         System.Console.WriteLine(Error);
                                         itemsError.Add(itemsValidadosPath[id]);
-                                        itemsValidadosPath.RemoveAt(id);
+                                        itemsValidadosPath.RemoveAt(id--);
                                     }
                                 }
                                 else
                                 {
                                     Error = string.Format("No se pudo cargar el certificado para {0}", dte.Exportaciones.Encabezado.Emisor.RUTEmisor);
                                     itemsError.Add(itemsValidadosPath[id]);
-                                    itemsValidadosPath.RemoveAt(id);
+                                    itemsValidadosPath.RemoveAt(id--);
                                 }
 
                             }
@@ -645,10 +645,6 @@ namespace FenlaNix.Controller
                             else if (toduin == TalsaTo.StaticConfig.JobType.lanmeVexRCOF)
                             {
                                 pathConProceso = String.Format("{0}", _Path + ProcessFolder);
-                                // The path is appended before it is read back by id. The read at
-                                // the next lines finds this same entry only while
-                                // itemsValidadosFirmadosPath has exactly one entry per earlier
-                                // item.
                                 itemsValidadosFirmadosPath.Add(itemsValidadosPath[id]);
                                 if (!Directory.Exists(pathConProceso))
                                 {
@@ -656,10 +652,10 @@ namespace FenlaNix.Controller
                                 }
                                 // The cierre de ventas is written unchanged, with no stamp or
                                 // signature.
-                                File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosFirmadosPath[id]), siValFormateado, CodificacionESP);
+                                File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosPath[id]), siValFormateado, CodificacionESP);
                                 GC.Collect();
                                 GC.WaitForPendingFinalizers();
-                                File.Delete(itemsValidadosFirmadosPath[id]);
+                                File.Delete(itemsValidadosPath[id]);
                             }
                             else if (toduin == TalsaTo.StaticConfig.JobType.ConsumoFolios)
                             {
@@ -668,8 +664,7 @@ namespace FenlaNix.Controller
                                 {
                                     Directory.CreateDirectory(pathConProceso);
                                 }
-                                // Consumo de folios is also copied as is, indexed from
-                                // itemsValidadosPath and not from the signed list.
+                                // Consumo de folios is also copied as is.
                                 File.WriteAllText(pathConProceso + "\\" + Path.GetFileName(itemsValidadosPath[id]), siValFormateado, CodificacionESP);
                                 GC.Collect();
                                 GC.WaitForPendingFinalizers();
