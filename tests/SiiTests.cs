@@ -104,12 +104,12 @@ namespace Tests
                 StaticConfig.Tables.Actores.ToString()));
         }
 
-        /// <summary>An EnvioDTE from the emitter to the receiver with one invoice (type 33), signed as DTETools writes and reads it.</summary>
-        static string EnvioFirmado(string folio)
+        /// <summary>An EnvioDTE from the emitter to the receiver with one invoice (type 33 unless told), signed as DTETools writes and reads it.</summary>
+        static string EnvioFirmado(string folio, int tipo = 33)
         {
             string resultado;
-            var dte = DTETools.ConvertToDTE("<DTE version=\"1.0\" xmlns=\"" + Sii + "\"><Documento ID=\"T33F" + folio + "\"><Encabezado>"
-                + "<IdDoc><TipoDTE>33</TipoDTE><Folio>" + folio + "</Folio><FchEmis>" + DateTime.Today.ToString("yyyy-MM-dd") + "</FchEmis><FchVenc>" + DateTime.Today.AddDays(30).ToString("yyyy-MM-dd") + "</FchVenc></IdDoc>"
+            var dte = DTETools.ConvertToDTE("<DTE version=\"1.0\" xmlns=\"" + Sii + "\"><Documento ID=\"T" + tipo + "F" + folio + "\"><Encabezado>"
+                + "<IdDoc><TipoDTE>" + tipo + "</TipoDTE><Folio>" + folio + "</Folio><FchEmis>" + DateTime.Today.ToString("yyyy-MM-dd") + "</FchEmis><FchVenc>" + DateTime.Today.AddDays(30).ToString("yyyy-MM-dd") + "</FchVenc></IdDoc>"
                 + "<Emisor><RUTEmisor>" + Emisor + "</RUTEmisor><RznSoc>Emisora Ltda</RznSoc><GiroEmis>Ventas</GiroEmis><Acteco>523930</Acteco><DirOrigen>Calle 1</DirOrigen><CmnaOrigen>Santiago</CmnaOrigen></Emisor>"
                 + "<Receptor><RUTRecep>" + Receptor + "</RUTRecep><RznSocRecep>Receptora SpA</RznSocRecep><CorreoRecep>pagos@receptora.example</CorreoRecep></Receptor>"
                 + "<Totales><MntNeto>1000</MntNeto><TasaIVA>19</TasaIVA><IVA>190</IVA><MntTotal>1190</MntTotal></Totales></Encabezado>"
@@ -118,7 +118,7 @@ namespace Tests
             dte = DTETools.Firmar(dte, CertEmisor, null);
             var doc = Cargar(DTETools.ConvertToString(DTETools.ConvertToEnvioDTE("<EnvioDTE xmlns=\"" + Sii + "\" version=\"1.0\"><SetDTE ID=\"SetDoc\"><Caratula version=\"1.0\"><RutEmisor>" + Emisor + "</RutEmisor>"
                 + "<RutEnvia>11111111-1</RutEnvia><RutReceptor>" + Receptor + "</RutReceptor><FchResol>2014-08-22</FchResol><NroResol>80</NroResol>"
-                + "<TmstFirmaEnv>" + DateTime.Now.ToString("s") + "</TmstFirmaEnv><SubTotDTE><TpoDTE>33</TpoDTE><NroDTE>1</NroDTE></SubTotDTE></Caratula>"
+                + "<TmstFirmaEnv>" + DateTime.Now.ToString("s") + "</TmstFirmaEnv><SubTotDTE><TpoDTE>" + tipo + "</TpoDTE><NroDTE>1</NroDTE></SubTotDTE></Caratula>"
                 + DTETools.ConvertToString(dte, false, true).Replace("<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>", "") + "</SetDTE></EnvioDTE>"), false, true));
             Tools.firmarDocumentoXml(ref doc, CertEmisor, "#SetDoc");
             return doc.OuterXml;
@@ -190,26 +190,30 @@ namespace Tests
             Assert.Contains("<rutResponsable>" + Receptor.Split('-')[0] + "</rutResponsable>", eventos);
         }
 
-        [Fact]
-        public async Task CesionDTEGenerarEnviarYEstadoAEC()
+        // An invoice (33) and an exempt one (34): the assignment names the invoice's type.
+        [Theory]
+        [InlineData(33)]
+        [InlineData(34)]
+        public async Task CesionDTEGenerarEnviarYEstadoAEC(int tipo)
         {
-            string folio = Folio();
-            string blob = DateTime.Today.ToString("yyyy/M/d") + "/33/" + folio + "/Documento.xml";
+            string folio = Folio(), fila = "T" + tipo + "F" + folio;
+            string blob = DateTime.Today.ToString("yyyy/M/d") + "/" + tipo + "/" + folio + "/Documento.xml";
             var w = Wrapper(Emisor, StaticConfig.Tables.DteEmitidos.ToString());
-            await w.UploadBlob(blob.Replace("33/" + folio + "/Documento", "EnvioDTE/EnvioDTE"), EnvioFirmado(folio), Emisor, "text/xml");
+            await w.UploadBlob(blob.Replace(tipo + "/" + folio + "/Documento", "EnvioDTE/EnvioDTE"), EnvioFirmado(folio, tipo), Emisor, "text/xml");
             // UploadTable neither waits for the table it creates nor for the insert: written until read back.
-            Esperar("DteEmitidos", () => w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result != null,
-                () => w.UploadTable(new TalsaTo.Model.Table_DteEmitidos("1", 33, int.Parse(folio), DateTime.Today, Emisor, "Emisora Ltda", Receptor, "Receptora SpA", blob, 0, 1000, 190, 1190, "DOK", "", "", 0)
-                    { PartitionKey = Emisor, RowKey = "T33F" + folio }, StaticConfig.Tables.DteEmitidos.ToString()));
+            Esperar("DteEmitidos", () => w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, fila, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result != null,
+                () => w.UploadTable(new TalsaTo.Model.Table_DteEmitidos("1", tipo, int.Parse(folio), DateTime.Today, Emisor, "Emisora Ltda", Receptor, "Receptora SpA", blob, 0, 1000, 190, 1190, "DOK", "", "", 0)
+                    { PartitionKey = Emisor, RowKey = fila }, StaticConfig.Tables.DteEmitidos.ToString()));
             Actor();
 
-            var aec = await CesionDTE.GenerarAEC(Emisor, "33", folio, "Contacto", "contacto@emisora.example", "221234567", "Representante", "96666666-6", "Factoring SA", "Calle 2", "cesion@factoring.example");
+            var aec = await CesionDTE.GenerarAEC(Emisor, tipo.ToString(), folio, "Contacto", "contacto@emisora.example", "221234567", "Representante", "96666666-6", "Factoring SA", "Calle 2", "cesion@factoring.example");
             Assert.True(aec != null, "GenerarAEC");
             Assert.NotNull(aec.Signature);
+            Assert.Equal("Item" + tipo, aec.DocumentoAEC.Cesiones.Cesion[0].DocumentoCesion.IdDTE.TipoDTE.ToString());
             var respuesta = await CesionDTE.EnviarAEC(aec, "aec_" + folio + ".xml");
             Assert.Equal("EOK", respuesta.RESP_BODY.ESTADO_ENVIO);
             // The invoice's row takes the assignment's state (UpdateTable does not wait either).
-            Esperar("EstadoCesion", () => w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, "T33F" + folio, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result.EstadoCesion == respuesta.RESP_BODY.DESC_ESTADO, () => { });
+            Esperar("EstadoCesion", () => w.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(Emisor, fila, StaticConfig.Tables.DteEmitidos.ToString(), 1).Result.EstadoCesion == respuesta.RESP_BODY.DESC_ESTADO, () => { });
             var estado = await CesionDTE.EstadoAEC(aec, new TalsaTo.SII.Model.RecepcionAEC.RECEPCIONAEC { RUTCOMPANY = Emisor, TRACKID = respuesta.RESP_BODY.TRACKID });
             Assert.Equal("EOK", estado.RESP_BODY.ESTADO_ENVIO);
         }
@@ -225,9 +229,9 @@ namespace Tests
             string mail = StaticConfig.Tables.WCFMailEmision.ToString();
 
             bool firma = await DTETools.Valida(DTETools.ConvertToEnvioDTE(xml));
-            RespuestasDTE.GeneraRespuesta(firma ? "0" : "2", "", blob, doc, Receptor, rk, Receptor, firma ? 0 : 1, "");
+            await RespuestasDTE.GeneraRespuesta(firma ? "0" : "2", "", blob, doc, Receptor, rk, Receptor, firma ? 0 : 1, "");
 
-            // GeneraRespuesta returns nothing and stores in the background: the mail row names the reply's blob once sent.
+            // GeneraRespuesta stores in the background: the mail row names the reply's blob once sent.
             TalsaTo.Model.Table_WCFMailEmisionModel fila = null;
             Esperar("RecepcionEnvio enviada", () => (fila = w.GetEntitieWCFMailEmision_by_PartitionKey_Rowkey("talsato-cl", rk, mail)).MailRecepcionEnvio, () => { });
             Assert.Equal("T2+" + rk, fila.IDMailRecepcionEnvio);
@@ -270,6 +274,12 @@ namespace Tests
             Assert.Equal(TalsaTo.SII.Model.RespuestaDTE.RespuestaDTEResultadoRecepcionEnvioEstadoRecepEnv.Item0, recepcion.EstadoRecepEnv);
             Assert.Equal(Emisor, recepcion.RutEmisor);
             Assert.Equal(TalsaTo.SII.Model.RespuestaDTE.RespuestaDTEResultadoRecepcionEnvioRecepcionDTEEstadoRecepDTE.Item0, recepcion.RecepcionDTE.Single().EstadoRecepDTE);
+        }
+
+        [Fact]
+        public async Task GeneraRespuestaForAMissingBlobFails()
+        {
+            await Assert.ThrowsAsync<System.IO.FileNotFoundException>(() => RespuestasDTE.GeneraRespuesta("0", "", "RECIBIDOS/" + Guid.NewGuid() + "/envio.xml", "R1", Receptor, "1", Receptor, 0, ""));
         }
 
         [Fact]

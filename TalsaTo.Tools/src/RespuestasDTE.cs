@@ -30,10 +30,10 @@ namespace TalsaTo.Tools
 
         #region " Delegados "
         /// <summary>
-        /// This is async void, so callers cannot await it or see failures. Every exception, and a
-        /// missing blob, ends silently with no reply stored or sent.
+        /// Every exception, and a missing blob, reaches the caller through the returned task, with
+        /// no reply stored or sent.
         /// </summary>
-        public static async void GeneraRespuesta(string IDOperacionAcuse, string DescripcionOtro, string BlobName, string DocumentID, string PartitionKey, string Rowkey, string idEmpresa, int resultado, string Otro)
+        public static async Task GeneraRespuesta(string IDOperacionAcuse, string DescripcionOtro, string BlobName, string DocumentID, string PartitionKey, string Rowkey, string idEmpresa, int resultado, string Otro)
         {
             try
             {
@@ -110,9 +110,9 @@ namespace TalsaTo.Tools
 
                     RespuestaDTE respuestaEnvio = await GenerarRespuestaEnvio(Rowkey, envioDTE, id, IdRespuesta, sNombreEnvio, sCodigoEnvio, sDigestValue);
 
-                    // IDOperacionAcuse has to hold an integer, or Convert throws and the outer
-                    // catch drops the whole reply. Codes outside 0, 1, 2, 3, 90, 91 and 99 leave
-                    // the glosa empty and the state at Item0.
+                    // IDOperacionAcuse has to hold an integer, or Convert throws to the caller
+                    // and no reply is made. Codes outside 0, 1, 2, 3, 90, 91 and 99 leave the
+                    // glosa empty and the state at Item0.
                     int NroDetalle = Convert.ToInt32(IDOperacionAcuse);
                     string Detalle = "";
                     RespuestaDTEResultadoRecepcionEnvioEstadoRecepEnv envioEstadoRecepEnv = RespuestaDTEResultadoRecepcionEnvioEstadoRecepEnv.Item0;
@@ -218,11 +218,13 @@ namespace TalsaTo.Tools
                 }
                 else
                 {
+                    throw new FileNotFoundException("No existe el blob " + BlobName, BlobName);
                 }
 
             }
             catch (Exception)
             {
+                throw;
             }
         }
 

@@ -124,8 +124,8 @@ namespace TalsaTo.Tools.Certificacion
                 cesionDoc.IdDTE.MntTotal = aecDocDte.Encabezado.Totales.MntTotal;
                 cesionDoc.IdDTE.RUTEmisor = aecDocDte.Encabezado.Emisor.RUTEmisor;
                 cesionDoc.IdDTE.RUTReceptor = aecDocDte.Encabezado.Receptor.RUTRecep;
-                // The document type is written as 33 whatever TipoDTE was passed in.
-                cesionDoc.IdDTE.TipoDTE = DTEFacturasType.Item33;
+                // The document type is the one passed in, which the invoice found above carries.
+                cesionDoc.IdDTE.TipoDTE = (DTEFacturasType)Enum.Parse(typeof(DTEFacturasType), "Item" + TipoDTE);
 
                 cesionDoc.Cedente = new CesionDefTypeDocumentoCesionCedente();
                 cesionDoc.Cedente.RUT = RutEmisor;
@@ -203,9 +203,9 @@ namespace TalsaTo.Tools.Certificacion
             {
                 ContenidoXml = "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>\r\n" + DTETools.ConvertToString(aec, false, true);
                 TalsaTo.SII.Model.AEC.DTEDefTypeDocumento aecDocDte = (DTEDefTypeDocumento)aec.DocumentoAEC.Cesiones.DTECedido.DocumentoDTECedido.DTE.Item;
-                // The enum name is turned back into the numeric code by stripping "Item", for
-                // example Item33 becomes "33", to rebuild the row key.
-                dteEmitido = await wrapper.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(aecDocDte.Encabezado.Emisor.RUTEmisor, "T" + aecDocDte.Encabezado.IdDoc.TipoDTE.ToString().Replace("Item", "") + "F" + aecDocDte.Encabezado.IdDoc.Folio, StaticConfig.Tables.DteEmitidos.ToString(), 1);
+                // The row key is rebuilt from the numeric type code, for example 33, and the
+                // partition key is the issuer's RUT lowercased, as GenerarAEC reads it.
+                dteEmitido = await wrapper.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(aecDocDte.Encabezado.Emisor.RUTEmisor.ToLower(), "T" + Convert.ToInt32(aecDocDte.Encabezado.IdDoc.TipoDTE) + "F" + aecDocDte.Encabezado.IdDoc.Folio, StaticConfig.Tables.DteEmitidos.ToString(), 1);
             }
  
             SII.Controller.Auth auth = new SII.Controller.Auth();
@@ -289,7 +289,7 @@ namespace TalsaTo.Tools.Certificacion
                     if (respuestaAEC.RESP_BODY.ESTADO_ENVIO == "EOK")
                     {
                         TalsaTo.SII.Model.AEC.DTEDefTypeDocumento aecDocDte = (DTEDefTypeDocumento)aec.DocumentoAEC.Cesiones.DTECedido.DocumentoDTECedido.DTE.Item;
-                        TalsaTo.Model.Table_DteEmitidos dteEmitido = await wrapper.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(aecDocDte.Encabezado.Emisor.RUTEmisor, "T" + aecDocDte.Encabezado.IdDoc.TipoDTE.ToString().Replace("Item", "") + "F" + aecDocDte.Encabezado.IdDoc.Folio, StaticConfig.Tables.DteEmitidos.ToString(), 1);
+                        TalsaTo.Model.Table_DteEmitidos dteEmitido = await wrapper.ReadTableEntity<TalsaTo.Model.Table_DteEmitidos>(aecDocDte.Encabezado.Emisor.RUTEmisor.ToLower(), "T" + Convert.ToInt32(aecDocDte.Encabezado.IdDoc.TipoDTE) + "F" + aecDocDte.Encabezado.IdDoc.Folio, StaticConfig.Tables.DteEmitidos.ToString(), 1);
                         if (dteEmitido != null)
                         {
                             dteEmitido.EstadoCesion = respuestaAEC.RESP_BODY.DESC_ESTADO;

@@ -109,7 +109,7 @@ namespace TalsaTo.Tools.Certificacion
             {
                 ContenidoXml = ContenidoXml.Substring(ContenidoXml.IndexOf("<Boleta"));
                 ContenidoXml = ContenidoXml.Substring(0, ContenidoXml.IndexOf("</Boleta>") + 9);
-                ContenidoXml = ContenidoXml.Replace("<Boleta ContenidoXmlns=" + d + "http://www.sii.cl/SiiDte" + d + ">", "<Boleta>");
+                ContenidoXml = ContenidoXml.Replace("<Boleta xmlns=" + d + "http://www.sii.cl/SiiDte" + d + ">", "<Boleta>");
                 // Tags are renamed to BOLETADefType so the fragment matches the root name the
                 // converter expects.
                 ContenidoXml = ContenidoXml.Replace("<Boleta>", "<BOLETADefType>");
