@@ -14,9 +14,9 @@ namespace StorageAccountWrapper
     {
         /// <summary>
         /// Deletes every entity in the PartitionKey of the given entity, not just the entity
-        /// itself. A storage error that outlasts the retries reaches the caller through the returned
-        /// task. A single batch only accepts operations on one partition, up
-        /// to 100 per batch, so larger partitions are sent in several batches.
+        /// itself. A storage error that outlasts the retries reaches the caller through the
+        /// returned task. A single batch only accepts operations on one partition, up to 100 per
+        /// batch, so larger partitions are sent in several batches.
         /// </summary>
         public async Task DeleteTable(TableEntity entity, string containerName = null, int intentos = 1)
         {
