@@ -318,6 +318,19 @@ namespace Tests
             Assert.True(DTETools.IsValidConsumoFolios(rcof, false, out salida), salida);
             Assert.True(Tools.VerificaDocumentoXml(Cargar(rcof), CertEmisor), "firma del RCOF");
         }
+        // The credit notes' summary carries their own amounts (net line prices), not the receipts'.
+        [Fact]
+        public async Task SetBoletasConsumoFoliosSumsTheCreditNotes()
+        {
+            Actor();
+            var boleta = DTETools.ConvertToBoleta("<BOLETADefType version=\"1.0\" xmlns=\"" + Sii + "\"><Documento ID=\"B7\"><Encabezado><IdDoc><TipoDTE>39</TipoDTE><Folio>7</Folio></IdDoc></Encabezado>"
+                + "<Detalle><NroLinDet>1</NroLinDet><NmbItem>Pan</NmbItem><QtyItem>1</QtyItem><PrcItem>2380</PrcItem><MontoItem>2380</MontoItem></Detalle></Documento></BOLETADefType>");
+            var nota = new EmisionVentasModel { FolioDoc = 5, Detalle = new List<EmisionVentasDetalleModel> { new EmisionVentasDetalleModel { Cantidad = 1, PrecioUnitario = 1000 } } };
+            var rcof = await SetBoletas.GenerarConsumoFolios(Emisor, DateTime.Today, 1, new List<TalsaTo.SII.Model.EnvioBoletas.BOLETADefType> { boleta }, null, new List<EmisionVentasModel> { nota });
+            var resumen = rcof.DocumentoConsumoFolios[0].Resumen.Single(r => r.TipoDocumento == "61");
+            Assert.Equal(new[] { "1000", "190", "1190" }, new[] { resumen.MntNeto, resumen.MntIva, resumen.MntTotal });
+            Assert.Equal("2380", rcof.DocumentoConsumoFolios[0].Resumen.Single(r => r.TipoDocumento == "39").MntTotal);
+        }
         [Fact]
         public async Task ResultadoDTEAndEnvioRecibosForAReceivedEnvioDTE()
         {

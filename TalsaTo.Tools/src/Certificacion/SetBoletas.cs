@@ -308,14 +308,24 @@ namespace TalsaTo.Tools.Certificacion
             {
                 docConsumoFoliosResumen = new ConsumoFoliosDocumentoConsumoFoliosResumen();
                 docConsumoFoliosResumen.TipoDocumento = Convert.ToInt32(DTEType.Item61).ToString();
-                // This summary reuses the receipt totals computed above, not amounts taken from
-                // the credit notes. The credit note list carries only folios into this method.
-                docConsumoFoliosResumen.MntNeto = MontoNetoResumen.ToString();
-                docConsumoFoliosResumen.MntIva = MontoIvaResumen.ToString();
+                // The credit notes' own amounts: their line prices are net, as on a sales
+                // document, and each note's VAT is rounded as a receipt's is.
+                double MontoNetoNotas = 0;
+                double MontoIvaNotas = 0;
+                double MontoExentoNotas = 0;
+                foreach (EmisionVentasModel ItemNotaCredito in ListaNotasCredito)
+                {
+                    double MontoNetoNota = ItemNotaCredito.Detalle.Where(d => d.IndExencion == 0).Sum(d => d.Total);
+                    MontoNetoNotas += MontoNetoNota;
+                    MontoIvaNotas += Math.Round(MontoNetoNota * PorcentajeIva, MidpointRounding.AwayFromZero);
+                    MontoExentoNotas += ItemNotaCredito.Detalle.Where(d => d.IndExencion == 1).Sum(d => d.Total);
+                }
+                docConsumoFoliosResumen.MntNeto = MontoNetoNotas.ToString();
+                docConsumoFoliosResumen.MntIva = MontoIvaNotas.ToString();
                 docConsumoFoliosResumen.TasaIVA = Convert.ToDecimal("19,00");
                 docConsumoFoliosResumen.TasaIVASpecified = true;
-                if (MontoExentoResumen != 0) { docConsumoFoliosResumen.MntExento = MontoExentoResumen.ToString(); }
-                docConsumoFoliosResumen.MntTotal = MontoTotalResumen.ToString();
+                if (MontoExentoNotas != 0) { docConsumoFoliosResumen.MntExento = MontoExentoNotas.ToString(); }
+                docConsumoFoliosResumen.MntTotal = (MontoNetoNotas + MontoIvaNotas + MontoExentoNotas).ToString();
                 docConsumoFoliosResumen.FoliosAnulados = "0";
                 docConsumoFoliosResumen.FoliosEmitidos = ListaNotasCredito.Count().ToString();
                 docConsumoFoliosResumen.FoliosUtilizados = (Convert.ToInt32(docConsumoFoliosResumen.FoliosEmitidos) + Convert.ToInt32(docConsumoFoliosResumen.FoliosAnulados)).ToString();
@@ -395,8 +405,8 @@ namespace TalsaTo.Tools.Certificacion
             setConsumoFolios.Resumen = ListaDocConsumoFoliosResumen.ToArray();
             ListaDocConsumoFolios.Add(setConsumoFolios);
             consumoFolios.DocumentoConsumoFolios = ListaDocConsumoFolios.ToArray();
-            // Signing returns null when the certificate lookup or signing throws, or when no
-            // certificate is found, so callers may receive null.
+            // Signing returns null when no certificate is found, so callers may receive null; a
+            // certificate lookup or signing that throws reaches the caller.
             ConsumoFolios consumoFoliosFirmado = await FirmarConsumoFolios(consumoFolios);
             return consumoFoliosFirmado;
         }
@@ -461,7 +471,7 @@ namespace TalsaTo.Tools.Certificacion
             catch (Exception ex)
             {
                 string Mensaje = ex.Message;
-                return null;
+                throw;
             }
             return consumoFoliosFirmado;
         }
