@@ -220,6 +220,12 @@ namespace Tests
             System.IO.File.WriteAllText(ruta, texto.Replace("<NroDoc>7</NroDoc>", ""));
             Assert.False(IECVTools.IsValidLibroCompraVenta(ruta, out salida));
             Assert.Contains("NroDoc", salida);
+            // The book's file names its Latin-1 encoding, so a reader keeps its accents.
+            libro.EnvioLibro.Detalle[0].RznSoc = "Comercial Ñuñoa";
+            IECVTools.Serializar(libro.EnvioLibro, ruta);
+            var leido = new System.Xml.XmlDocument();
+            leido.Load(ruta);
+            Assert.Contains("Comercial Ñuñoa", leido.InnerXml);
             var lbe = await LBETools.Firmar(DTETools.ConvertToLibroBoletas("<LibroBoleta version=\"1.0\" " + Sii + "><EnvioLibro ID=\"EnvioLibro\"><Caratula>" + caratula + "<TipoLibro>ESPECIAL</TipoLibro><TipoEnvio>TOTAL</TipoEnvio><FolioNotificacion>1</FolioNotificacion></Caratula><TmstFirma>2026-12-01T10:00:00</TmstFirma></EnvioLibro></LibroBoleta>"), Cert);
             Assert.NotNull(lbe.Signature);
             Assert.True(await DTETools.Valida(lbe));

@@ -229,7 +229,7 @@ namespace TalsaTo.Tools
         #region Serializar
         /// <summary>
         /// Writes the compact serialized form in ISO-8859-1, matching the encoding the text was
-        /// produced for.
+        /// produced for, behind the declaration that names it.
         /// </summary>
         public static void Serializar(LibroCompraVentaEnvioLibro iecv, string destPath)
         {
@@ -237,7 +237,7 @@ namespace TalsaTo.Tools
 
             codificacion = Encoding.GetEncoding("ISO-8859-1");
 
-            string ObjectToXML = ConvertToString(iecv, false, true);
+            string ObjectToXML = "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>\r\n" + ConvertToString(iecv, false, true);
             File.WriteAllText(destPath, ObjectToXML, codificacion);
         }
         #endregion
