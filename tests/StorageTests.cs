@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading.Tasks;
 using TalsaTo;
@@ -75,6 +76,24 @@ namespace Tests
             await blob.AddMetaData("estado", "Nuevo");
             await Assert.ThrowsAsync<ArgumentException>(() => blob.AddMetaData("estado", "Nuevo"));
             await Assert.ThrowsAsync<Microsoft.WindowsAzure.Storage.StorageException>(() => wrapper.DeleteTable(new Microsoft.WindowsAzure.Storage.Table.TableEntity(rut, "1"), "no-hay"));
+            // Replacing a row that isn't there.
+            var ausente = new Microsoft.WindowsAzure.Storage.Table.TableEntity(rut, "1") { ETag = "*" };
+            await Assert.ThrowsAsync<Microsoft.WindowsAzure.Storage.StorageException>(() => wrapper.UpdateEntitieWCFRespuestaDTEs_by_Datos(ausente, "WCFRespuestaDTE"));
+            await Assert.ThrowsAsync<Microsoft.WindowsAzure.Storage.StorageException>(() => wrapper.UpdateEntitieTable_Login_by_Datos(ausente, "Login"));
+            await Assert.ThrowsAsync<Microsoft.WindowsAzure.Storage.StorageException>(() => wrapper.UpdateEntitieTable_Actores_by_Datos(ausente, "Actores"));
+        }
+
+        // A folio range is read by number: from 8 to 10 lie 9 and 10, not 7, 12 or another type's 8.
+        [Fact]
+        public async Task UploadRowsAreFoundByFolioRange()
+        {
+            string rut = NewRut(), id = "E" + rut.Replace("-", "");
+            var wrapper = Open(null, null, "WCFUpload");
+            foreach (string documento in new[] { "T33F7", "T33F9", "T33F10", "T33F12", "T34F8" })
+                wrapper.UploadTable(new Table_WCFUploadModel("talsato-cl", 1, rut + "/" + documento + ".xml", id + documento, "DTE", rut, null), "WCFUpload");
+            var filas = await Poll(() => Task.FromResult(wrapper.GetEntitiesOfWCFUpload_by_IDEmpresa_DocumentoID(rut, id + "T33F1", id + "T34F99", "WCFUpload").Count == 5 ? "" : null));
+            Assert.NotNull(filas);
+            Assert.Equal(new[] { id + "T33F9", id + "T33F10" }, wrapper.GetEntitiesOfWCFUpload_by_IDEmpresa_DocumentoID(rut, id + "T33F8", id + "T33F10", "WCFUpload").Select(f => f.DocumentoID));
         }
 
         [Fact]

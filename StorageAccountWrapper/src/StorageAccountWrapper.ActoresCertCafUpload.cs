@@ -520,8 +520,11 @@ namespace StorageAccountWrapper
             {
                 string consultaWCFUploadIDEmpresa = TableQuery.GenerateFilterCondition("IDEmpresa", "eq", IDEmpresa);
 
-                string consultaWCFUploadDocumentoIDInicial = TableQuery.GenerateFilterCondition("DocumentoID", "ge", DocumentoIDInicial);
-                string consultaWCFUploadDocumentoIDFinal = TableQuery.GenerateFilterCondition("DocumentoID", "le", DocumentoIDFinal);
+                // DocumentoID is E{RUT}T{type}F{folio}, and its text sorts folio 10 before 9: the
+                // table is asked for the IDs from the first's type to the last's, and the folios
+                // are compared as numbers below.
+                string consultaWCFUploadDocumentoIDInicial = TableQuery.GenerateFilterCondition("DocumentoID", "ge", DocumentoIDInicial.Substring(0, DocumentoIDInicial.LastIndexOf('F') + 1));
+                string consultaWCFUploadDocumentoIDFinal = TableQuery.GenerateFilterCondition("DocumentoID", "lt", DocumentoIDFinal.Substring(0, DocumentoIDFinal.LastIndexOf('F')) + "G");
 
                 string consultaWCFUploadDocumentoIDInicialFinal = TableQuery.CombineFilters(consultaWCFUploadDocumentoIDInicial, "and", consultaWCFUploadDocumentoIDFinal);
 
@@ -532,7 +535,10 @@ namespace StorageAccountWrapper
                 CloudTable table = TableClient.GetTableReference(containerName);
 
                 TableQuery<Table_WCFUploadModel> TQ = new TableQuery<Table_WCFUploadModel>().Where(consultaFinal);
-                List<Table_WCFUploadModel> resultado = (from p in table.ExecuteQuery(TQ) select p).OrderBy(p => Convert.ToInt32(p.DocumentoID.Split(separador)[1])).ToList();
+                List<Table_WCFUploadModel> resultado = (from p in table.ExecuteQuery(TQ)
+                                                        where Convert.ToInt32(p.DocumentoID.Split(separador)[1]) >= Convert.ToInt32(DocumentoIDInicial.Split(separador)[1])
+                                                           && Convert.ToInt32(p.DocumentoID.Split(separador)[1]) <= Convert.ToInt32(DocumentoIDFinal.Split(separador)[1])
+                                                        select p).OrderBy(p => Convert.ToInt32(p.DocumentoID.Split(separador)[1])).ToList();
 
                 return resultado;
             }

@@ -7,6 +7,7 @@ using Microsoft.WindowsAzure.Storage.Queue;
 using Microsoft.WindowsAzure.Storage.Table;
 using TalsaTo.Model;
 using System.Globalization;
+using System.Threading.Tasks;
 
 namespace StorageAccountWrapper
 {
@@ -341,7 +342,7 @@ namespace StorageAccountWrapper
        
         }
 
-        public async void UpdateEntitieWCFRespuestaDTEs_by_Datos(TableEntity tableEntity, string containerName = null, int intentos = 1)
+        public async Task UpdateEntitieWCFRespuestaDTEs_by_Datos(TableEntity tableEntity, string containerName = null, int intentos = 1)
         {
             if (containerName == null && TableContainer != null)
                 containerName = TableContainer.Name;
@@ -360,17 +361,17 @@ namespace StorageAccountWrapper
             }
             catch (StorageException e)
             {
-                if (intentos >= _maxIntentos) return;
+                if (intentos >= _maxIntentos) throw;
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                // The retry is not awaited, so the caller never learns the outcome; after
-                // _maxIntentos failed attempts the error is dropped.
-                UpdateEntitieWCFRespuestaDTEs_by_Datos(tableEntity, containerName, intentos + 1);
+                // The retry is awaited, so after _maxIntentos failed attempts the error reaches
+                // the caller.
+                await UpdateEntitieWCFRespuestaDTEs_by_Datos(tableEntity, containerName, intentos + 1);
             }
         }
 
-        public async void UpdateEntitieTable_Login_by_Datos(TableEntity tableEntity, string containerName = null, int intentos = 1)
+        public async Task UpdateEntitieTable_Login_by_Datos(TableEntity tableEntity, string containerName = null, int intentos = 1)
         {
             if (containerName == null && TableContainer != null)
                 containerName = TableContainer.Name;
@@ -385,17 +386,17 @@ namespace StorageAccountWrapper
             }
             catch (StorageException e)
             {
-                if (intentos >= _maxIntentos) return;
+                if (intentos >= _maxIntentos) throw;
                 Console.WriteLine(e.Message);
                 ChangeStorageAccount();
                 GetStorageAccount();
-                // The retry is not awaited, so the caller never learns the outcome; after
-                // _maxIntentos failed attempts the error is dropped.
-                UpdateEntitieTable_Login_by_Datos(tableEntity, containerName, intentos + 1);
+                // The retry is awaited, so after _maxIntentos failed attempts the error reaches
+                // the caller.
+                await UpdateEntitieTable_Login_by_Datos(tableEntity, containerName, intentos + 1);
             }
         }
 
-        public async void UpdateEntitieTable_Actores_by_Datos(TableEntity tableEntity, string containerName = null, int intentos = 1)
+        public async Task UpdateEntitieTable_Actores_by_Datos(TableEntity tableEntity, string containerName = null, int intentos = 1)
         {
             if (containerName == null && TableContainer != null)
                 containerName = TableContainer.Name;
@@ -415,11 +416,11 @@ namespace StorageAccountWrapper
                     Console.WriteLine(e.Message);
                     ChangeStorageAccount();
                     GetStorageAccount();
-                    // Each retry raises intentos, so after _maxIntentos failed attempts the error
-                    // is dropped silently; being async void, the caller cannot observe success or
-                    // failure.
-                    UpdateEntitieTable_Actores_by_Datos(tableEntity, containerName, ++intentos);
+                    // Each retry raises intentos and is awaited, so after _maxIntentos failed
+                    // attempts the error reaches the caller.
+                    await UpdateEntitieTable_Actores_by_Datos(tableEntity, containerName, ++intentos);
                 }
+                else throw;
             }
         }
 
