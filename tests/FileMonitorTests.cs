@@ -203,13 +203,16 @@ namespace Tests
             Assert.False(File.Exists(Path.Combine(dir, "Batch", "b39.xml")));
         }
 
-        [Fact]
-        public void DocumentoQueNoValidaVaAError()
+        // Rejected when read (a document that doesn't validate) or when signed (a boleta whose folio no CAF holds).
+        [Theory]
+        [InlineData("Emitidos", "<Documento ID=\"T33F9\">{0}</Documento>", 33, 9, "761234560")]
+        [InlineData("Boletas", "<BOLETADefType" + Sii + "><Documento ID=\"B39F101\">{0}</Documento></BOLETADefType>", 39, 101, null)]
+        public void DocumentoRechazadoVaAError(string carpeta, string raiz, int tipo, int folio, string rut)
         {
-            string dir = Procesar("Emitidos", "malo.xml", Doc("<Documento ID=\"T33F9\">{0}</Documento>", 33, 9, "761234560"));
+            string dir = Procesar(carpeta, "malo.xml", Doc(raiz, tipo, folio, rut));
             DateTime hoy = DateTime.Now;
             Assert.True(File.Exists(Path.Combine(dir, "Error", hoy.Year.ToString(), hoy.Month.ToString(), hoy.Day.ToString(), "malo.xml")));
-            Assert.False(File.Exists(Path.Combine(dir, "Emitidos", "malo.xml")));
+            Assert.False(File.Exists(Path.Combine(dir, carpeta, "malo.xml")));
             Assert.Contains("[malo.xml]", File.ReadAllText(Path.Combine(dir, "Error", "Log.txt")));
         }
     }

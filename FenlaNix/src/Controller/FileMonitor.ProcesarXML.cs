@@ -21,9 +21,9 @@ namespace FenlaNix.Controller
         /// Processes one batch in two passes. The first pass reads each path, classifies it and
         /// validates it, and records the raw XML and its path in the parallel lists itemsValidados
         /// and itemsValidadosPath. The second pass either stamps, signs, prints and moves each item
-        /// (offline signing) or just moves it (online signing). The method returns true whenever at
-        /// least one item validated. Otherwise it moves the rejected files to the dated error
-        /// folder and returns VerificadoCaratula, which nothing in this method sets to true.
+        /// (offline signing) or just moves it (online signing). Then it moves the rejected files to
+        /// the dated error folder and returns VerificadoCaratula, which is true whenever at least
+        /// one item validated.
         /// </summary>
         private bool ProcesarXML(String[] PathFiles)
         {
@@ -274,9 +274,8 @@ namespace FenlaNix.Controller
                 }
             }
 
-            // Rejected files are moved to the error folder only when nothing in the batch
-            // validated. When at least one item validated, the files in itemsError stay where they
-            // are.
+            // Rejected files, by either pass, are moved to the error folder after the validated
+            // ones are handled.
             if (itemsValidados.Count > 0)
             {
                 // FirmaOnline selects the path. When it is false, this machine stamps and signs
@@ -397,9 +396,8 @@ namespace FenlaNix.Controller
                                         // folio throws. That exception ends the whole loop through
                                         // the catch below.
                                         Error = String.Format("No se encontraron CAF para el Folio {0}", Convert.ToInt32(boleta.Documento.Encabezado.IdDoc.Folio));
-                                        // The path moves to itemsError, but that list is only
-                                        // processed when nothing validated (see the check at line
-                                        // 250).
+                                        // The path moves to itemsError, whose files go to the
+                                        // error folder once the batch is handled.
                                         itemsError.Add(itemsValidadosPath[id]);
                                         itemsValidadosPath.RemoveAt(id--);
                                         WriteLog(Error, true);
@@ -682,7 +680,7 @@ namespace FenlaNix.Controller
                         string m = ev.Message;
                         WriteLog(ev.Message, true);
                     }
-                    return true;
+                    VerificadoCaratula = true;
 
                 }
                 else
@@ -714,10 +712,10 @@ namespace FenlaNix.Controller
                         }
                         id2++;
                     }
-                    return true;
+                    VerificadoCaratula = true;
                 }
             }
-            else
+            // Then the rejected files, whether or not any item validated.
             {
                 foreach (var file in itemsError)
                 {
