@@ -91,7 +91,11 @@ namespace Tests
             var wrapper = Open(null, null, "WCFUpload");
             foreach (string documento in new[] { "T33F7", "T33F9", "T33F10", "T33F12", "T34F8" })
                 wrapper.UploadTable(new Table_WCFUploadModel("talsato-cl", 1, rut + "/" + documento + ".xml", id + documento, "DTE", rut, null), "WCFUpload");
-            var filas = await Poll(() => Task.FromResult(wrapper.GetEntitiesOfWCFUpload_by_IDEmpresa_DocumentoID(rut, id + "T33F1", id + "T34F99", "WCFUpload").Count == 5 ? "" : null));
+            var filas = await Poll(() =>
+            {
+                var todas = wrapper.GetEntitiesOfWCFUpload_by_IDEmpresa_DocumentoID(rut, id + "T33F1", id + "T34F99", "WCFUpload");
+                return Task.FromResult(todas.Count == 5 ? todas : null);
+            });
             Assert.NotNull(filas);
             Assert.Equal(new[] { id + "T33F9", id + "T33F10" }, wrapper.GetEntitiesOfWCFUpload_by_IDEmpresa_DocumentoID(rut, id + "T33F8", id + "T33F10", "WCFUpload").Select(f => f.DocumentoID));
         }

@@ -520,25 +520,27 @@ namespace StorageAccountWrapper
             {
                 string consultaWCFUploadIDEmpresa = TableQuery.GenerateFilterCondition("IDEmpresa", "eq", IDEmpresa);
 
+                char[] separador = "F".ToCharArray();
                 // DocumentoID is E{RUT}T{type}F{folio}, and its text sorts folio 10 before 9: the
                 // table is asked for the IDs from the first's type to the last's, and the folios
                 // are compared as numbers below.
-                string consultaWCFUploadDocumentoIDInicial = TableQuery.GenerateFilterCondition("DocumentoID", "ge", DocumentoIDInicial.Substring(0, DocumentoIDInicial.LastIndexOf('F') + 1));
-                string consultaWCFUploadDocumentoIDFinal = TableQuery.GenerateFilterCondition("DocumentoID", "lt", DocumentoIDFinal.Substring(0, DocumentoIDFinal.LastIndexOf('F')) + "G");
+                string consultaWCFUploadDocumentoIDInicial = TableQuery.GenerateFilterCondition("DocumentoID", "ge", DocumentoIDInicial.Split(separador)[0] + "F");
+                string consultaWCFUploadDocumentoIDFinal = TableQuery.GenerateFilterCondition("DocumentoID", "lt", DocumentoIDFinal.Split(separador)[0] + "G");
+                int folioInicial = Convert.ToInt32(DocumentoIDInicial.Split(separador)[1]);
+                int folioFinal = Convert.ToInt32(DocumentoIDFinal.Split(separador)[1]);
 
                 string consultaWCFUploadDocumentoIDInicialFinal = TableQuery.CombineFilters(consultaWCFUploadDocumentoIDInicial, "and", consultaWCFUploadDocumentoIDFinal);
 
                 string consultaFinal = TableQuery.CombineFilters(consultaWCFUploadIDEmpresa, "and", consultaWCFUploadDocumentoIDInicialFinal);
 
-                char[] separador = "F".ToCharArray();
-
                 CloudTable table = TableClient.GetTableReference(containerName);
 
                 TableQuery<Table_WCFUploadModel> TQ = new TableQuery<Table_WCFUploadModel>().Where(consultaFinal);
                 List<Table_WCFUploadModel> resultado = (from p in table.ExecuteQuery(TQ)
-                                                        where Convert.ToInt32(p.DocumentoID.Split(separador)[1]) >= Convert.ToInt32(DocumentoIDInicial.Split(separador)[1])
-                                                           && Convert.ToInt32(p.DocumentoID.Split(separador)[1]) <= Convert.ToInt32(DocumentoIDFinal.Split(separador)[1])
-                                                        select p).OrderBy(p => Convert.ToInt32(p.DocumentoID.Split(separador)[1])).ToList();
+                                                        let folio = Convert.ToInt32(p.DocumentoID.Split(separador)[1])
+                                                        where folio >= folioInicial && folio <= folioFinal
+                                                        orderby folio
+                                                        select p).ToList();
 
                 return resultado;
             }

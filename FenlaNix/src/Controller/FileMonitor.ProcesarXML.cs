@@ -22,8 +22,8 @@ namespace FenlaNix.Controller
         /// validates it, and records the raw XML and its path in the parallel lists itemsValidados
         /// and itemsValidadosPath. The second pass either stamps, signs, prints and moves each item
         /// (offline signing) or just moves it (online signing). Then it moves the rejected files to
-        /// the dated error folder and returns VerificadoCaratula, which is true whenever at least
-        /// one item validated.
+        /// the dated error folder. It returns true whenever at least one item validated; otherwise
+        /// VerificadoCaratula, which nothing in this method sets to true.
         /// </summary>
         private bool ProcesarXML(String[] PathFiles)
         {
@@ -680,8 +680,6 @@ namespace FenlaNix.Controller
                         string m = ev.Message;
                         WriteLog(ev.Message, true);
                     }
-                    VerificadoCaratula = true;
-
                 }
                 else
                 {
@@ -712,7 +710,6 @@ namespace FenlaNix.Controller
                         }
                         id2++;
                     }
-                    VerificadoCaratula = true;
                 }
             }
             // Then the rejected files, whether or not any item validated.
@@ -738,7 +735,7 @@ namespace FenlaNix.Controller
                         ProcesXML_Error(_pendientes);
                     }
                 }
-                return VerificadoCaratula;
+                return itemsValidados.Count > 0 || VerificadoCaratula;
             }
         }
     }
